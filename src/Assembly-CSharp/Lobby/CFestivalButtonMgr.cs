@@ -1,0 +1,6 @@
+public class CFestivalButtonMgr : CAbstractButtonMgr
+{
+    protected override void setInitImage()
+    {
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class ScreenProcess : MonoBehaviour {
+
+ 
+	void Start()
+	{
+		
+	}
+	
+	void Update()
+	{
+		
+	}
+
+}

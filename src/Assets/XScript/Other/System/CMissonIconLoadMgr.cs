@@ -1,0 +1,116 @@
+using System.Collections.Generic;
+
+using UnityEngine;
+
+using Utility.Data;
+
+public class CMissonIconLoadMgr
+{
+    public delegate void DelegateIconPictureData(Sprite _sprite, int _GameNum, byte _byteIconNum);
+    private DelegateIconPictureData m_DelegateIconPictureData = null;
+    private Dictionary<string, int> m_MissionFileNameByGameNum          = new Dictionary<string, int>();
+
+    public static CMissonIconLoadMgr getInstance()
+    {
+        if (null == m_missonIconMgr)
+        {
+            m_missonIconMgr = new CMissonIconLoadMgr();
+        } // if
+
+        return m_missonIconMgr;
+    } // getInstance()
+
+    public void AddDelegateMissionIconData(DelegateIconPictureData _DelegateMissionIconData)
+    {
+        m_DelegateIconPictureData -= _DelegateMissionIconData;
+        m_DelegateIconPictureData += _DelegateMissionIconData;
+    } // AddDelegateMissionIconData()
+
+    public void removeDelegateMissionIconData(DelegateIconPictureData _DelegateMissionIconData)
+    {
+        m_DelegateIconPictureData -= _DelegateMissionIconData;
+    } // removeDelegateMissionIconData()
+
+    public void getMissionIcon(int _iGameNum, byte _byteIconNum)
+    {
+        string file_name;
+        string path;
+
+		if (100 <= _byteIconNum)
+		{
+			file_name = string.Format( "00_{0}.png",_byteIconNum.ToString("000"));
+			path = "missionIcon/00";
+
+			if(m_MissionFileNameByGameNum.ContainsKey( file_name ))
+			{
+				m_MissionFileNameByGameNum.Remove( file_name );
+			} // if
+
+			m_MissionFileNameByGameNum.Add( file_name,_iGameNum);
+
+		}
+		else
+		{
+			file_name = string.Format("{0}_{1}.png",_iGameNum.ToString("00"), _byteIconNum.ToString("00"));
+			path = "missionIcon/" + _iGameNum.ToString("00");
+		}
+        CDownloadData novice_data = new CDownloadData(file_name, path);
+        novice_data._replyResult = onIconDownloadCallback;
+        CExcutionStatusManager._Instance.addData(novice_data, CExcutionStatusManager.ESceneType.OTHER);
+    } // getMissionIcon()
+
+    void onIconDownloadCallback(ADataConverterPackage<CDownloadData.DataStructure, WWW>.Data _cData)
+    {
+        if (string.IsNullOrEmpty(_cData.m_sError))
+        {
+            string file_name   = _cData.m_result.m_sFileName.Replace(".png", string.Empty);
+            string[] tmp       = file_name.Split('_');
+            int _iviewNum    = 0;
+            byte _byteIconNum   = 0;
+            
+            for (int i = 0; i < tmp.Length; i++)
+            {
+                if (0 == i)
+                {
+                    if (int.TryParse(tmp[i], out _iviewNum))
+                    {
+                        
+                    }
+                }
+                else if (1 == i)
+                {
+                    if (byte.TryParse(tmp[i], out _byteIconNum))
+                    {
+                        
+                    }
+                }
+            }
+            
+            Texture2D image = _cData.m_result.m_www.texture;
+            Sprite sprite = Sprite.Create(image, new Rect(0, 0, image.width, image.height), Vector2.zero);
+            if (null != m_DelegateIconPictureData)
+            {
+				if(100 <= _byteIconNum)
+				{
+					if(m_MissionFileNameByGameNum.ContainsKey(_cData.m_result.m_sFileName))
+					{
+						_iviewNum = m_MissionFileNameByGameNum[_cData.m_result.m_sFileName];
+						m_MissionFileNameByGameNum.Remove( _cData.m_result.m_sFileName);
+						
+					}
+				}
+
+                m_DelegateIconPictureData(sprite, _iviewNum, _byteIconNum);
+            }
+
+        }
+    } // onIconDownloadCallback()
+
+	public static void doDestroy()
+	{
+		m_missonIconMgr  = null;
+	}
+
+	private static CMissonIconLoadMgr    m_missonIconMgr   = null;
+
+} // class CMissonIconLoadMgr

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class AnimationSetup : MonoBehaviour
+{
+    public AnimationEndCallBack m_AnimationEndCallBack;
+}

@@ -1,0 +1,6 @@
+namespace GameService023
+{
+    public class CBarUnit : Public.CBarUnit
+    {
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+namespace GameService009
+{
+	public class CBarUnit : Public.CBarUnit	
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace LobbyMap
+{
+  internal enum eLevelComponent
+  {
+    INFO,
+    STATE,
+    STARS,
+  }
+}

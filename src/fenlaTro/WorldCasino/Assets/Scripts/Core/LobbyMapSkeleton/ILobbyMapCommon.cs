@@ -1,0 +1,8 @@
+namespace LobbyMap
+{
+  public enum ELevelType
+  {
+    GENERAL,
+    SPECIAL,
+  }
+}

@@ -1,0 +1,12 @@
+namespace LobbyMap
+{
+  public enum ELevelState
+  {
+    LOCK,
+    OPEN,
+    SELECTED,
+    CLOSE,
+    FINISH,
+    MAINTAIN,
+  }
+}

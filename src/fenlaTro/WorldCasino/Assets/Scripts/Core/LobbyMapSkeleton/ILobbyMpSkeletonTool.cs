@@ -1,0 +1,8 @@
+namespace LobbyMap
+{
+  public enum EMapObjectType
+  {
+    LEVEL_BTN,
+    DECORATION,
+  }
+}

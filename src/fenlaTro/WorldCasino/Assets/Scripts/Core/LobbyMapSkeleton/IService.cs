@@ -1,0 +1,10 @@
+namespace LobbyMap
+{
+  public enum EProcessType
+  {
+    STARS_ANIMATION,
+    REWARD_DIALOG,
+    UNLOCK_ANIMATION,
+    NONE,
+  }
+}

@@ -1,0 +1,4 @@
+namespace I_MVC
+{
+  public delegate void BarStopCallBack();
+}

@@ -1,0 +1,9 @@
+namespace Mission
+{
+  public enum EMissionStatus
+  {
+    NOT_YET_REACHED,
+    REACHED,
+    RECEIVED,
+  }
+}

@@ -1,0 +1,9 @@
+namespace Public
+{
+  public interface IBonusPause
+  {
+    void pauseAnimation();
+
+    void unPauseAnimation();
+  }
+}

@@ -1,0 +1,9 @@
+namespace Public
+{
+  public interface IBonusTimer
+  {
+    void onHelpClose();
+
+    void onHelpOpen();
+  }
+}

@@ -1,0 +1,4 @@
+namespace Public
+{
+  public delegate void BonusEndCallBack(int _iClientScore, string _sBonusRecord);
+}

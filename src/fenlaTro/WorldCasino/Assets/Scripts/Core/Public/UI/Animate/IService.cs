@@ -1,0 +1,4 @@
+namespace UIAnimate
+{
+  public delegate void EndCallBack(Animate _CallBackAni);
+}

@@ -1,0 +1,10 @@
+namespace UIRewardBox
+{
+  public enum ERewardType
+  {
+    WORLD_MONEY,
+    DIAMOND,
+    LOTTERY_TICKET,
+    COUNT,
+  }
+}

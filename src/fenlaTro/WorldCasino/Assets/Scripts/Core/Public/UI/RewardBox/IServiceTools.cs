@@ -1,0 +1,8 @@
+namespace UIRewardBox
+{
+  public enum ETitleType
+  {
+    NULL = -1,
+    NORMAL = 0,
+  }
+}

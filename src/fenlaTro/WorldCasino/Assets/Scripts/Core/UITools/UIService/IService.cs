@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace UITools
+{
+  public interface IUIScrollSetup
+  {
+    void OnPostSetupItems();
+
+    void OnupdateItem(int itemCount, GameObject obj);
+  }
+}

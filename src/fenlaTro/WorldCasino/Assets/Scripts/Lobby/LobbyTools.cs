@@ -1,0 +1,20 @@
+namespace Lobby
+{
+  internal enum E_HISTORY
+  {
+    LARGEST_COIN_EVER,
+    LARGEST_DIAMOND_EVER,
+    TOTAL_WINNINGS,
+    TOTAL_BET,
+    TOEAL_SPINS,
+    BIGGEST_WIN_1,
+    BIGGEST_WIN_2,
+    BIGGEST_WIN_3,
+    DAILY_RAND_1,
+    DAILY_RAND_2,
+    DAILY_RAND_3,
+    WEEKLY_RANDK_1,
+    WEEKLY_RANDK_2,
+    WEEKLY_RANDK_3,
+  }
+}
