@@ -1,0 +1,5 @@
+// Stand-in for DOTween (DG.Tweening): only the namespace so far.
+namespace DG.Tweening
+{
+    internal static class NamespaceMarker { }
+}
