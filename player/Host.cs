@@ -23,6 +23,8 @@ namespace UnityHost
         public static void Start(string tableText = null)
         {
             Loop.Reset();
+            GameServer.Server.Reset();
+            Facebook.Unity.SignInStandIn.Clear();
             failures = 0;
             table = new Table(tableText ?? File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenes.txt")));
             Loop.sceneBuilder = table.BuildScene;
@@ -84,6 +86,9 @@ namespace UnityHost
                 case "type": Type(arg); break;
                 case "call": Call(arg); break;
                 case "tree": Tree(arg); break;
+                case "rule": GameServer.Server.AddRule(arg); break;
+                case "push": GameServer.Server.Push(arg); break;
+                case "fbuser": string[] u = arg.Split(' '); Facebook.Unity.SignInStandIn.Give(u[0], u.Length > 1 ? u[1] : ""); break;
                 default: Fail("unknown command " + w[0]); break;
             }
         }
