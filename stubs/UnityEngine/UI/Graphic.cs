@@ -1,6 +1,12 @@
-// Stand-in for UnityEngine.UI's graphics: Graphic, MaskableGraphic, Text, Image; they hold and report their state, nothing is drawn.
+// Stand-in for UnityEngine.UI's graphics: Graphic, MaskableGraphic, Text, Image, RawImage; they hold and report their state, nothing is drawn.
 using System;
 using UnityEngine.EventSystems;
+
+namespace UnityEngine
+{
+    public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
+    public enum HorizontalWrapMode { Wrap = 0, Overflow = 1 }
+}
 
 namespace UnityEngine.UI
 {
@@ -9,22 +15,41 @@ namespace UnityEngine.UI
         [SerializeField] protected Color m_Color = Color.white;
         [SerializeField] protected Material m_Material;
         [SerializeField] bool m_RaycastTarget = true;
-        public virtual Color color { get { return m_Color; } set { m_Color = value; } }
+        /// <summary>The mesh the last canvas update built (a quad over the rect, then the object's mesh effects).</summary>
+        [NonSerialized] internal VertexHelper m_Mesh;
+        public virtual Color color { get { return m_Color; } set { if (m_Color == value) return; m_Color = value; SetVerticesDirty(); } }
         public virtual Material material { get { return m_Material; } set { m_Material = value; } }
         public bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
-        public virtual void SetVerticesDirty() { }
-        public virtual void SetAllDirty() { }
+        /// <summary>The mesh is built again at the next canvas update.</summary>
+        public virtual void SetVerticesDirty() { CanvasUpdate.Dirty(this); }
+        public virtual void SetAllDirty() { SetVerticesDirty(); }
         public virtual void SetNativeSize() { }
+        protected override void OnEnable() { SetAllDirty(); }
+
+        internal void Rebuild()
+        {
+            VertexHelper vh = new VertexHelper();
+            Rect r = rectTransform.rect;
+            Color32 c = m_Color;
+            vh.AddVert(new Vector3(r.xMin, r.yMin), c, new Vector2(0, 0));
+            vh.AddVert(new Vector3(r.xMin, r.yMax), c, new Vector2(0, 1));
+            vh.AddVert(new Vector3(r.xMax, r.yMax), c, new Vector2(1, 1));
+            vh.AddVert(new Vector3(r.xMax, r.yMin), c, new Vector2(1, 0));
+            vh.AddTriangle(0, 1, 2); vh.AddTriangle(2, 3, 0);
+            foreach (BaseMeshEffect effect in GetComponents<BaseMeshEffect>())
+                if (effect.isActiveAndEnabled)
+                {
+                    try { effect.ModifyMesh(vh); } catch (Exception e) { Debug.LogException(e); }
+                }
+            m_Mesh = vh;
+        }
     }
 
     public abstract class MaskableGraphic : Graphic
     {
         public bool maskable { get; set; } = true;
     }
-
-    public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
-    public enum HorizontalWrapMode { Wrap = 0, Overflow = 1 }
 
     public class Text : MaskableGraphic
     {
@@ -69,5 +94,18 @@ namespace UnityEngine.UI
         public bool preserveAspect { get; set; }
         /// <summary>Sizes the rect to the sprite's.</summary>
         public override void SetNativeSize() { if (m_Sprite != null) rectTransform.sizeDelta = m_Sprite.rect.size; }
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        [SerializeField] Texture m_Texture;
+        [SerializeField] Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
+        public Texture texture { get { return m_Texture; } set { if (m_Texture == value) return; m_Texture = value; SetVerticesDirty(); } }
+        public Rect uvRect { get { return m_UVRect; } set { if (m_UVRect == value) return; m_UVRect = value; SetVerticesDirty(); } }
+        /// <summary>Sizes the rect to the shown part of the texture.</summary>
+        public override void SetNativeSize()
+        {
+            if (m_Texture != null) rectTransform.sizeDelta = new Vector2(Mathf.RoundToInt(m_Texture.width * m_UVRect.width), Mathf.RoundToInt(m_Texture.height * m_UVRect.height));
+        }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI's controls: Selectable, Button, Toggle, ToggleGroup, InputField, and CanvasGroup.
+// Stand-in for UnityEngine.UI's controls: Selectable, Button, Toggle, ToggleGroup, InputField.
 using System;
 using System.Collections.Generic;
 using System.Linq;
