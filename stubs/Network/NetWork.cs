@@ -20,6 +20,7 @@ namespace A
             GameServer.Server.Receive(this, data);
             return true;
         }
+        public bool Send(byte[] data) { return su(data); }
         /// <summary>Closes the connection; the program hears of it through distroiedACK.</summary>
         public void close(string reason)
         {
