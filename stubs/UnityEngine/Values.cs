@@ -160,6 +160,7 @@ namespace UnityEngine
         public float y { get { return m_y; } set { m_y = value; } }
         public float width { get { return m_w; } set { m_w = value; } }
         public float height { get { return m_h; } set { m_h = value; } }
+        public void Set(float x, float y, float width, float height) { m_x = x; m_y = y; m_w = width; m_h = height; }
         public Vector2 position { get { return new Vector2(m_x, m_y); } set { m_x = value.x; m_y = value.y; } }
         public Vector2 size { get { return new Vector2(m_w, m_h); } set { m_w = value.x; m_h = value.y; } }
         public Vector2 center { get { return new Vector2(m_x + m_w / 2f, m_y + m_h / 2f); } }
