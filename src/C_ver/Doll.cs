@@ -30,8 +30,8 @@ namespace GameService016
         private int m_nColor;
         //起始變色時間
         private float m_fTickTime = 0.8f;
-        private Color m_cUpBodyTemp = Color.zero;
-        private Color m_cDownBodyTemp = Color.zero;
+        private Color m_cUpBodyTemp = Color.clear;
+        private Color m_cDownBodyTemp = Color.clear;
         private Vector2 UpBodyTemp = Vector2.zero;
         private Vector2 DownBodyTemp = Vector2.zero;
         private Vector2 UpBodyPos = Vector2.zero;

@@ -9,6 +9,8 @@ namespace UnityEngine
     {
         [SerializeField] int m_SortingOrder;
         [SerializeField] bool m_OverrideSorting;
+        [SerializeField] Camera m_Camera;
+        public Camera worldCamera { get { return m_Camera; } set { m_Camera = value; } }
         public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
         public bool overrideSorting { get { return m_OverrideSorting; } set { m_OverrideSorting = value; } }
         /// <summary>Runs the canvas update now: layout groups place their children, dirty graphics build their meshes.</summary>

@@ -25,6 +25,7 @@ namespace UnityEngine.UI
         public SpriteState spriteState { get; set; }
         public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
         public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
+        public Animator animator { get { return GetComponent<Animator>(); } }
         /// <summary>Interactable, and no CanvasGroup above it says otherwise.</summary>
         public virtual bool IsInteractable()
         {
