@@ -244,7 +244,7 @@ namespace Lobby
 
                 if (null != CGameMgr._instacne.UIMgr.m_gameToolbar)
                 {
-                    if (CBlackBoardMode.getObjectStatus(ERecordObject.WAIT_GAME_END_GOBACK_LOBBY) == ERecordStatus.ALREADY)
+                    if (CBlackBoardMode.getObjectStatus(ERecordObject.WAIT_GAME_END_GOBACK_LOBBY) == ERecordStatus.WAITING)
                     {
 
                         CBlackBoardMode.setObjectStatus(ERecordObject.WAIT_GAME_END_GOBACK_LOBBY, ERecordStatus.NONE);

@@ -54,8 +54,14 @@ namespace GameServer
             if (close) Later(() => to.close("closed by server"));
         }
 
-        internal static void Opened(A.Connection c, string kind) { s_open.Add(new KeyValuePair<A.Connection, string>(c, kind)); Hook(); }
-        internal static void Closed(A.Connection c) { s_open.RemoveAll(p => p.Key == c); }
+        internal static void Opened(A.Connection c) { s_open.Add(new KeyValuePair<A.Connection, string>(c, c is A.NetWork ? "game" : "lobby")); Hook(); }
+        /// <summary>A connection closed (by the client or the server): acknowledged on a later frame.</summary>
+        internal static void Closed(A.Connection c, string reason)
+        {
+            s_open.RemoveAll(p => p.Key == c);
+            Console.WriteLine("[server] connection closed: " + reason);
+            Later(() => c.Acknowledge(reason));
+        }
 
         internal static void Receive(A.Connection from, byte[] data)
         {

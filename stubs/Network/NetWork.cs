@@ -11,8 +11,15 @@ namespace A
     /// <summary>What the library knows of a connection: sending, and the calls it makes back into the program.</summary>
     public abstract class Connection
     {
-        public bool connected { get; private set; } = true;
+        public bool connected { get; private set; }
 
+        /// <summary>Opens the connection to the server (again, after a close).</summary>
+        public void connect()
+        {
+            if (connected) return;
+            connected = true;
+            GameServer.Server.Opened(this);
+        }
         /// <summary>Sends a packet to the server; false when the connection is closed.</summary>
         public virtual bool su(byte[] data)
         {
@@ -21,14 +28,14 @@ namespace A
             return true;
         }
         public bool Send(byte[] data) { return su(data); }
-        /// <summary>Closes the connection; the program hears of it through distroiedACK.</summary>
+        /// <summary>Closes the connection; the library acknowledges it through distroiedACK on a later frame.</summary>
         public void close(string reason)
         {
             if (!connected) return;
             connected = false;
-            GameServer.Server.Closed(this);
-            distroiedACK(reason);
+            GameServer.Server.Closed(this, reason);
         }
+        internal void Acknowledge(string reason) { connected = false; distroiedACK(reason); }
         public abstract void receive(byte[] data);
         public virtual void distroiedACK(string reason) { }
         public virtual void tick() { }
@@ -43,7 +50,6 @@ namespace A
     /// <summary>A game service's connection.</summary>
     public abstract class NetWork : Connection
     {
-        protected NetWork() { GameServer.Server.Opened(this, "game"); }
         public virtual void receiveGroup(byte[] data, GroupInfo group, PlayerInfo player) { }
     }
 
@@ -75,7 +81,6 @@ namespace NatureEncodeClient
     /// <summary>The lobby's connection.</summary>
     public abstract class LoopClient : A.Connection
     {
-        protected LoopClient() { GameServer.Server.Opened(this, "lobby"); }
         public virtual void receiveGroup(byte[] data, NatureGroup group, NaturePlayer player) { }
     }
 }

@@ -15,6 +15,7 @@ namespace UnityEngine
         public static bool quitRequested;
 
         public static bool isPlaying { get { return true; } }
+        public static int targetFrameRate { get; set; } = -1;
         public static bool isEditor { get { return false; } }
         public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         /// <summary>A folder of the machine's temp area, or the one UNITY_PERSISTENT_DATA_PATH names.</summary>

@@ -124,6 +124,7 @@ namespace UnityEngine
         /// <summary>The first enabled camera tagged "MainCamera", or null.</summary>
         public static Camera main { get { return FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera")); } }
         public bool orthographic { get { return m_orthographic; } set { m_orthographic = value; } }
+        public float orthographicSize { get { return m_orthographicSize; } set { m_orthographicSize = value; } }
         public RenderTexture targetTexture { get { return m_targetTexture; } set { m_targetTexture = value; } }
         public void Render() { }
         public Vector3 ScreenToWorldPoint(Vector3 position)

@@ -24,7 +24,14 @@ namespace UnityEngine
         {
             this.url = url;
             m_startFrame = Time.frameCount;
-            m_task = Start(url);
+            m_task = Start(url, null);
+        }
+        /// <summary>A POST of the form's fields.</summary>
+        public WWW(string url, WWWForm form)
+        {
+            this.url = url;
+            m_startFrame = Time.frameCount;
+            m_task = Start(url, form);
         }
 
         public string url { get; private set; }
@@ -72,7 +79,7 @@ namespace UnityEngine
         }
         public void Dispose() { }
 
-        static async Task<(byte[], string)> Start(string url)
+        static async Task<(byte[], string)> Start(string url, WWWForm form)
         {
             try
             {
@@ -84,7 +91,8 @@ namespace UnityEngine
                 }
                 if (uri.Scheme != "http" && uri.Scheme != "https") return (new byte[0], "Unsupported protocol " + uri.Scheme);
                 if (!uri.IsLoopback) return (new byte[0], "Cannot resolve destination host: network unreachable in this build");
-                using (HttpResponseMessage r = await s_http.GetAsync(uri).ConfigureAwait(false))
+                using (HttpResponseMessage r = form == null ? await s_http.GetAsync(uri).ConfigureAwait(false)
+                    : await s_http.PostAsync(uri, new FormUrlEncodedContent(form.m_fields)).ConfigureAwait(false))
                 {
                     byte[] body = await r.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                     return (body, r.IsSuccessStatusCode ? null : (int)r.StatusCode + " " + r.ReasonPhrase);
@@ -107,5 +115,11 @@ namespace UnityEngine
                 }
             return new Vector2(8, 8);
         }
+    }
+
+    public class WWWForm
+    {
+        internal readonly System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>> m_fields = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<string, string>>();
+        public void AddField(string fieldName, string value) { m_fields.Add(new System.Collections.Generic.KeyValuePair<string, string>(fieldName, value)); }
     }
 }

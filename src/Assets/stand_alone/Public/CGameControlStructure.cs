@@ -986,12 +986,12 @@ namespace Public
 
         private bool IsWaitGameEndOpenBuyStore()
         {
-            return ERecordStatus.GOING == CBlackBoardMode.getObjectStatus(ERecordObject.WAIT_GAME_END_OPEN_BUY_STORE);
+            return ERecordStatus.WAITING == CBlackBoardMode.getObjectStatus(ERecordObject.WAIT_GAME_END_OPEN_BUY_STORE);
         }
 
         private bool IsWaitGameEndOpenPiggyBank()
         {
-            return ERecordStatus.GOING == CBlackBoardMode.getObjectStatus(ERecordObject.WAIT_GAME_END_OPEN_PIGGY_BANK);
+            return ERecordStatus.WAITING == CBlackBoardMode.getObjectStatus(ERecordObject.WAIT_GAME_END_OPEN_PIGGY_BANK);
         }
         #endregion
 

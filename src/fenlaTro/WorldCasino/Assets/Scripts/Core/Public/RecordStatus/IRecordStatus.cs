@@ -5,5 +5,6 @@ namespace Public.RecordStatus
     NONE = -1,
     WAITING = 0,
     COMPLETED = 1,
+    DISABLE = 2,
   }
 }

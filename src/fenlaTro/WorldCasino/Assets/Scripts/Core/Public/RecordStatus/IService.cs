@@ -1,4 +1,4 @@
-namespace Public.RecordStatus
+namespace RecordStatus
 {
   public enum EDeliveryRelayStation
   {
