@@ -67,7 +67,7 @@ namespace GameMixer
                 
                 switch (_eSoundType)
 				{
-				case SoundPlayer.SoundType.BGM:
+				case SoundPlayer.SoundType.Music:
 					bool m_bSetMusic = m_mixerGameMixer.SetFloat("MusicVolume", fVolumeToDB);
 					break;
 				default:

@@ -22,7 +22,7 @@ namespace GameService006
         {
             AudioClip _audioClip = GetSound(_iiIndex);
 
-            AudioPlayer _audioPlayer = SoundPlayer.PlaySound(_audioClip, Public.SoundPlayer.FadeType.None, Public.SoundPlayer.SoundType.Sound, 30, _fBgmFadeVolume);
+            AudioPlayer _audioPlayer = SoundPlayer.PlaySound(_audioClip, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 30, _fBgmFadeVolume);
         }
 
         public void PlayBGMusic()
@@ -46,12 +46,12 @@ namespace GameService006
                 {
                     m_twTimeCounter = DOVirtual.DelayedCall(_fDelay, () =>
                      {
-                         SoundPlayer.PlayLoopSound(GetSound(m_iRollMusic), ref m_RollMusic, Public.SoundPlayer.FadeType.None, Public.SoundPlayer.SoundType.Sound, 30);
+                         SoundPlayer.PlayLoopSound(GetSound(m_iRollMusic), ref m_RollMusic, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 30);
                      }, true);
                 }
                 else
                 {
-                    SoundPlayer.PlayLoopSound(GetSound(m_iRollMusic), ref m_RollMusic, Public.SoundPlayer.FadeType.None, Public.SoundPlayer.SoundType.Sound, 30);
+                    SoundPlayer.PlayLoopSound(GetSound(m_iRollMusic), ref m_RollMusic, SoundPlayer.FadeType.None, SoundPlayer.SoundType.Sound, 30);
                 }
 
             }

@@ -106,7 +106,7 @@ namespace GameService010
             {
                 if (m_audioRolling == null)
                 {
-                    SoundPlayer.PlayLoopSound(audio, out m_audioRolling, SoundPlayer.FadeType.None,
+                    SoundPlayer.PlayLoopSound(audio, ref m_audioRolling, SoundPlayer.FadeType.None,
                         SoundPlayer.SoundType.Sound, 30, 1);
                 }
             }
