@@ -1,3 +1,4 @@
+using System.Linq;
 using ReadFile;
 using Xunit;
 
@@ -31,5 +32,93 @@ public class ReadFileTests
         Assert.Equal(1100u, list.getBuyItemDataById("coin_499")._iTotalValule);
         Assert.False(list.isBuyIdExist("coin_off"));
         Assert.Null(list.getBuyItemDataById("coin_off"));
+    }
+
+    // The system texts the tables' messages are made from, loaded as the boot download does.
+    static void LoadTexts(string text)
+    {
+        CMessageLibrary.getInstance().ClearLibrary();
+        CMessageLibrary.getInstance().SetLibraryTranslation(text, "readSystem.en_us.ver");
+    }
+
+    [Fact]
+    public void MapStageSetReadsStagesAndTheirTips()
+    {
+        LoadTexts("9101\tWin {0} coins in {1} spins\r\n");
+        CMapStageSet set = new CMapStageSet(
+            "1\t4\t3\t5\t0\tForest\t9101\t12000,5\t1\t100\t50\t1000\t10\t1\n" +
+            "2\t7\t1\t0\t2\tCave\t9101\t300,1\t0\t200\t100\t2000\t20\t2\n" +
+            "1\t9\t0\t0\t0\tDuplicate\t0\t\t0\t0\t0\t0\t0\t0\n" +
+            "short\trow\n");
+        Assert.Equal(2, set.getMaxMapLevelCount());
+        CMapStageSet.CMapStageData first = set.getMapStageData(1);
+        Assert.Equal(new object[] { 4, 3, 5, "Forest", true, 100, 50, 1000, 10, 1 },
+            new object[] { first._iGameNo, first._iStar, first._iDiamond, first._sTitle, first._bReplay, first._iDefaultBet, first._iMinBet, first._iMaxBet, first._iLvBet, first._iIsland });
+        Assert.Equal("Win 12,000 coins in 5 spins", first._sStageMsg);
+        Assert.False(set.getMapStageData(2)._bReplay);
+        Assert.Equal(2, set.getMapStageData(2)._iSocial);
+        Assert.Null(set.getMapStageData(3));
+    }
+
+    [Fact]
+    public void MapCountIsStagesInMapsOfSix()
+    {
+        string Stages(int n) => string.Concat(Enumerable.Range(1, n).Select(i => i + "\t1\t0\t0\t0\tT\t0\t\t0\t0\t0\t0\t0\t0\n"));
+        Assert.Equal(1, new CMapStageSet(Stages(6)).getMaxMapCount());
+        Assert.Equal(2, new CMapStageSet(Stages(7)).getMaxMapCount());
+    }
+
+    [Fact]
+    public void AchievementAndDailyChallengeTablesReadRowsWithTheirTexts()
+    {
+        LoadTexts("9201\tSpin {0} times\n9202\tGet {0} coins and {1} gems\n9203\tWin {0} games\n");
+        CAchievement achievements = new CAchievement(
+            "11\t1\t5\t100\t50000\t3\t2\t9201\t100\t9202\t50000,3\n" +
+            "12\t2\t5\t200\t0\t0\t0\t9201\t200\t9202\t0,0\n" +
+            "11\t9\t9\t9\t9\t9\t9\t9201\t9\t9202\t9\n" +
+            "13\ttoo\tfew\n");
+        CAchievement.CAchievementData spin = achievements.getAchievement(11);
+        Assert.Equal(new object[] { 1, 5, 100, 50000u, 3u, 2 },
+            new object[] { spin._iSerialNumber, spin._iTotalLevel, spin._iTargetValue, spin._iMoney, spin._iDiamond, spin._iMapChip });
+        Assert.Equal("Spin 100 times", spin._sMsg);
+        Assert.Equal("Get 50,000 coins and 3 gems", spin._sPrizeMsg);
+        Assert.NotNull(achievements.getAchievement(12));
+        Assert.Null(achievements.getAchievement(13));
+
+        CDailyChallengeRead daily = new CDailyChallengeRead("1\t2\t3\t10\t5000\t1\t9203\t1500\r\n2\t1\t4\t20\t0\t2\t9203\t20\r\n1\t9\t9\t9\t9\t9\t9203\t9\r\nbad\r\n");
+        CDailyChallengeRead.CDailyChallengeData win = daily.getDailyChallengeData(1);
+        Assert.Equal(new[] { 2, 3, 10, 5000, 1 }, new[] { win._iSort, win._iMissionType, win._iMissionValue, win._iCompleteMoney, win._iCompleteDiamond });
+        Assert.Equal("Win 1,500 games", win._sMsg);
+        Assert.NotNull(daily.getDailyChallengeData(2));
+        Assert.Null(daily.getDailyChallengeData(3));
+    }
+
+    [Fact]
+    public void MapMissionKeepsOneMissionPerStageAndStar()
+    {
+        LoadTexts("9301\tCollect {0} stars\n9302\tOther\n");
+        CMapMission missions = new CMapMission();
+        missions.setMapMission(12, 0, 3, 9301, "8");
+        missions.setMapMission(12, 2, 4, 9301, "1000");
+        missions.setMapMission(12, 0, 9, 9302, "");       // the same stage and star again: the first stays
+        missions.setMapMission(12, 3, 5, 9301, "1");      // stars 0 to 2 only
+        CMapMission.CMapMissionData first = missions.getMapMission(1 * 10000 + 12);   // the key CGameDataMgr.getMapMission builds
+        Assert.Equal("Collect 8 stars", first._sMissonMsg);
+        Assert.Equal(new[] { 3 }, first._listIconTip);
+        Assert.Equal("Collect 1,000 stars", missions.getMapMission(3 * 10000 + 12)._sMissonMsg);
+        Assert.Null(missions.getMapMission(4 * 10000 + 12));
+        Assert.Null(missions.getMapMission(2 * 10000 + 12));
+    }
+
+    [Fact]
+    public void LoadingPointNeverShowsTheSameTipTwiceInARow()
+    {
+        LoadTexts("9401\tTip A\n9402\tTip B\n9403\tTip C\n");
+        CLoadingPoint tips = CLoadingPoint._Instance;
+        tips.setData(new[] { "loading_point", "9401,x,9402" });     // the row CItemSetting hands on
+        tips.setData(new[] { "loading_point", "9403", "extra" });   // not a two-column row: ignored
+        string[] shown = Enumerable.Range(0, 6).Select(i => tips.getNextText()).ToArray();
+        Assert.All(shown, s => Assert.Contains(s, new[] { "Tip A", "Tip B" }));
+        for (int i = 1; i < shown.Length; i++) Assert.NotEqual(shown[i - 1], shown[i]);
     }
 }

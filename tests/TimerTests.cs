@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityHost;
 using Xunit;
@@ -60,5 +61,73 @@ public class TimerTests
         Loop.Run(1f);
         Assert.Equal(0f, tube.localPosition.y, 3);       // two shakes done: at rest
         Assert.False(Host.Find("Pipe").GetComponent<Game004.ExhaustPipeAni>().isPlaying);
+    }
+
+    [Fact]
+    public void CountdownCountsWholeSecondsDownToZero()
+    {
+        Host.Start("");
+        CCountdownSec countdown = new CCountdownSec();
+        int modified = 0;
+        UnityEngine.Events.UnityAction onModify = () => modified++;
+        countdown.AddEventMoidfyTime(onModify);
+        countdown.AddEventMoidfyTime(onModify);       // added once
+        countdown._iCountdownSec = 3725;
+        Assert.Equal(1, modified);
+        Assert.Equal("01:02:05", countdown.getSecToStrHMS());
+        Loop.Run(0.5f);
+        Assert.Equal(3725u, countdown._iCountdownSec);
+        Assert.False(countdown.isChangeTime);
+        Loop.Run(0.7f);
+        Assert.Equal(3724u, countdown._iCountdownSec);
+        Assert.True(countdown.isChangeTime);
+        Assert.False(countdown.isChangeTime);          // reported once a change
+
+        countdown._iCountdownSec = 2;
+        Assert.False(countdown.isCountdownEnd);
+        Loop.Run(2.5f);
+        Assert.Equal(0u, countdown._iCountdownSec);
+        Assert.True(countdown.isCountdownEnd);
+        Assert.Equal("00:00:00", countdown.getSecToStrHMS());
+    }
+
+    [Fact]
+    public void DeltaTimeUpdateRisesToOneOverItsTimeThenEnds()
+    {
+        Host.Start("");
+        List<float> rates = new List<float>();
+        int ends = 0;
+        Utility.CDelatTimeUpdate update = new Utility.CDelatTimeUpdate(0.5f, f => rates.Add(f), () => ends++, true, true);
+        update.startUpdate();
+        Loop.Run(0.4f);
+        Assert.Equal(0, ends);
+        Assert.Equal(0f, rates[0]);
+        Assert.True(rates[rates.Count - 1] > 0.6f && rates[rates.Count - 1] < 1f);
+        Loop.Run(0.2f);
+        Assert.Equal(1, ends);
+        Assert.False(update._bRunStatus);
+        for (int i = 1; i < rates.Count; i++) Assert.True(rates[i] > rates[i - 1] && rates[i] < 1f);
+        int count = rates.Count;
+        Loop.Run(1f);
+        Assert.Equal(count, rates.Count);               // off the update list
+        Assert.Equal(1, ends);
+    }
+
+    [Fact]
+    public void RepeatingDeltaTimeUpdateStartsOverUntilDestroyed()
+    {
+        Host.Start("");
+        List<float> rates = new List<float>();
+        int ends = 0;
+        Utility.CDelatTimeUpdate update = new Utility.CDelatTimeUpdate(0.5f, f => rates.Add(f), () => ends++, false, true);
+        update.startUpdate();
+        Loop.Run(1.2f);
+        Assert.Equal(2, rates.FindAll(f => f == 1f).Count);   // a full round reported at each start-over
+        Assert.Equal(0, ends);
+        Assert.True(update._bRunStatus);
+        update.doDestroy();
+        int count = rates.Count;
+        Loop.Run(1f);
+        Assert.Equal(count, rates.Count);
     }
 }

@@ -59,7 +59,7 @@ namespace ReadFile
         private bool tryCanUsePosition(ref int iNowCanUsePosition)
         {
             bool flag = false;
-            if (this.m_iListSystemId.Count >= 1)
+            if (this.m_iListCanUsePosition.Count >= 1)
             {
                 iNowCanUsePosition = Random.Range(0, this.m_iListCanUsePosition.Count);
                 flag = true;
