@@ -4,6 +4,7 @@ using Public;
 using Utility.Data;
 using Utility;
 using System;
+using RecordStatus = Public.RecordStatus;
 
 namespace GameService006
 {

@@ -1,5 +1,6 @@
 using Public;
 using UnityEngine;
+using RecordStatus = Public.RecordStatus;
 namespace GameService013
 {
     public class GameRoot : GameInstance

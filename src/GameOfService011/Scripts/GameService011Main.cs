@@ -6,6 +6,7 @@ using Utility;
 using GameService011;
 
 using Utility.Data;
+using RecordStatus = Public.RecordStatus;
 namespace GameService011
 {
 	public class GameService11Main : GameInstance

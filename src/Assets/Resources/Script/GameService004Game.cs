@@ -1,6 +1,7 @@
 using UnityEngine;
 using ISlot;
 using Public;
+using RecordStatus = Public.RecordStatus;
 
 namespace GameService004
 {

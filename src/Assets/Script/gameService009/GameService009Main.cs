@@ -2,6 +2,7 @@ using DG.Tweening;
 using UnityEngine;
 using Public;
 using Utility.Data;
+using RecordStatus = Public.RecordStatus;
 
 namespace GameService009
 {

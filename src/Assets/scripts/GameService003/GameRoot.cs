@@ -1,3 +1,4 @@
+using RecordStatus = Public.RecordStatus;
 namespace GameService003
 {
 	using UnityEngine;

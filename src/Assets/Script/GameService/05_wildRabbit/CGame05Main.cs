@@ -2,6 +2,7 @@ using UnityEngine;
 using Utility;
 using Utility.Data;
 using Public;
+using RecordStatus = Public.RecordStatus;
 
 namespace GameService005
 {

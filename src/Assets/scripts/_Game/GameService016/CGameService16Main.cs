@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Public;
+using RecordStatus = Public.RecordStatus;
 
 namespace GameService016
 {

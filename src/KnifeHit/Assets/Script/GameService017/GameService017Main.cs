@@ -1,5 +1,6 @@
 using Public;
 using UnityEngine;
+using RecordStatus = Public.RecordStatus;
 namespace GameService017
 {
     public class GameService017Main : GameInstance

@@ -116,9 +116,9 @@ namespace GameService012
 
         public override void CustomInit()
         {
-            addWaitMatter(RecordStatus.EDeliveryRelayStation.BUNDLE_GAME_CONTORL);
-            addWaitMatter(RecordStatus.EDeliveryRelayStation.BUNDLE_WIN_EFFECT);
-            addWaitMatter(RecordStatus.EDeliveryRelayStation.BUNDLE_BIG_WIN_EFFECT);
+            addWaitMatter(Public.RecordStatus.EDeliveryRelayStation.BUNDLE_GAME_CONTORL);
+            addWaitMatter(Public.RecordStatus.EDeliveryRelayStation.BUNDLE_WIN_EFFECT);
+            addWaitMatter(Public.RecordStatus.EDeliveryRelayStation.BUNDLE_BIG_WIN_EFFECT);
 
             Utility.Data.CDataProcessingChain _data = new Utility.Data.CDataProcessingChain(UILoading.ELoadType.NONE, false);
             _data.addData(new Utility.Data.CAssetBundleData("preUIGameControl",
@@ -143,12 +143,12 @@ namespace GameService012
         private void OnWinEffectCallback(GameObject _go)
         {
             m_GameControl.SetWinEffect(_go);
-            completeMatter(RecordStatus.EDeliveryRelayStation.BUNDLE_WIN_EFFECT);
+            completeMatter(Public.RecordStatus.EDeliveryRelayStation.BUNDLE_WIN_EFFECT);
         }
         private void OnBigWinCallback(GameObject _go)
         {
             m_GameControl.SetBigWin(_go);
-            completeMatter(RecordStatus.EDeliveryRelayStation.BUNDLE_BIG_WIN_EFFECT);
+            completeMatter(Public.RecordStatus.EDeliveryRelayStation.BUNDLE_BIG_WIN_EFFECT);
         }
 
         override protected void OnObtainGameControlCallback(GameObject _go)

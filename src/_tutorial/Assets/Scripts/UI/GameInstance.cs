@@ -7,6 +7,7 @@ using Utility.AppGlobalData;
 using Public;
 using System.Collections.Generic;
 using Utility.Data;
+using RecordStatus = Public.RecordStatus;
 
 /// <summary>
 /// The Base Game instance

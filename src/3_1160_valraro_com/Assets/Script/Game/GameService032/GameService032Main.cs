@@ -1,5 +1,6 @@
 using UnityEngine;
 using Public;
+using RecordStatus = Public.RecordStatus;
 
 namespace GameService032
 {

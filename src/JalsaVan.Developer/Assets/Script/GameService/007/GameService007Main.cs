@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Utility.Data;
 using static Public.BingGoGoMgr;
-using RecordStatus;
+using Public.RecordStatus;
 using static UILoading;
 
 namespace GameService007

@@ -1,3 +1,4 @@
+using RecordStatus = Public.RecordStatus;
 namespace GameService010
 {
     using Public;

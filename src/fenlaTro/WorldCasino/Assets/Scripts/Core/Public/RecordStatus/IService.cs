@@ -1,4 +1,4 @@
-namespace RecordStatus
+namespace Public.RecordStatus
 {
   public enum EDeliveryRelayStation
   {
