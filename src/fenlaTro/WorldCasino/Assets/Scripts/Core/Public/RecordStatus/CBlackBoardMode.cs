@@ -11,6 +11,7 @@ namespace Public.RecordStatus
 
         private static Dictionary<object, ERecordStatus> m_dictionaryStatus = new Dictionary<object, ERecordStatus>();
         private static DelegateStatusUpdate m_delegateStatusUpdate = null;
+        private static Dictionary<object, DelegateStatusUpdate> m_dictionaryDelegate = new Dictionary<object, DelegateStatusUpdate>();
 
         /// <summary>物件狀態, 沒有記錄時為 NONE</summary>
         public static ERecordStatus getObjectStatus(object _obj)
@@ -39,6 +40,10 @@ namespace Public.RecordStatus
 
             if (null != m_delegateStatusUpdate)
                 m_delegateStatusUpdate(_obj);
+
+            DelegateStatusUpdate objDelegate;
+            if (m_dictionaryDelegate.TryGetValue(_obj, out objDelegate) && null != objDelegate)
+                objDelegate(_obj);
         }
 
         /// <summary>清除所有狀態與委派</summary>
@@ -46,12 +51,21 @@ namespace Public.RecordStatus
         {
             m_dictionaryStatus.Clear();
             m_delegateStatusUpdate = null;
+            m_dictionaryDelegate.Clear();
         }
 
         public static void addDelegate(DelegateStatusUpdate _delegate)
         {
             m_delegateStatusUpdate -= _delegate;
             m_delegateStatusUpdate += _delegate;
+        }
+
+        /// <summary>登記者(_owner)登記只在某物件(_obj)狀態改變時通知的委派</summary>
+        public static void Register(object _owner, object _obj, DelegateStatusUpdate _delegate)
+        {
+            DelegateStatusUpdate objDelegate;
+            m_dictionaryDelegate.TryGetValue(_obj, out objDelegate);
+            m_dictionaryDelegate[_obj] = objDelegate - _delegate + _delegate;
         }
 
         public static void removeDelegate(DelegateStatusUpdate _delegate)
