@@ -106,8 +106,8 @@ public class XMain : MonoBehaviour
     {
         m_mainController.connect(sAccount, sPassword);
 
-        if (null != Login.CLoginMainProcess.m_logMainProcess)
-            Login.CLoginMainProcess.m_logMainProcess.loginAgain();
+        if (null != global::Login.CLoginMainProcess.m_logMainProcess)
+            global::Login.CLoginMainProcess.m_logMainProcess.loginAgain();
 
         return m_mainController.mainService.connected;
     }

@@ -167,12 +167,12 @@ public class BlurController : MonoBehaviour
 					Capture();
 					m_GaussBlur.enabled = false;
 				}
-				DlgMgr.FinishBluring();
+				DialogMgr.FinishBluring();
 				break;
 			case eLobbyMapCanvasViewState.WORK:
 				GaussBlur.ChangeValue3 = 0;
 				SetWorking(false);
-				DlgMgr.FinishResume();
+				DialogMgr.FinishResume();
 				break;
 			case eLobbyMapCanvasViewState.PAUSE:
 				GaussBlur.m_bBlur = false;
@@ -188,7 +188,7 @@ public class BlurController : MonoBehaviour
 					m_PauseEvent.Invoke();
 	
 
-				DlgMgr.FinishBluring();
+				DialogMgr.FinishBluring();
 				break;
 			case eLobbyMapCanvasViewState.PAUSE_AND_SHOW:
 				GaussBlur.ChangeValue3 = 0;
@@ -198,7 +198,7 @@ public class BlurController : MonoBehaviour
 				{
 					m_ResumeEvent.Invoke();
 				}
-				DlgMgr.FinishResume();
+				DialogMgr.FinishResume();
 				break;
 		}
 	}

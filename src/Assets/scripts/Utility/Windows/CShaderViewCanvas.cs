@@ -293,7 +293,7 @@ public class CShaderViewCanvas : MonoBehaviour
                 {
                     m_PauseEvent();
                 }
-                DlgMgr.FinishBluring();
+                DialogMgr.FinishBluring();
                 break;
             //remove blur
             case eLobbyMapCanvasViewState.WORK:
@@ -305,7 +305,7 @@ public class CShaderViewCanvas : MonoBehaviour
                 {
                     m_ResumeEvent();
                 }
-                DlgMgr.FinishResume();
+                DialogMgr.FinishResume();
 
                 break;
             //blur event
@@ -324,7 +324,7 @@ public class CShaderViewCanvas : MonoBehaviour
                     m_PauseEvent();
                 }
                 
-                DlgMgr.FinishBluring();
+                DialogMgr.FinishBluring();
                 break;
             //blur event and show blur result
             case eLobbyMapCanvasViewState.PAUSE_AND_SHOW:
@@ -336,7 +336,7 @@ public class CShaderViewCanvas : MonoBehaviour
                 {
                     m_ResumeEvent();
                 }
-                DlgMgr.FinishResume();
+                DialogMgr.FinishResume();
 
                 break;
             default:

@@ -153,6 +153,14 @@ public class DialogMgr
 		_Instance._bStronglyLock = false;
 	}
 
+	// 背景模糊(BlurController)完成與還原完成的通知: 開啟與關閉 Dialog 不等待模糊, 沒有要接著做的事
+	public static void FinishBluring()
+	{
+	}
+	public static void FinishResume()
+	{
+	}
+
 	public static bool CloseFirstDialogAndExitScene()
 	{
 		return _Instance._CloseFirstDialogAndExitScene();
