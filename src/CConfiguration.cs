@@ -231,10 +231,10 @@ public class CConfiguration
 
     public static readonly string ENVIRONMENT_DEFAULT_SAVE_PATH = Path.Combine(Application.persistentDataPath, "Android");
 
-    public static readonly string DEFAULT_SAVE_CLIENT_PATH = "/sdcard/.SelsaBex/uData/";
+    public static readonly string DEFAULT_SAVE_CLIENT_PATH = Path.Combine(Application.persistentDataPath, ".SelsaBex/uData/");
 
-	public static readonly string ENVIRONMENT_URL_DEFAULT_PTAH = isSpare() == true ?
-        "http://update.example/world/Andriod_Spare/AssetBundles" : "http://update.example/world/Andriod/AssetBundles";
+	public static readonly string ENVIRONMENT_URL_DEFAULT_PTAH = Environment.GetEnvironmentVariable("SLOT_UPDATE_URL") ?? (isSpare() == true ?
+        "http://update.example/world/Andriod_Spare/AssetBundles" : "http://update.example/world/Andriod/AssetBundles");
 
 
     public static string URL_GOOGLE_LOG;

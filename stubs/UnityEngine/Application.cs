@@ -29,6 +29,9 @@ namespace UnityEngine
                 return p;
             }
         }
+        public static string identifier { get; set; } = "com.example.slotcasino";
+        /// <summary>Nothing is opened: the address is printed.</summary>
+        public static void OpenURL(string url) { Console.WriteLine("[application] open " + url); }
         public static void Quit() { quitRequested = true; Console.WriteLine("[application] quit"); }
 
         internal static void Logged(string text, string stack, LogType type)
