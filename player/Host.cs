@@ -19,6 +19,13 @@ namespace UnityHost
         public static Table table;
         public static int failures;
 
+        /// <summary>The update host is a setting: unless one is given, it is the shipped data/ folder.</summary>
+        static Host()
+        {
+            if (Environment.GetEnvironmentVariable("SLOT_UPDATE_URL") == null)
+                Environment.SetEnvironmentVariable("SLOT_UPDATE_URL", new Uri(Path.Combine(AppContext.BaseDirectory, "data")).AbsoluteUri);
+        }
+
         /// <summary>Starts the program as Unity's player would: a fresh loop, the table, then the start scene.</summary>
         public static void Start(string tableText = null)
         {
