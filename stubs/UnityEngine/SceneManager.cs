@@ -102,21 +102,33 @@ namespace UnityEngine.SceneManagement
             }
         }
 
+        /// <summary>Builds the new scene's objects first (no messages yet); an unknown scene leaves the loaded ones as they are.
+        /// Then the old scenes unload (Single mode) and the new objects wake.</summary>
         static void Load(string sceneName, LoadSceneMode mode)
         {
-            if (mode == LoadSceneMode.Single)
-                foreach (Scene.Data old in s_loaded.ToArray()) Unload(old);
             Scene.Data scene = NewScene(sceneName, true);
-            s_loaded.Add(scene);
-            Scene oldActive = GetActiveScene();
-            if (mode == LoadSceneMode.Single || s_active == null || !s_active.loaded) s_active = scene;
             Scene.Data was = s_creation;
             s_creation = scene;
             Loop.BeginBuild();
-            bool known;
+            bool known = false;
             try { known = Loop.sceneBuilder != null && Loop.sceneBuilder(sceneName); }
-            finally { s_creation = was; Loop.EndBuild(); }
-            if (!known) Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
+            finally
+            {
+                s_creation = was;
+                if (!known)
+                {
+                    foreach (GameObject go in scene.roots.ToArray()) go.DestroyNow();
+                    Loop.EndBuild();
+                    Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings.");
+                }
+            }
+            if (!known) return;
+            if (mode == LoadSceneMode.Single)
+                foreach (Scene.Data old in s_loaded.ToArray()) Unload(old);
+            s_loaded.Add(scene);
+            Scene oldActive = GetActiveScene();
+            if (mode == LoadSceneMode.Single || s_active == null || !s_active.loaded) s_active = scene;
+            Loop.EndBuild();
             Time.LevelLoaded();
             Console.WriteLine("[scene] " + sceneName + " loaded");
             if (s_active == scene) activeSceneChanged?.Invoke(oldActive, new Scene(scene));

@@ -38,6 +38,12 @@ public class XMain : MonoBehaviour
         setGameFrameRate();
     }
 
+    /// <summary>開始: 下載版本清單與必要檔案, 完成後進入登入場景</summary>
+    void Start()
+    {
+        Utility.CDownloadFileManager.getInstance().runDownloadVerList();
+    }
+
     void OnDestroy()
     {
         if (m_instance == this)
