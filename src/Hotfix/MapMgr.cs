@@ -366,7 +366,7 @@ namespace LobbyMap
 
             m_eLevelType = eLevelType;
             m_eCurrentLevelStatus = eCurrentLevelStatus;
-            m_GameUnitType = eLevelType == ELevelType.GameLevel ? (int)eGameUnitType.NORMAL : (int)eGameUnitType.MiMiLeVEL;
+            m_GameUnitType = eLevelType == ELevelType.GENERAL ? (int)eGameUnitType.NORMAL : (int)eGameUnitType.MiMiLeVEL;
 
             int iCurrentGameID = index;
             int iGameRoomIndex = -1;

@@ -95,7 +95,7 @@ namespace Lobby
             DontDestroyOnLoad(data.m_result);
 
             GuideMgr guider = m_goGuider.GetComponent<GuideMgr>();
-            int iCourseIndex = CGameMgr._instacne._playerMgr._iNoviceGuideLevel;
+            int iCourseIndex = (int)CGameMgr._instacne._playerMgr._iNoviceGuideLevel;
             if (iCourseIndex == 1)
             {
                 iCourseIndex = 0;    //concat with preguidercanvas'guider course

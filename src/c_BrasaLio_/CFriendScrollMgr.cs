@@ -180,13 +180,13 @@ namespace Lobby
 
         private void onClickGift(CFriendsItem scrollItem)
         {
-            CPublicSoundPlayMgr.playSound(Common.CPublicSoundPlayMgr.E_PUBLIC_SOUND.CLICK_BUTTON);
+            CPublicSoundPlayMgr.playSound(CPublicSoundPlayMgr.E_PUBLIC_SOUND.CLICK_BUTTON);
             onSendGiftToFriend(scrollItem.gameObject);
         }
 
         public void onClickFriend(CFriendsItem scrollItem)
         {
-            CPublicSoundPlayMgr.playSound(Common.CPublicSoundPlayMgr.E_PUBLIC_SOUND.CLICK_BUTTON);
+            CPublicSoundPlayMgr.playSound(CPublicSoundPlayMgr.E_PUBLIC_SOUND.CLICK_BUTTON);
             COtherPlayerData.Show(scrollItem.m_friendItemInfo.m_friendInfo._sID, null);
         }
 

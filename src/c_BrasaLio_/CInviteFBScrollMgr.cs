@@ -183,7 +183,7 @@ namespace Lobby
 
             if(bSelect != m_listData[iIndex].m_bSelected)
             {
-                CPublicSoundPlayMgr.playSound(Common.CPublicSoundPlayMgr.E_PUBLIC_SOUND.CLICK_BUTTON);
+                CPublicSoundPlayMgr.playSound(CPublicSoundPlayMgr.E_PUBLIC_SOUND.CLICK_BUTTON);
             }
             m_listData[iIndex].m_bSelected = bSelect;
         }

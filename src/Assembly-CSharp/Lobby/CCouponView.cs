@@ -29,7 +29,7 @@ namespace Lobby
             this.reset();
             switch (CCouponMgr._instance.m_eStatus)
             {
-                case CCouponMgr.E_STATUS.NONE:
+                case CCouponMgr.E_STATUS.NOTHING:
                     break;
 
                 case CCouponMgr.E_STATUS.STANDBY_REV_COUPON:
@@ -83,7 +83,7 @@ namespace Lobby
 
         public static void openCoupon()
         {
-            if ((CCouponMgr._instance.m_eStatus != CCouponMgr.E_STATUS.NONE) && (CCouponMgr._instance.m_eStatus != CCouponMgr.E_STATUS.COUPON_NOUSED))
+            if ((CCouponMgr._instance.m_eStatus != CCouponMgr.E_STATUS.NOTHING) && (CCouponMgr._instance.m_eStatus != CCouponMgr.E_STATUS.COUPON_NOUSED))
             {
                 if (null == m_coupoin)
                 {

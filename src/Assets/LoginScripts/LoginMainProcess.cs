@@ -59,7 +59,7 @@ namespace Login
             m_btnGuest.onClick.AddListener(() => onBtnClick(m_btnGuest.gameObject));
             m_btnFb.onClick.AddListener(() => onBtnClick(m_btnFb.gameObject));
 
-            if (CGameMgr._instacne._sysSettingMgr.eAutoLogin != CSysSettingsMgr.EAutoLogin.NULL)
+            if (CGameMgr._instacne._sysSettingMgr.eAutoLogin != CSysSettingsMgr.EAutoLogin.NOT)
             {
                 if (CGameMgr._instacne._sysSettingMgr.eAutoLogin == CSysSettingsMgr.EAutoLogin.AUTO_FB)
                 {

@@ -1075,7 +1075,7 @@ namespace LobbyMap
             _BuildingsManager.InitCurrentLogo(_iCurrentMapIndex);
             _SectorMap.SetMapPageEnable(_MapData.m_iNumOfOpenedMapPages+1, false);
             
-			yield return _SectorMap.ShowCurrentMap(_iCurrentMapIndex);
+			yield return _SectorMap.ShowCurrentMap(_iCurrentMapIndex, m_iRightSideIndex);
            
             ResetAllBtns();
 			if (_MapInfoMgr.m_bOpenNewMapAnimation)
@@ -1096,7 +1096,7 @@ namespace LobbyMap
         }
         private IEnumerator _RefreshCurrentMapMaterial()
         {
-			yield return _SectorMap.ShowFrontMap(_iCurrentMapIndex);
+			yield return _SectorMap.ShowCurrentMap(_iCurrentMapIndex, m_iRightSideIndex);
         }
 
         private void OnDestroy()

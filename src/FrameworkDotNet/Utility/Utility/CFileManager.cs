@@ -49,6 +49,12 @@ namespace Utility
             CIO.WriteFile(bAppend, sContent, sFileName, GetDefaultPath(), ref sError);
         }
 
+        /// <summary>寫入下載的檔案內容(指定路徑下)</summary>
+        public void WriteOrdinary(byte[] byteData, string sFileName, string sPath, ref string sError)
+        {
+            CIO.WriteFile(byteData, sFileName, sPath, ref sError);
+        }
+
         /// <summary>寫入測試用文字檔(測試資料夾下)</summary>
         public void WriteOrdinaryTestFile(bool bAppend, string sContent, string sFileName)
         {
@@ -71,6 +77,20 @@ namespace Utility
             string sData = string.Empty;
             if (CIO.IsFileExists(sFileName, GetDefaultPath()))
                 sData = CDES.DecryptDES(CIO.ReadFile(sFileName, GetDefaultPath()));
+            else
+                sError = "file not found: " + sFileName;
+
+            if (null != onReadComplete)
+                onReadComplete(sData, sFileName, sError);
+        }
+
+        /// <summary>讀取根目錄下的一般文字檔</summary>
+        public void ReadOrdinary(string sFileName, OnReadComplete onReadComplete)
+        {
+            string sError = string.Empty;
+            string sData = string.Empty;
+            if (CIO.IsFileExists(sFileName, GetDefaultPath()))
+                sData = CIO.ReadFile(sFileName, GetDefaultPath());
             else
                 sError = "file not found: " + sFileName;
 

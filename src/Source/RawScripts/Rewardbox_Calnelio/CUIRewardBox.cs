@@ -215,18 +215,18 @@ public class CUIRewardBox : CGenerallyDialogView
         UIRewardBox.ERewardType eItemType = UIRewardBox.ERewardType.WORLD_MONEY;
         switch (_iItemType)
         {
-            case (int)ITEMS.ElectronicMoney:
+            case (int)Mission.EItemType.COIN:
                 {
                     //通俗说,就是钞票
                     eItemType = UIRewardBox.ERewardType.WORLD_MONEY;
                     break;
                 }
-            case (int)ITEMS.TenDollarMoney:
+            case (int)Mission.EItemType.DIAMOND:
                 {
                     eItemType = UIRewardBox.ERewardType.DIAMOND;
                     break;
                 }
-            case (int)ITEMS.Coupon:
+            case (int)Mission.EItemType.LOTTERY_TICKET:
                 {
                     eItemType = UIRewardBox.ERewardType.LOTTERY_TICKET;
                     break;

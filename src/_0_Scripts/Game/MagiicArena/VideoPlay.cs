@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Utility;
-using Utility.Action;
 using System;
 using Utility.Data;
 

@@ -519,7 +519,7 @@ namespace LobbyMap
             MapObjectsData mapObjectsData = null;
 
             // level
-            if (type == EMapObjectType.STAGE)
+            if (type == EMapObjectType.LEVEL_BTN)
             {
                 mapObjectsData = _MapLevelsDB.GetLevelData(mapIndex, index);
             }
@@ -682,7 +682,7 @@ namespace LobbyMap
                 return eGameLevelStatus.OPEN;
             }
 
-            if (eLevelState == ELevelState.UNLOCK)
+            if (eLevelState == ELevelState.LOCK)
             {
                 //Special Game
                 if (currentLevel._LevelType == ELevelType.SPECIAL)

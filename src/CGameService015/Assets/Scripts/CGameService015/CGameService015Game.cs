@@ -3,7 +3,6 @@ using ISlot;
 using Public;
 using Utility.Data;
 
-using UILoading = Utility.UILoading;
 using ADataConverterPackage_GameObject_GameObject = Utility.Data.ADataConverterPackage<UnityEngine.GameObject, UnityEngine.GameObject>;
 using AData_GameObject_GameObject = Utility.Data.ADataConverterPackage<UnityEngine.GameObject, UnityEngine.GameObject>.Data;
 

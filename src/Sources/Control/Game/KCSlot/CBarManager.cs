@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameService014.Public;
 using UnityEngine;
 
 namespace GameService014

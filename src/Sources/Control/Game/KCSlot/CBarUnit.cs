@@ -1,4 +1,3 @@
-using GameService014.Public;
 using UnityEngine;
 
 namespace GameService014

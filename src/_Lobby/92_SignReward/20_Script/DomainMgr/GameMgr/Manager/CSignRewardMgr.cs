@@ -54,7 +54,7 @@ public class CSignRewardMgr
     else
     {
       string strError = "revSignReward error:" + CArrays.ToString(bt.ToArray());
-      MainService.sendScoreErrorToGoogle(strError);
+      MainService.sendScoreErrorToGoogle(strError, "");
     }
   }
 
