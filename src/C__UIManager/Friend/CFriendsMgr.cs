@@ -312,7 +312,7 @@ public class CFriendsMgr
                 {
                     case 1: info._byteOnlineStatus = bt.readUnsignedByte(); break;
                     case 2: info.m_strBase.m_iDiamond = bt.readUInt(4); break;
-                    case 3: info.m_strBase.m_iDiamond = bt.readUInt(4); break;
+                    case 3: info.m_strBase.m_iMoney = bt.readUInt(4); break;
                     case 4: info._iLevel = bt.readUInt(4); break;
                     case 5: info._byteGameMachine = bt.readUnsignedByte(); break;
                     case 6: info.m_strBase.m_ushortLV = (ushort)bt.readUInt(2); break;
