@@ -1,0 +1,69 @@
+using UnityEngine;
+using UITools;
+
+namespace LobbyMap
+{
+    /// <summary>
+    /// 任務對話框旁的好友關卡排行：排行人數與自己的分數
+    /// </summary>
+    public class Mission_Ranking : AbstractDialog
+    {
+        public Sprite[] m_spriteFirendState;        // 好友狀態圖(在線、自己)
+
+        [SerializeField] private UIModifiedCharGenerator m_txtTotalRank;
+        [SerializeField] private UIModifiedCharGenerator m_txtScore;
+
+        public class CFriendData
+        {
+            public Sprite spriteHead = null;
+        }
+
+        // 跟在任務對話框上一層開啟
+        public void OpenDlg(EPriority ePriority, int iLayer)
+        {
+            _ePriority = ePriority;
+            _iLayer = iLayer;
+            _bOpened = true;
+            gameObject.SetActive(true);
+        }
+
+        public void CloseDlg()
+        {
+            _bOpened = false;
+            gameObject.SetActive(false);
+        }
+
+        // 好友排行資料：排行人數與自己在此關的分數
+        public void ShowRanking(LobbyMessagePackage msg)
+        {
+            m_txtTotalRank.ShowWords(msg.m_iCurrnetWork.ToString());
+            m_txtScore.ShowWords(ConvertScoreToString(msg.m_lLimitedTime));
+        }
+
+        public string ConvertScoreToString(long lScore)
+        {
+            return lScore.ToString("N0");
+        }
+
+        #region IDialog
+        public override void load()
+        {
+        }
+
+        public override void run()
+        {
+            OpenDlg(_ePriority, _iLayer);
+        }
+
+        public override void close()
+        {
+            CloseDlg();
+        }
+
+        public override void destroyImmediate()
+        {
+            CloseDlg();
+        }
+        #endregion
+    }
+}
