@@ -5,28 +5,8 @@ using Xunit;
 
 public class DialogTests
 {
-    // The start scene's root XMain with its loading prefab, the message box bundle and two dialog bundles (general dialog views).
+    // Two dialog bundles (general dialog views), beside the program's own table (XMain, its loading screen, the message box).
     const string Table =
-        "start Main\n" +
-        "scene Main\n" +
-        "XMain XMain(m_prefLoading=prefab:preUILoading)\n" +
-        "prefab preUILoading\n" +
-        "UILoading Canvas UILoading(m_prefabeGeneral=prefab:preLoadingGeneral; m_prefabeSimple=prefab:preLoadingSimple; m_prefabeSchdule=prefab:preLoadingSchedule)\n" +
-        "prefab preLoadingGeneral\n" +
-        "LoadingGeneral LoadingGeneral\n" +
-        "prefab preLoadingSimple\n" +
-        "LoadingSimple LoadingGeneral\n" +
-        "prefab preLoadingSchedule\n" +
-        "LoadingSchedule LoadingSchedule\n" +
-        "bundle preUIMsgBox\n" +
-        "UIMsgBox Canvas UIMsgBox(m_moveBody=@UIMsgBox/Body; m_textTitle=@UIMsgBox/Body/Title; m_textMessage=@UIMsgBox/Body/Message; m_btnOK=@UIMsgBox/Body/BtnOK; m_btnCancel=@UIMsgBox/Body/BtnCancel; m_textOK=@UIMsgBox/Body/BtnOK/Label; m_textCancel=@UIMsgBox/Body/BtnCancel/Label; m_arySpriteButton=[2])\n" +
-        "  Body\n" +
-        "    Title Text\n" +
-        "    Message Text\n" +
-        "    BtnOK Image Button(targetGraphic=@UIMsgBox/Body/BtnOK)\n" +
-        "      Label Text(text=\"OK\")\n" +
-        "    BtnCancel Image Button(targetGraphic=@UIMsgBox/Body/BtnCancel)\n" +
-        "      Label Text(text=\"Cancel\")\n" +
         "bundle preDlgLow\n" +
         "preDlgLow CGenerallyDialogView(m_moveBody=@preDlgLow/Body; m_btnClose=@preDlgLow/Body/BtnClose)\n" +
         "  Body\n" +
@@ -41,7 +21,7 @@ public class DialogTests
     [Fact]
     public void MessageBoxOpensThroughTheDialogQueueAndItsButtonsRunTheirActions()
     {
-        Host.Start(Table);
+        Setup.Boot(Table);
         DialogMgr.DoDestroy();
         int ok = 0, cancel = 0;
         UIMsgBox.Show("Leave the game?", "Exit", () => ok++, () => cancel++, UIMsgBox.EMsgBoxType.MsgBoxType_OkCancel, UIMsgBox.EButtonSprite.OK, UIMsgBox.EButtonSprite.CANCEL, "Yes");
@@ -82,7 +62,7 @@ public class DialogTests
     [Fact]
     public void BundleDialogsOpenHighestPriorityFirstInTheirSceneAndTheNextWhenOneCloses()
     {
-        Host.Start(Table);
+        Setup.Boot(Table);
         DialogMgr.DoDestroy();
         DialogMgr.StartChangingScene(EExcutedScene.LOBBYMAP);
         DialogMgr.FinishChangingScene();

@@ -8,6 +8,16 @@ using System.Runtime.CompilerServices;
 
 static class Setup
 {
+    /// <summary>The program's own table (player/scenes.txt), with a test's extra entries after it.</summary>
+    public static string Table(string extra = "") { return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenes.txt")) + "\n" + extra; }
+
+    /// <summary>Starts the program as the player does and runs the loop until the boot download reaches the login scene.</summary>
+    public static void Boot(string extra = "")
+    {
+        UnityHost.Host.Start(Table(extra));
+        UnityEngine.Loop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "preLogin", 20f);
+    }
+
     [ModuleInitializer]
     internal static void Init()
     {

@@ -51,3 +51,4 @@ namespace UITools.Coin { internal static class NamespaceMarker { } }
 namespace USingleton { internal static class NamespaceMarker { } }
 namespace WillKeepToRest { internal static class NamespaceMarker { } }
 namespace Wheel { internal static class NamespaceMarker { } }
+namespace Public.PacketAPI.LobbyMap { internal static class NamespaceMarker { } }

@@ -31,6 +31,8 @@ namespace ReadFile
             if (sArrData.Length == 2)
             {
                 this.m_iListSystemId.Clear();
+                this.m_iListCanUsePosition.Clear();
+                this.m_iPreviousPosition = -1;
                 string[] strArray = sArrData[1].Split(new char[] {','});
                 int result = 0;
                 for (int i = 0; i < strArray.Length; i++)

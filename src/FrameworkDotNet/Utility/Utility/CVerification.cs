@@ -105,10 +105,10 @@ namespace Utility
             return true;
         }
 
-        /// <summary>剛下載的檔案: 與清單相符才留下, 不符的刪除(拒絕使用)</summary>
+        /// <summary>剛下載的檔案: 清單列出的要與清單相符才留下, 不符的刪除(拒絕使用)</summary>
         public void addVerificationLocalData(string sFileName, string sFileSavePath)
         {
-            if (isVerificationHashOk(sFileName, sFileSavePath))
+            if (!m_listData.Exists(item => item.sFileName == sFileName) || isVerificationHashOk(sFileName, sFileSavePath))
                 return;
 
             Debug.LogError("[CVerification] " + sFileName + " does not match the version list: refused");
