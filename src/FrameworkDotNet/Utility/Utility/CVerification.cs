@@ -45,6 +45,7 @@ namespace Utility
         public void onInitVersionList(string sContext, string sFileName)
         {
             m_listData.Clear();
+            m_setVerifiedLocal.Clear();
             m_fListVersion = 0f;
 
             foreach (string sLine in (sContext ?? string.Empty).Replace("\r", string.Empty).Split('\n'))
