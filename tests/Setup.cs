@@ -14,6 +14,9 @@ static class Setup
     /// <summary>Starts the program as the player does and runs the loop until the boot download reaches the login scene.</summary>
     public static void Boot(string extra = "")
     {
+        // a new process: the boot download's singleton starts again from the first file (within one process it goes on
+        // from where it stopped, for its retries)
+        typeof(Utility.CDownloadFileManager).GetField("m_downloadFileMgr", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
         UnityHost.Host.Start(Table(extra));
         UnityEngine.Loop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "preLogin", 20f);
     }

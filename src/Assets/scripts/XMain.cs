@@ -34,6 +34,8 @@ public class XMain : MonoBehaviour
     void Awake()
     {
         m_instance = this;
+        _bConnectToServer = false;
+        _sTerminatedAckMsg = string.Empty;
         DontDestroyOnLoad(gameObject);
         setGameFrameRate();
     }
