@@ -65,6 +65,10 @@ public class LoginTests
         Assert.True(Lobby.Lobby.isLobbyRealy());
         Assert.Equal("Guest", CGameMgr._instacne._playerMgr._sNickName);
         Assert.Equal(5000u, CGameMgr._instacne._playerMgr._iMoney);
+        Host.Execute("push 0a 01 02 03 u4:7777 02 u4:250");           // an update of two of the player's values
+        Loop.Run(0.2f);
+        Assert.Equal(7777u, CGameMgr._instacne._playerMgr._iMoney);
+        Assert.Equal(250u, CGameMgr._instacne._playerMgr._iGamePoint);
 
         // the next start logs in by itself: the device file holds the id and token, the login goes straight to [1,0]
         Host.Start(Setup.Table());
