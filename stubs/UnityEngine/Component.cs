@@ -68,7 +68,6 @@ namespace UnityEngine
     {
         [NonSerialized] internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
 
-        public bool useGUILayout { get; set; } = true;
         public static void print(object message) { Debug.Log(message); }
 
         // ---- coroutines ----
@@ -95,7 +94,6 @@ namespace UnityEngine
             if (co != null) co.m_methodName = methodName;
             return co;
         }
-        [Obsolete] public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
         public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in m_coroutines.ToArray()) if (c.m_root == routine) c.Stop(); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
         public void StopCoroutine(string methodName) { foreach (Coroutine c in m_coroutines.ToArray()) if (c.m_methodName == methodName) c.Stop(); }

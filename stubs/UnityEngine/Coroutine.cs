@@ -124,7 +124,6 @@ namespace UnityEngine
         bool m_allow = true;
         public virtual bool isDone { get { return m_done; } }
         public float progress { get { return m_done ? 1f : m_progress; } }
-        public int priority { get; set; }
         public bool allowSceneActivation { get { return m_allow; } set { m_allow = value; } }
         public event Action<AsyncOperation> completed
         {

@@ -21,7 +21,6 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem) { }
         public bool used { get; private set; }
         public void Use() { used = true; }
-        public GameObject selectedObject { get; set; }
     }
 
     public class PointerEventData : BaseEventData
@@ -29,15 +28,10 @@ namespace UnityEngine.EventSystems
         public enum InputButton { Left = 0, Right = 1, Middle = 2 }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public Vector2 position { get; set; }
-        public Vector2 pressPosition { get; set; }
         public Vector2 delta { get; set; }
         public GameObject pointerPress { get; set; }
-        public GameObject pointerDrag { get; set; }
-        public GameObject pointerEnter { get; set; }
         public InputButton button { get; set; }
         public int clickCount { get; set; }
-        public int pointerId { get; set; }
-        public bool dragging { get; set; }
     }
 
     public static class ExecuteEvents
@@ -46,9 +40,6 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IPointerClickHandler> pointerClickHandler { get { return (h, d) => h.OnPointerClick((PointerEventData)d); } }
         public static EventFunction<IPointerDownHandler> pointerDownHandler { get { return (h, d) => h.OnPointerDown((PointerEventData)d); } }
         public static EventFunction<IPointerUpHandler> pointerUpHandler { get { return (h, d) => h.OnPointerUp((PointerEventData)d); } }
-        public static EventFunction<IBeginDragHandler> beginDragHandler { get { return (h, d) => h.OnBeginDrag((PointerEventData)d); } }
-        public static EventFunction<IDragHandler> dragHandler { get { return (h, d) => h.OnDrag((PointerEventData)d); } }
-        public static EventFunction<IEndDragHandler> endDragHandler { get { return (h, d) => h.OnEndDrag((PointerEventData)d); } }
         public static EventFunction<ISubmitHandler> submitHandler { get { return (h, d) => h.OnSubmit(d); } }
 
         /// <summary>Calls the handler on every active, enabled component of the object that has it; true when one did.</summary>

@@ -31,7 +31,6 @@ namespace UnityEngine
         public Transform transform { get { return (Transform)m_components[0]; } }
         public Scene scene { get { return new Scene(transform.root.gameObject.m_rootScene); } }
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public string tag { get { return m_tag; } set { m_tag = value; } }
         public bool CompareTag(string tag) { return m_tag == tag; }
 
@@ -173,9 +172,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindGameObjectsWithTag(tag).FirstOrDefault(); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return AllLoaded().Where(g => g.activeInHierarchy && g.m_tag == tag).ToArray(); }
 
         internal static IEnumerable<GameObject> AllLoaded()
         {

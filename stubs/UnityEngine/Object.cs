@@ -16,7 +16,6 @@ namespace UnityEngine
 
         public virtual string name { get { return m_name ?? ""; } set { m_name = value; } }
         public HideFlags hideFlags { get; set; }
-        public int GetInstanceID() { return m_id; }
         public override string ToString() { return name + " (" + GetType().FullName + ")"; }
         public override bool Equals(object other) { return ReferenceEquals(this, other) || (other == null && m_destroyed); }
         public override int GetHashCode() { return m_id; }
@@ -61,7 +60,6 @@ namespace UnityEngine
         }
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) obj.DestroyNow(); }
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
-        public static void DestroyObject(Object obj) { Destroy(obj); }
         internal virtual void DestroyNow() { m_destroyed = true; }
 
         public static void DontDestroyOnLoad(Object target)

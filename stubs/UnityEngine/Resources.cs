@@ -52,7 +52,6 @@ namespace UnityEngine
             return o != null && type.IsInstanceOfType(o) ? o : null;
         }
         public void Unload(bool unloadAllLoadedObjects) { s_loaded.Remove(this); m_destroyed = true; }
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (AssetBundle b in s_loaded.ToArray()) b.Unload(unloadAllObjects); }
     }
 
     public class ScriptableObject : Object

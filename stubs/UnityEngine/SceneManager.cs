@@ -22,14 +22,10 @@ namespace UnityEngine.SceneManagement
         internal Scene(Data data) { m_data = data; }
 
         public string name { get { return m_data == null ? null : m_data.name; } }
-        public string path { get { return m_data == null ? null : "Assets/Scenes/" + m_data.name + ".unity"; } }
-        public int buildIndex { get { return -1; } }
         public int handle { get { return m_data == null ? 0 : m_data.handle; } }
         public bool isLoaded { get { return m_data != null && m_data.loaded; } }
-        public int rootCount { get { return m_data == null ? 0 : m_data.roots.Count; } }
         public bool IsValid() { return m_data != null; }
         public GameObject[] GetRootGameObjects() { return m_data == null ? new GameObject[0] : m_data.roots.ToArray(); }
-        public void GetRootGameObjects(List<GameObject> roots) { roots.Clear(); roots.AddRange(GetRootGameObjects()); }
         public static bool operator ==(Scene a, Scene b) { return a.m_data == b.m_data; }
         public static bool operator !=(Scene a, Scene b) { return a.m_data != b.m_data; }
         public override bool Equals(object o) { return o is Scene s && s == this; }
@@ -54,17 +50,7 @@ namespace UnityEngine.SceneManagement
 
         public static int sceneCount { get { return s_loaded.Count; } }
         public static Scene GetActiveScene() { return new Scene(s_active); }
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (scene.m_data == null || !scene.m_data.loaded) return false;
-            Scene old = GetActiveScene();
-            s_active = scene.m_data;
-            activeSceneChanged?.Invoke(old, scene);
-            return true;
-        }
         public static Scene GetSceneAt(int index) { return new Scene(s_loaded[index]); }
-        public static Scene GetSceneByName(string name) { return new Scene(s_loaded.FirstOrDefault(s => s.name == name)); }
-        public static void MoveGameObjectToScene(GameObject go, Scene scene) { if (go.transform.m_parent == null) go.MoveToScene(scene.m_data); }
 
         /// <summary>Loads on the next frame's end, as Unity does.</summary>
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
@@ -72,15 +58,6 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int sceneBuildIndex) { Debug.LogError("Scene " + sceneBuildIndex + " couldn't be loaded: scenes load by name here"); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(sceneName, mode); }
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            AsyncOperation op = new AsyncOperation();
-            Scene.Data s = s_loaded.FirstOrDefault(d => d.name == sceneName);
-            if (s != null) Unload(s);
-            op.Complete();
-            return op;
-        }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { return UnloadSceneAsync(scene.name); }
 
         static AsyncOperation Queue(string sceneName, LoadSceneMode mode)
         {

@@ -16,7 +16,6 @@ namespace UnityEngine
         internal Quaternion m_localRotation = Quaternion.identity;
         internal Vector3 m_localScale = Vector3.one;
 
-        public bool hasChanged { get; set; }
 
         // ---- hierarchy ----
         public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
@@ -39,7 +38,6 @@ namespace UnityEngine
                 Vector3 ps = p == null ? Vector3.one : p.lossyScale;
                 m_localScale = new Vector3(Div(scale.x, ps.x), Div(scale.y, ps.y), Div(scale.z, ps.z));
             }
-            hasChanged = true;
             if (!m_destroyed) Lifecycle.Refresh(go);
         }
         static float Div(float a, float b) { return b == 0f ? a : a / b; }
@@ -48,8 +46,6 @@ namespace UnityEngine
         public int childCount { get { return m_children.Count; } }
         public Transform GetChild(int index) { return m_children[index]; }
         public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_parent) if (ReferenceEquals(t, p)) return true; return false; }
-        public void DetachChildren() { foreach (Transform c in m_children.ToArray()) c.SetParent(null); }
 
         /// <summary>A child by name or by a path of names ("a/b/c"), inactive ones included.</summary>
         public Transform Find(string n)
@@ -66,7 +62,6 @@ namespace UnityEngine
             }
             return t;
         }
-        [Obsolete] public Transform FindChild(string n) { return Find(n); }
 
         public int GetSiblingIndex() { return m_parent != null ? m_parent.m_children.IndexOf(this) : m_gameObject.m_rootScene.roots.IndexOf(m_gameObject); }
         public void SetSiblingIndex(int index)
@@ -77,12 +72,11 @@ namespace UnityEngine
             list.Insert(Math.Max(0, Math.Min(index, list.Count)), this);
         }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
-        public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 
         // ---- local values ----
-        public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; hasChanged = true; } }
-        public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; hasChanged = true; } }
-        public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; hasChanged = true; } }
+        public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
+        public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
+        public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
         public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
         // ---- world values ----
@@ -102,17 +96,13 @@ namespace UnityEngine
         public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 right { get { return rotation * Vector3.right; } }
 
-        public void SetPositionAndRotation(Vector3 pos, Quaternion rot) { position = pos; rotation = rot; }
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
-        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 s = lossyScale, v = Quaternion.Inverse(rotation) * (p - position);
             return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
         }
-        public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
         public Vector3 TransformVector(Vector3 v) { return rotation * Vector3.Scale(lossyScale, v); }
 
         public void Translate(Vector3 t) { Translate(t, Space.Self); }
@@ -135,15 +125,6 @@ namespace UnityEngine
             if (relativeTo == Space.Self) localRotation = m_localRotation * q;
             else rotation = q * rotation;
         }
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-        public void LookAt(Transform target) { LookAt(target.position); }
-        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp) { Vector3 d = worldPosition - position; if (d != Vector3.zero) rotation = Quaternion.LookRotation(d, worldUp); }
     }
 
     public sealed class RectTransform : Transform
@@ -219,13 +200,11 @@ namespace UnityEngine
             anchoredPosition = ap;
         }
         public void GetWorldCorners(Vector3[] corners) { GetCorners(corners, true); }
-        public void GetLocalCorners(Vector3[] corners) { GetCorners(corners, false); }
         void GetCorners(Vector3[] corners, bool world)
         {
             Rect r = rect;
             Vector3[] local = { new Vector3(r.xMin, r.yMin), new Vector3(r.xMin, r.yMax), new Vector3(r.xMax, r.yMax), new Vector3(r.xMax, r.yMin) };
             for (int i = 0; i < 4 && i < corners.Length; i++) corners[i] = world ? TransformPoint(local[i]) : local[i];
         }
-        public void ForceUpdateRectTransforms() { }
     }
 }

@@ -11,7 +11,6 @@ namespace UnityEngine.Events
         protected void Add(Delegate d) { if (d != null) Calls.Add(d); }
         protected void Remove(Delegate d) { Calls.Remove(d); }
         public void RemoveAllListeners() { Calls.Clear(); }
-        public int GetPersistentEventCount() { return 0; }
         internal List<Delegate> Calls { get { return m_calls ?? (m_calls = new List<Delegate>()); } }
         protected Delegate[] Snapshot() { return Calls.ToArray(); }
     }
