@@ -137,13 +137,31 @@ namespace UnityHost
             if (c == null) throw new ArgumentException("no " + w[1].Substring(0, dot) + " at " + w[0]);
             string[] args = w.Skip(2).ToArray();
             MethodInfo m = null;
+            object[] values = null;
             for (System.Type t = c.GetType(); t != null && m == null; t = t.BaseType)
-                m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .FirstOrDefault(x => x.Name == w[1].Substring(dot + 1) && x.GetParameters().Length == args.Length);
-            if (m == null) throw new ArgumentException(c.GetType().Name + " has no method " + w[1].Substring(dot + 1) + " taking " + args.Length);
-            object[] values = m.GetParameters().Select((p, i) => p.ParameterType.IsEnum ? Enum.Parse(p.ParameterType, args[i])
-                : Convert.ChangeType(args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+                foreach (MethodInfo x in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (x.Name != w[1].Substring(dot + 1) || x.GetParameters().Length != args.Length) continue;
+                    try { values = x.GetParameters().Select((p, i) => Argument(args[i], p.ParameterType)).ToArray(); m = x; break; }
+                    catch (Exception e) when (e is InvalidCastException || e is FormatException || e is ArgumentException) { }
+                }
+            if (m == null) throw new ArgumentException(c.GetType().Name + " has no method " + w[1].Substring(dot + 1) + " taking " + string.Join(" ", args));
             m.Invoke(c, values);
+        }
+
+        /// <summary>An argument of a called method: an enum name, a pointer event, or a number, bool or text.</summary>
+        static object Argument(string arg, System.Type type)
+        {
+            if (type.IsEnum) return Enum.Parse(type, arg);
+            if (type == typeof(PointerEventData)) return Pointer(arg);
+            return Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>A pointer event for a drag handler: "DX,DY" is its delta.</summary>
+        static PointerEventData Pointer(string arg)
+        {
+            float[] d = arg.Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
+            return new PointerEventData(EventSystem.current) { button = PointerEventData.InputButton.Left, delta = new Vector2(d[0], d[1]) };
         }
 
         /// <summary>Prints the objects: a "-" for an inactive one, components, and the values a tester looks at.</summary>
@@ -165,6 +183,7 @@ namespace UnityHost
                 if (c is Text text) sb.Append(" text=\"").Append(text.text.Replace("\n", "\\n")).Append('"');
                 else if (c is InputField input) sb.Append(" input=\"").Append(input.text).Append('"');
                 else if (c is Toggle toggle) sb.Append(" isOn=").Append(toggle.isOn);
+                else if (c is UITools.UICharGenerator chars) sb.Append(" words=\"").Append(chars.sWork).Append('"');
                 else if (c is Image image && image.type == Image.Type.Filled) sb.Append(" fill=").Append(image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
                 if (c is Selectable s && !s.interactable) sb.Append(" (not interactable)");
                 if (c is Behaviour b && !b.enabled) sb.Append(" (" + c.GetType().Name + " disabled)");

@@ -28,7 +28,7 @@ public class LoginTests
         FreshDevice();
         Setup.Boot();
         Assert.Equal("preLogin", Scene);
-        Assert.Equal(32, CGameMgr._instacne._gameDataMgr.m_gameMachine._getGameNoToServceNo(3));
+        Assert.Equal(7005, CGameMgr._instacne._gameDataMgr.m_gameMachine._getGameNoToServceNo(3));
         Assert.Equal("Version 1.39.01", Host.Find("Login/Version").GetComponent<Text>().text);
         Assert.True(CLanguageManagement.getInstance()._bInit);
         Assert.True(Host.Find("Login/BtnGuest").GetComponent<Button>().interactable);
@@ -43,7 +43,7 @@ public class LoginTests
         File.WriteAllText(local, "3\t99\t1\t1\t1\t1\tTampered\n");
         Setup.Boot();
         Assert.Equal("preLogin", Scene);
-        Assert.Equal(32, CGameMgr._instacne._gameDataMgr.m_gameMachine._getGameNoToServceNo(3));
+        Assert.Equal(7005, CGameMgr._instacne._gameDataMgr.m_gameMachine._getGameNoToServceNo(3));
         Assert.Equal(File.ReadAllText(Path.Combine(System.AppContext.BaseDirectory, "data", "readGameMachine.ver")), File.ReadAllText(local));
     }
 

@@ -159,9 +159,10 @@ public class XMain : MonoBehaviour
     #endregion
 
     #region 場景
-    /// <summary>顯示 Loading 後切換場景</summary>
+    /// <summary>顯示 Loading 後切換場景(對話框改到新場景: 登入、大廳地圖或遊戲)</summary>
     public void loadSceneWithLoading(string sSceneName, int iGameNo = 0)
     {
+        DialogMgr.StartChangingScene(sSceneName == "preLogin" ? EExcutedScene.LOGIN : sSceneName == "preLobby" ? EExcutedScene.LOBBYMAP : EExcutedScene.GAME);
         _disView = false;
         UILoading.Show();
         StartCoroutine(loadScene(sSceneName));

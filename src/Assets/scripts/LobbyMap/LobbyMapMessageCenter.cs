@@ -118,6 +118,12 @@ namespace LobbyMap
                 case eCommandType.ENTER_GAME:       // 查詢關卡任務資料
                     Send(CMD_STAGE, (byte)ELobbyMessageType.QUERY, iLevelIndex, string.Empty);
                     break;
+                case eCommandType.ACTIVITIES_NUMBER_STARS:     // 查詢一張小地圖(由此關開始)各關的星星數
+                    Send(CMD_STAGE, (byte)ELobbyMessageType.QUERY_STARS_NUMBER, iLevelIndex, string.Empty);
+                    break;
+                case eCommandType.SINGLE_GAME_WARD:            // 特殊關卡：詢問解鎖條件
+                    Send(CMD_STAGE, (byte)ELobbyMessageType.QUERY_UNLOCK, iLevelIndex, string.Empty);
+                    break;
             }
         }
 

@@ -443,7 +443,6 @@ namespace LobbyMap
 		/// 2011.04.15 關卡解鎖資料  解鎖成功命令behind 2bte index 為何，數量1 byte
 		private static void DiamondAndTicketFormat(ByteArray bt, int iStartPos)
 		{
-			iLevelIndex = bt.readUInt(2);
 			bt.position = iStartPos;   // 指定閱讀位元位置
 			iNumDiamonds = bt.readUInt(2);
 			iNumTargetTickets = bt.readUnsignedByte();

@@ -86,9 +86,9 @@ namespace LobbyMap
                         _MissionCanvas.SetEnoughTicket();
                     break;
 
-                case ELobbyMessageType.UNLOCK_SUCCESS:
+                case ELobbyMessageType.UNLOCK_SUCCESS:     // 特殊關卡的解鎖條件：星星、寶石、朋友門票
                     UILoading.Cancel();
-                    _MissionCanvas.Close(false);
+                    ShowUnlockMissionPage(iLevelIndex, CMessageLibrary.GetSystemMsg(9902), true, true, MapInfoMgr._iNumStarsOfCurrentMap, msg);
                     break;
 
                 case ELobbyMessageType.UNLOCK_FAILURE:     // 解鎖失敗的錯誤碼在第四個參數
@@ -97,6 +97,10 @@ namespace LobbyMap
 
                 case ELobbyMessageType.ENTER_GAME_FAILURE:
                     ShowFailure(msg.m_iErrorCode);
+                    break;
+
+                case ELobbyMessageType.MISSION_FAILURE:     // 在大廳時任務失敗(如時間到)
+                    UIMsgBox.Show(string.Format(CMessageLibrary.GetSystemMsg(1212), iLevelIndex), string.Empty);
                     break;
 
                 case ELobbyMessageType.QUERY_STARS_NUMBER_OF_SMALL_MAP:

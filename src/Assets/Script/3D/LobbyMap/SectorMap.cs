@@ -172,6 +172,7 @@ namespace LobbyMap
             m_Instance = this;
             InitMaterial();
             InitData();
+            SectorMapCreator._Instance.Create(gameObject);
         }
         public void InitMaterial()
         {

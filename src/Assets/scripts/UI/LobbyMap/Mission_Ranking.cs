@@ -4,7 +4,7 @@ using UITools;
 namespace LobbyMap
 {
     /// <summary>
-    /// 任務對話框旁的好友關卡排行：排行人數與自己的分數
+    /// 任務對話框旁的好友關卡排行：前三名(PersonalRecorder)、排行人數與自己的分數
     /// </summary>
     public class Mission_Ranking : AbstractDialog
     {
@@ -12,10 +12,13 @@ namespace LobbyMap
 
         [SerializeField] private UIModifiedCharGenerator m_txtTotalRank;
         [SerializeField] private UIModifiedCharGenerator m_txtScore;
+        [SerializeField] private PersonalRecorder[] m_aryRecorder = new PersonalRecorder[3];    // 前三名
+        [SerializeField] private UIScrolledTextMgr m_UIScrolledTextMgr;                         // 前三名的名字
 
         public class CFriendData
         {
             public Sprite spriteHead = null;
+            public Friend.CFriendInfo Info = null;
         }
 
         // 跟在任務對話框上一層開啟
@@ -36,6 +39,16 @@ namespace LobbyMap
         // 好友排行資料：排行人數與自己在此關的分數
         public void ShowRanking(LobbyMessagePackage msg)
         {
+            FriendRankData[] aryUsers = FriendRanksDataMgr._Instance._ExcellentUsers;
+            for (int i = 0; i < m_aryRecorder.Length && i < aryUsers.Length; i++)
+            {
+                bool bPlayer = aryUsers[i].m_sID == CGameMgr._instacne._playerMgr._sID;
+                Friend.CFriendInfo info;
+                if (!CGameMgr._instacne._friendsMgr.m_dictFriendsList.TryGetValue(aryUsers[i].m_sID, out info))
+                    info = new Friend.CFriendInfo();
+                aryUsers[i].m_sNickName = bPlayer ? CGameMgr._instacne._playerMgr._sNickName : info._sNickName;
+                m_aryRecorder[i].SetExcellentUsers(i, m_UIScrolledTextMgr, aryUsers[i], info, bPlayer);
+            }
             m_txtTotalRank.ShowWords(msg.m_iCurrnetWork.ToString());
             m_txtScore.ShowWords(ConvertScoreToString(msg.m_lLimitedTime));
         }
