@@ -11,21 +11,13 @@ public class LoginTests
 {
     const string PlayerInfo = "0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:100 u4:5000 u2:3 u2:0 u1:0 u2:2 u3:6 u2:1 u2:1 u1:0 u2:6 u1:0 u1:0";
 
-    /// <summary>A device that never played: no device file, no settings.</summary>
-    static void FreshDevice()
-    {
-        string dir = Application.persistentDataPath;
-        foreach (string f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories)) File.Delete(f);
-        PlayerPrefs.DeleteAll();
-    }
-
     static string Scene { get { return SceneManager.GetActiveScene().name; } }
     static string MessageShown { get { return Host.Find("XMain/UIMsgBox/Body/Message").GetComponent<Text>().text; } }
 
     [Fact]
     public void BootWithTheShippedDataReachesLoginWithTheTablesRead()
     {
-        FreshDevice();
+        Setup.FreshDevice();
         Setup.Boot();
         Assert.Equal("preLogin", Scene);
         Assert.Equal(7005, CGameMgr._instacne._gameDataMgr.m_gameMachine._getGameNoToServceNo(3));
@@ -37,7 +29,7 @@ public class LoginTests
     [Fact]
     public void ATamperedDownloadedFileIsRefusedAndTakenAgainFromTheHost()
     {
-        FreshDevice();
+        Setup.FreshDevice();
         string local = Path.Combine(CConfiguration.ENVIRONMENT_DEFAULT_SAVE_PATH, "readGameMachine.ver");
         Directory.CreateDirectory(Path.GetDirectoryName(local));
         File.WriteAllText(local, "3\t99\t1\t1\t1\t1\tTampered\n");
@@ -50,7 +42,7 @@ public class LoginTests
     [Fact]
     public void GuestLoginGetsAnIdReachesTheLobbyAndLogsInWithItNextTime()
     {
-        FreshDevice();
+        Setup.FreshDevice();
         Setup.Boot();
         Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
         Host.Execute("rule 01 00 => 01 00 01");
@@ -81,7 +73,7 @@ public class LoginTests
     [Fact]
     public void FacebookLoginWithAUserReachesTheLobbyAndWithoutOneStays()
     {
-        FreshDevice();
+        Setup.FreshDevice();
         Setup.Boot();
         Host.Execute("rule 01 01 => 01 01 01");
         Host.Click("Login/BtnFb");
@@ -102,7 +94,7 @@ public class LoginTests
     [Fact]
     public void ARefusedLoginShowsTheServersMessageAndOkGivesTheButtonsBack()
     {
-        FreshDevice();
+        Setup.FreshDevice();
         Setup.Boot();
         Host.Execute("rule 00 00 => 00 00 00 u3:3001");
         Host.Click("Login/BtnGuest");
@@ -117,7 +109,7 @@ public class LoginTests
     [Fact]
     public void AKickFromTheServerShowsItsMessageAndReturnsToLogin()
     {
-        FreshDevice();
+        Setup.FreshDevice();
         Setup.Boot();
         Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
         Host.Execute("rule 01 00 => 01 00 01");

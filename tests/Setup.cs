@@ -11,14 +11,22 @@ static class Setup
     /// <summary>The program's own table (player/scenes.txt), with a test's extra entries after it.</summary>
     public static string Table(string extra = "") { return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "scenes.txt")) + "\n" + extra; }
 
-    /// <summary>Starts the program as the player does and runs the loop until the boot download reaches the login scene.</summary>
-    public static void Boot(string extra = "")
+    /// <summary>Starts the program as the player does (with the table and a test's entries, or another table) and runs the loop
+    /// until the boot download reaches the login scene.</summary>
+    public static void Boot(string extra = "", string table = null)
     {
         // a new process: the boot download's singleton starts again from the first file (within one process it goes on
         // from where it stopped, for its retries)
         typeof(Utility.CDownloadFileManager).GetField("m_downloadFileMgr", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-        UnityHost.Host.Start(Table(extra));
+        UnityHost.Host.Start(table ?? Table(extra));
         UnityEngine.Loop.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "preLogin", 20f);
+    }
+
+    /// <summary>A device that never played: no device file, no settings.</summary>
+    public static void FreshDevice()
+    {
+        foreach (string f in Directory.GetFiles(UnityEngine.Application.persistentDataPath, "*", SearchOption.AllDirectories)) File.Delete(f);
+        UnityEngine.PlayerPrefs.DeleteAll();
     }
 
     [ModuleInitializer]
