@@ -207,6 +207,22 @@ public class MapTests
     }
 
     [Fact]
+    public void APassedLevelShowsItsStarsAndRewardThenTheNextLevelOpens()
+    {
+        EnterMap(3, 23);
+        Run("push 0b 05 u2:3 u1:2; fb 0c 02 u1:1 u1:1 u4:500 u3:0 \"\" u1:0; 0a 01 u1:1 u1:6 u2:4");   // pass, its reward, level 4
+        Assert.True(Active("Lobby/m_transEffect/AllStars/Star2"));
+        Loop.Run(2f);
+        Assert.Equal("500", Words("RewardBox/Page/Rewards/Money/Value"));
+        Assert.True(Active(Level(4) + "/State/Lock"));
+        Run("click RewardBox/Page/BtnCollect");                                   // the coins wash into the toolbar
+        Loop.Run(3f);
+        Assert.Equal("0a ff", Sent(0));
+        Assert.True(Active(Level(4) + "/State/Selected"));
+        Assert.Equal(2, StarsShown(3));
+    }
+
+    [Fact]
     public void AnUnlockedSpecialLevelOpensWithItsAnimation()
     {
         EnterMap(5, 12333);
