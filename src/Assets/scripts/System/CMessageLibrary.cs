@@ -18,6 +18,14 @@ public class CMessageLibrary
         TRANSLATION = 1,
     }
 
+    /// <summary>
+    /// 程式中以名稱取用的系統訊息號碼
+    /// </summary>
+    public enum ESystemMSG
+    {
+        GAMECONTROL_NOT_MONEY = 31,     // 錢不夠押注
+    }
+
 
     private CMessageLibrary() { }
     private static CMessageLibrary m_SystemMsg = null;

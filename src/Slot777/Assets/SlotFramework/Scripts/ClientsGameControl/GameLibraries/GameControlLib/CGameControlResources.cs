@@ -129,8 +129,8 @@ namespace Public
 
 		public static void setButtonSprite(Button _btn,
 										   Sprite _highlightedSprite,
-										   Sprite _pressedSprite,
-										   Sprite _disabledSprite)
+										   Sprite _pressedSprite = null,
+										   Sprite _disabledSprite = null)
 		{
 			if (null != _btn)
 			{
