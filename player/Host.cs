@@ -184,7 +184,11 @@ namespace UnityHost
                 else if (c is InputField input) sb.Append(" input=\"").Append(input.text).Append('"');
                 else if (c is Toggle toggle) sb.Append(" isOn=").Append(toggle.isOn);
                 else if (c is UITools.UICharGenerator chars) sb.Append(" words=\"").Append(chars.sWork).Append('"');
-                else if (c is Image image && image.type == Image.Type.Filled) sb.Append(" fill=").Append(image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
+                else if (c is Image image)
+                {
+                    if (image.sprite != null) sb.Append(" sprite=").Append(image.sprite.name);
+                    if (image.type == Image.Type.Filled) sb.Append(" fill=").Append(image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
+                }
                 if (c is Selectable s && !s.interactable) sb.Append(" (not interactable)");
                 if (c is Behaviour b && !b.enabled) sb.Append(" (" + c.GetType().Name + " disabled)");
             }

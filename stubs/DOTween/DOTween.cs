@@ -76,11 +76,12 @@ namespace DG.Tweening
             s_tweens.RemoveAll(t => !t.m_active);
         }
 
+        /// <summary>A tween's callback; as DOTween's safe mode does, an error inside it is logged as a warning and the tween goes on.</summary>
         internal static void Call(TweenCallback callback)
         {
             if (callback == null) return;
             try { callback(); }
-            catch (Exception e) { Debug.LogException(e); }
+            catch (Exception e) { Debug.LogWarning("DOTween safe mode: an error inside a tween callback was taken care of: " + e.GetType().Name + ": " + e.Message); }
         }
     }
 

@@ -13,7 +13,7 @@ namespace GameServer
 {
     public static class Server
     {
-        class Rule { public byte[] prefix; public List<byte[]> replies = new List<byte[]>(); public bool close; }
+        class Rule { public string kind; public bool open; public byte[] prefix; public List<byte[]> replies = new List<byte[]>(); public bool close; }
         static readonly List<Rule> s_rules = new List<Rule>();
         static readonly List<KeyValuePair<A.Connection, string>> s_open = new List<KeyValuePair<A.Connection, string>>();
         static readonly List<KeyValuePair<int, Action>> s_pending = new List<KeyValuePair<int, Action>>();
@@ -28,12 +28,15 @@ namespace GameServer
             s_hooked = false;
         }
 
-        /// <summary>A rule "PREFIX => REPLY [; REPLY ...] [; close]": later rules are tried first.</summary>
+        /// <summary>A rule "[game|lobby] PREFIX => REPLY [; REPLY ...] [; close]": later rules are tried first. A rule may name
+        /// the connection it answers on; its request "open" is the connection's opening (the library's login to the service).</summary>
         public static void AddRule(string line)
         {
             int arrow = line.IndexOf("=>", StringComparison.Ordinal);
             if (arrow < 0) throw new FormatException("a rule is REQUEST-PREFIX => REPLY");
-            Rule rule = new Rule { prefix = Parse(line.Substring(0, arrow)) };
+            string request = line.Substring(0, arrow).Trim(), kind = null;
+            if (request.StartsWith("game ") || request.StartsWith("lobby ")) { kind = request.Substring(0, request.IndexOf(' ')); request = request.Substring(kind.Length).Trim(); }
+            Rule rule = new Rule { kind = kind, open = request == "open", prefix = request == "open" ? new byte[0] : Parse(request) };
             foreach (string part in line.Substring(arrow + 2).Split(';').Select(p => p.Trim()).Where(p => p.Length > 0))
                 if (part == "close") rule.close = true; else rule.replies.Add(Parse(part));
             s_rules.Insert(0, rule);
@@ -54,7 +57,16 @@ namespace GameServer
             if (close) Later(() => to.close("closed by server"));
         }
 
-        internal static void Opened(A.Connection c) { s_open.Add(new KeyValuePair<A.Connection, string>(c, c is A.NetWork ? "game" : "lobby")); Hook(); }
+        internal static void Opened(A.Connection c)
+        {
+            string kind = c is A.NetWork ? "game" : "lobby";
+            s_open.Add(new KeyValuePair<A.Connection, string>(c, kind));
+            Hook();
+            Rule rule = s_rules.FirstOrDefault(r => r.open && (r.kind == null || r.kind == kind));
+            if (rule == null) return;
+            Console.WriteLine("[server] <- (" + kind + " connection opened)");
+            foreach (byte[] reply in rule.replies) Deliver(c, reply);
+        }
         /// <summary>A connection closed (by the client or the server): acknowledged on a later frame.</summary>
         internal static void Closed(A.Connection c, string reason)
         {
@@ -67,7 +79,8 @@ namespace GameServer
         {
             received.Add(data);
             Console.WriteLine("[server] <- " + Hex(data));
-            Rule rule = s_rules.FirstOrDefault(r => r.prefix.Length <= data.Length && r.prefix.SequenceEqual(data.Take(r.prefix.Length)));
+            string kind = s_open.FirstOrDefault(p => p.Key == from).Value;
+            Rule rule = s_rules.FirstOrDefault(r => !r.open && (r.kind == null || r.kind == kind) && r.prefix.Length <= data.Length && r.prefix.SequenceEqual(data.Take(r.prefix.Length)));
             if (rule == null) { Console.WriteLine("[server] no rule for it: no reply"); return; }
             foreach (byte[] reply in rule.replies) Deliver(from, reply);
             if (rule.close) Later(() => from.close("closed by server"));

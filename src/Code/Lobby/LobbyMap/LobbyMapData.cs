@@ -320,6 +320,7 @@ namespace LobbyMap
 				LobbyMapMessageCenter._Instance.Push(ELobbyMessageType.ENTER_GAME_SUCCESS, (int)iLevelIndex, -1, 0, iErrorCode);
 				//記錄當前關卡
 				MapInfoMgr._iCurrentMapStage = (int)iLevelIndex;
+				MapInfoMgr._Instance.AssignedMissionProgressByLevelIndex((int)iLevelIndex);
 				EditorModePrintLog(" 進入遊戲館  iLevelIndex:" + iLevelIndex);
 			}
 		}
