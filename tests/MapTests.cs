@@ -211,7 +211,7 @@ public class MapTests
     {
         EnterMap(3, 23);
         Run("push 0b 05 u2:3 u1:2; fb 0c 02 u1:1 u1:1 u4:500 u3:0 \"\" u1:0; 0a 01 u1:1 u1:6 u2:4");   // pass, its reward, level 4
-        Assert.True(Active("Lobby/m_transEffect/AllStars/Star2"));
+        Assert.True(Active("m_transEffect/AllStars/Star2"));
         Loop.Run(2f);
         Assert.Equal("500", Words("RewardBox/Page/Rewards/Money/Value"));
         Assert.True(Active(Level(4) + "/State/Lock"));
@@ -231,7 +231,7 @@ public class MapTests
         Run("click " + Level(6));
         Run("click " + Special + "BtnDiamonds");
         Run("click XMain/UIMsgBox/Body/BtnOK");
-        Assert.NotNull(Host.Find("Lobby/m_transEffect/NewLevel"));
+        Assert.NotNull(Host.Find("m_transEffect/NewLevel"));
         Assert.True(Active(Level(6) + "/State/Lock"));
         Loop.Run(3f);
         Assert.True(Active(Level(6) + "/State/Selected"));
@@ -251,7 +251,7 @@ public class MapTests
         Loop.Run(1f);
         Assert.Equal("1", System.Text.Encoding.Unicode.GetString(GameServer.Server.received[1], 5, 2));    // the login's version
         Assert.Null(Host.Find("LobbyMap"));
-        const string bar = "Lobby/Canvas/TestGameEntrance/Content/0/";
+        const string bar = "TestGameEntrance/Content/0/";
         Assert.Equal("Game002\nGameService004\n[Happy Cherry]", Text(bar + "Game2/Label"));
         Assert.False(Host.Find(bar + "Game3/Label").transform.parent.GetComponent<Button>().interactable);   // 7005 not running
         Host.Click(bar + "Game2");

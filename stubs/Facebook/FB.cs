@@ -99,11 +99,18 @@ namespace Facebook.Unity
             Loop.Schedule(0f, () => { Result r = Graph(query ?? ""); Deliver(() => callback?.Invoke(r)); });
         }
 
+        /// <summary>A post to the logged-in user's feed: it answers the new post's id ("USER_N"); without a user it is cancelled.</summary>
         public static void FeedShare(string toId, Uri link, string linkName, string linkCaption, string linkDescription, Uri picture, string mediaSource, FacebookDelegate<IShareResult> callback)
         {
             Need();
-            Loop.Schedule(0f, () => { Result r = Result.Cancel(); Deliver(() => callback?.Invoke(r)); });
+            Loop.Schedule(0f, () =>
+            {
+                AccessToken token = AccessToken.CurrentAccessToken;
+                Result r = token == null ? Result.Cancel() : new Result(null, new Dictionary<string, object> { { "postId", token.UserId + "_" + ++s_posts } });
+                Deliver(() => callback?.Invoke(r));
+            });
         }
+        static int s_posts;
 
         public static void AppRequest(string message, IEnumerable<string> to, IEnumerable<object> filters, IEnumerable<string> excludeIds, int? maxRecipients, string data, string title, FacebookDelegate<IAppRequestResult> callback)
         {
