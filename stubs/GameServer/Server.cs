@@ -24,6 +24,7 @@ namespace GameServer
         /// <summary>Clears the script and the connections (a fresh start).</summary>
         public static void Reset()
         {
+            foreach (var c in s_open) c.Key.Drop();   // a server started afresh holds no connection: the old ones are dead
             s_rules.Clear(); s_open.Clear(); s_pending.Clear(); received.Clear();
             s_hooked = false;
         }

@@ -36,6 +36,7 @@ namespace A
             GameServer.Server.Closed(this, reason);
         }
         internal void Acknowledge(string reason) { connected = false; distroiedACK(reason); }
+        internal void Drop() { connected = false; }
         public abstract void receive(byte[] data);
         public virtual void distroiedACK(string reason) { }
         public virtual void tick() { }

@@ -1,0 +1,234 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using UnityHost;
+using Xunit;
+
+// The game frame with GameService006, entered from the map as a player does: the bar, a round, its settling, the bet,
+// auto spin, free spins, the big win, the mission bar, the help, the bonus and the way home.
+public class GameTests
+{
+    const string Board = "0b 00 01 02 03 04 05 06 07 00 01 02 03 04 05 06";
+    const string Lose = "01 02 03 04 05 06 07 00 01 02 03 04 05 06 07";          // no line: 15 icons, rows of five
+    const string LineOfZeros = "01 02 03 04 05 00 00 00 01 02 03 04 05 06 07";   // the middle row starts 0 0 0
+
+    /// <summary>A guest logs in (money as given), taps level 1 (game 1, GameService006) and plays it; the game's opening is
+    /// answered with the game's login, then its board.</summary>
+    static void EnterGame(string opening = "09; " + Board, int money = 5000, int diamonds = 100, bool fb = false, string round = null)
+    {
+        Setup.FreshDevice();
+        Setup.Boot();
+        if (fb) Host.Execute("fbuser 1000123 EAAtoken");
+        Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
+        Host.Execute("rule 01 00 => 01 00 01");
+        Host.Execute("rule 0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:" + diamonds + " u4:" + money +
+                     " u2:3 u2:0 u1:0 u2:2 u3:23 u2:1 u2:1 u1:0 u2:6 u1:0 u1:0; 0d 02 03 u2:7006 u2:7004 u2:7005");
+        Host.Execute("rule 0b 01 00 01 => 0b 01 01 u2:1 u1:1 u3:50000 u3:1200 ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
+        Host.Execute("rule 0b 02 00 01 => 0b 02 01 u2:1");
+        Host.Execute("rule game open => " + opening);
+        if (round != null) Host.Execute("rule game 14 => " + round);
+        Host.Click("Login/BtnGuest");
+        Assert.True(Loop.RunUntil(() => LobbyMap.MapMgr._Instance != null && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
+        Host.Click("Level00");
+        Loop.Run(1f);
+        Host.Execute("call LobbyMap/MissionCanvas/Enter Mission_Enter.Play");
+        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "GameService006" && DialogMgr._eCurrentScene == EExcutedScene.GAME, 5f));
+        Loop.Run(0.5f);
+        GameServer.Server.received.Clear();
+    }
+
+    /// <summary>One round: the server's reply to the spin is [0x14, 1, final money(4), win(4), 15 icons]; runs until the
+    /// round's acknowledgement (110) is sent.</summary>
+    static void Spin(int finalMoney, int win, string icons)
+    {
+        Host.Execute("rule game 14 => 14 01 u4:" + finalMoney + " u4:" + win + " " + icons);
+        int sent = GameServer.Server.received.Count;
+        Host.Click("AllButton(Clone)/Spin");
+        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Skip(sent).Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 30f));
+    }
+
+    static uint Money { get { return CGameMgr._instacne._playerMgr._iMoney; } }
+    static string Words(string path) { return Host.Find(path).GetComponent<UITools.UICharGenerator>().sWork; }
+    static string Sent(int i) { return GameServer.Server.Hex(GameServer.Server.received[i]); }
+    static bool Interactable(string path) { return Host.Find(path).GetComponent<Button>().interactable; }
+    static string[] Shown()
+    {
+        return Object.FindObjectsOfType<GameService006.PlayUnit>().OrderBy(u => u.transform.parent.name).Select(u => u.GetComponent<Image>().sprite.name).ToArray();
+    }
+
+    [Fact]
+    public void TheGameOpensWithItsBoardTheBetAndTheMoney()
+    {
+        EnterGame();
+        Assert.Equal("Icon7", Host.Find("Game006Bar(Clone)/Cell07/0").GetComponent<Image>().sprite.name);
+        Assert.Equal("100", Words("TotalBet(Clone)/Bet"));                 // level 1's default bet
+        Assert.Equal("5,000", Words("LobbyToolbar/upBar/imageMoney/Money"));
+        Assert.True(Host.Find("LobbyToolbar/upBar/BtnHome").activeSelf);
+        Assert.Equal("Win 50,000 coins in this level.", Host.Find("TaskProgress(Clone)/Content").GetComponent<Text>().text);
+    }
+
+    [Theory]
+    [InlineData("01 02 03 04 05 00 00 00 01 02 03 04 05 06 07", "0:1100")]            // three 0s from the left of line 1
+    [InlineData("01 02 03 04 05 00 00 00 00 00 01 02 03 04 05", "0:11000")]           // five 0s: the top score
+    [InlineData("01 02 03 04 05 00 00 01 00 00 01 02 03 04 05", "")]                  // broken after two
+    [InlineData("03 03 03 04 05 06 07 00 01 02 05 06 07 00 01", "1:550")]             // line 2 (the top row): three 3s
+    [InlineData("08 02 03 04 08 06 07 00 01 02 05 06 08 00 01", "-1:110")]            // three scatters anywhere
+    [InlineData("01 02 03 04 05 09 09 09 01 02 03 04 05 06 07", "0:0 bonus")]         // three bonus icons on a line
+    public void TheLineCheckFindsLinesScattersAndTheBonus(string icons, string expected)
+    {
+        int[] board = icons.Split(' ').Select(x => int.Parse(x, System.Globalization.NumberStyles.HexNumber)).ToArray();
+        string found = null;
+        new GameService006.LineCheck().CheckData(board, 100, (lines, bonus) =>
+            found = string.Join(" ", lines.Select(l => l.iLine + ":" + l.iScore)) + (bonus ? " bonus" : ""));
+        Assert.Equal(expected, found);
+    }
+
+    [Fact]
+    public void ALosingAndAWinningRoundSettleIntoTheMoney()
+    {
+        EnterGame();
+        Spin(4900, 0, Lose);
+        Assert.Equal("14 01", Sent(0));                                    // the spin with bet / 90
+        Assert.Equal(new[] { "Icon1", "Icon2", "Icon3", "Icon4", "Icon5", "Icon6", "Icon7", "Icon0" }, Shown().Take(8));
+        Assert.Equal(4900u, Money);
+        Assert.Equal("4,900", Words("LobbyToolbar/upBar/imageMoney/Money"));
+
+        Spin(5900, 1100, LineOfZeros);                                      // 0 0 0 on line 1: 100 x (100 / 9)
+        Assert.Equal(5900u, Money);
+        Assert.Equal("1,100", Words("WinEffect/Money"));
+        Assert.Equal("0", Words("Win(Clone)/Money"));                       // the win washed into the money
+        Assert.Equal("6e", Sent(GameServer.Server.received.Count - 1));
+    }
+
+    [Fact]
+    public void AServerWinThatDiffersFromTheClientsIsCorrectedToTheServersMoney()
+    {
+        EnterGame();
+        Spin(6000, 1200, LineOfZeros);                                      // the client counts 1,100
+        Assert.Equal(6000u, Money);
+    }
+
+    [Fact]
+    public void TheBetMovesWithinTheLevelsLimitsAndTheSpinCarriesIt()
+    {
+        EnterGame();
+        for (int i = 0; i < 50; i++) Host.Click("TotalBet(Clone)/Plus");
+        Assert.Equal("500", Words("TotalBet(Clone)/Bet"));                  // level 1: 10 to 500 by 10
+        Assert.False(Interactable("TotalBet(Clone)/Plus"));
+        Spin(4500, 0, Lose);
+        Assert.Equal("14 05", Sent(0));
+        for (int i = 0; i < 60; i++) Host.Click("TotalBet(Clone)/Subtract");
+        Assert.Equal("10", Words("TotalBet(Clone)/Bet"));
+        Assert.False(Interactable("TotalBet(Clone)/Subtract"));
+    }
+
+    [Fact]
+    public void ALongPressOnSpinSpinsAgainAfterEachRoundUntilAutoIsTurnedOff()
+    {
+        EnterGame();
+        Host.Execute("rule game 14 => 14 01 u4:4900 u4:0 " + Lose);
+        Host.Execute("call AllButton(Clone)/Spin UIButtonLongPress.OnPointerDown 0,0");
+        Loop.Run(1.5f);
+        Host.Execute("call AllButton(Clone)/Spin UIButtonLongPress.OnPointerUp 0,0");
+        Assert.True(Host.Find("AllButton(Clone)/AutoSpin").activeSelf);
+        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Count(p => p[0] == 0x14) == 3, 40f));
+        Host.Click("AllButton(Clone)/AutoSpin");
+        Loop.Run(15f);
+        Assert.Equal(3, GameServer.Server.received.Count(p => p[0] == 0x14));
+        Assert.False(Host.Find("AllButton(Clone)/AutoSpin").activeSelf);
+    }
+
+    [Fact]
+    public void TooLittleMoneyShowsTheStoresMessageAndSendsNoSpin()
+    {
+        EnterGame(money: 50);
+        Host.Click("AllButton(Clone)/Spin");
+        Loop.Run(1f);
+        Assert.Equal("You don't have enough coins for this bet. Visit the store?", Host.Find("XMain/UIMsgBox/Body/Message").GetComponent<Text>().text);
+        Assert.Empty(GameServer.Server.received);
+        Assert.Equal(50u, Money);
+    }
+
+    [Fact]
+    public void ABigWinShowsItsAmountAndItsShareIsPostedOnlyForAFacebookUser()
+    {
+        EnterGame(fb: true);
+        Host.Execute("rule game 14 => 14 01 u4:15900 u4:11000 01 02 03 04 05 00 00 00 00 00 01 02 03 04 05");   // five 0s
+        Host.Click("AllButton(Clone)/Spin");
+        Assert.True(Loop.RunUntil(() => Host.Find("BigWin/Share").activeInHierarchy, 20f));
+        Assert.Equal("11,000", Words("BigWin/Money"));
+        Assert.True(Host.Find("BigWin/Huge").activeSelf);                  // 110 times the bet
+        Host.Execute("call BigWin/Share CBigWinFBShare.onFbShareClick");
+        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Any(p => p[0] == 12), 2f));
+        byte[] share = GameServer.Server.received.First(p => p[0] == 12);
+        Assert.Equal(new byte[] { 12, 14, 1 }, share.Take(3));
+        Assert.Contains("1000123_", System.Text.Encoding.Unicode.GetString(share, 3, share.Length - 3));
+        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 10f));
+        Assert.Equal(15900u, Money);
+
+        EnterGame();                                                        // no Facebook user: the share sends nothing
+        Host.Execute("rule game 14 => 14 01 u4:15900 u4:11000 01 02 03 04 05 00 00 00 00 00 01 02 03 04 05");
+        Host.Click("AllButton(Clone)/Spin");
+        Assert.True(Loop.RunUntil(() => Host.Find("BigWin/Share").activeInHierarchy, 20f));
+        Host.Execute("call BigWin/Share CBigWinFBShare.onFbShareClick");
+        Loop.Run(2f);
+        Assert.DoesNotContain(GameServer.Server.received, p => p[0] == 12);
+    }
+
+    [Fact]
+    public void FreeSpinsLockTheBetSpinByThemselvesAndEndWithTheirDialog()
+    {
+        EnterGame("19 02 u2:200; 09; " + Board, round: "14 01 u4:5000 u4:0 " + Lose);   // two free spins at 200
+        Assert.Equal("200", Words("TotalBet(Clone)/Bet"));
+        Assert.Equal("X2", Words("FreeSpinTip(Clone)/Count"));
+        Assert.False(Interactable("TotalBet(Clone)/Plus"));
+        Assert.True(Loop.RunUntil(() => Host.Find("FreeSpinEnd") != null, 30f));
+        Assert.Single(GameServer.Server.received, p => p[0] == 0x14);      // the second; the first went as the game opened
+        Assert.Equal(5000u, Money);                                         // free: nothing taken
+    }
+
+    [Fact]
+    public void TheMissionBarShowsTheLevelsProgressAfterARoundAndTheHelpPages()
+    {
+        EnterGame();
+        Assert.Equal("2%", Words("TaskProgress(Clone)/BarBg/Percent"));    // 1,200 of 50,000
+        Host.Execute("push 0b 03 u2:1 u3:50000 u3:25000");
+        Spin(4900, 0, Lose);
+        Assert.Equal("50%", Words("TaskProgress(Clone)/BarBg/Percent"));
+        Assert.NotEqual("05:00", Words("TaskProgress(Clone)/Hourglass/Time"));   // the countdown runs once played
+
+        GameHelp help = Host.Find("GameService006/Help").GetComponent<GameHelp>();
+        Host.Click("Info(Clone)/Btn");
+        Loop.Run(1f);
+        Assert.True(help.gameObject.activeSelf);
+        Assert.NotNull(Host.Find("GameService006/Help/Bg/Page").GetComponent<RawImage>().texture);
+        Host.Click("GameService006/Help/Bg/Previous");
+        Assert.Equal(3, help.iCurrentPageNumber);                          // back from the first is the last
+        Host.Click("GameService006/Help/Bg/Exit");
+        Loop.Run(1f);
+        Assert.False(help.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ABonusLineAsksForTheBonusAndItsReplyReachesTheBonusManager()
+    {
+        EnterGame();
+        Host.Execute("rule game 13 => 13 00 00 00 00 00 u4:0");            // bonus type 0: nothing to play, the round goes on
+        Spin(4900, 0, "01 02 03 04 05 09 09 09 01 02 03 04 05 06 07");
+        Assert.Contains(GameServer.Server.received, p => p.Length == 1 && p[0] == 0x13);
+        Assert.Equal(4900u, Money);
+    }
+
+    [Fact]
+    public void HomeLeavesTheGameAndTheMapShowsAgain()
+    {
+        EnterGame();
+        Spin(4900, 0, Lose);
+        Host.Click("LobbyToolbar/upBar/BtnHome");
+        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
+        Assert.Equal("4,900", Words("LobbyToolbar/upBar/imageMoney/Money"));
+        Assert.True(Host.Find("Level00/State/Close") != null && !Host.Find("Level00/State/Lock").activeSelf);
+        Assert.False(GameNetworkMgr.Current.connected);
+    }
+}
