@@ -15,7 +15,7 @@ public class GameTests
 
     /// <summary>A guest logs in (money as given), taps level 1 (game 1, GameService006) and plays it; the game's opening is
     /// answered with the game's login, then its board.</summary>
-    static void EnterGame(string opening = "09; " + Board, int money = 5000, int diamonds = 100, bool fb = false, string round = null)
+    internal static void EnterGame(string opening = "09; " + Board, int money = 5000, int diamonds = 100, bool fb = false, string round = null)
     {
         Setup.FreshDevice();
         Setup.Boot();
@@ -40,7 +40,7 @@ public class GameTests
 
     /// <summary>One round: the server's reply to the spin is [0x14, 1, final money(4), win(4), 15 icons]; runs until the
     /// round's acknowledgement (110) is sent.</summary>
-    static void Spin(int finalMoney, int win, string icons)
+    internal static void Spin(int finalMoney, int win, string icons)
     {
         Host.Execute("rule game 14 => 14 01 u4:" + finalMoney + " u4:" + win + " " + icons);
         int sent = GameServer.Server.received.Count;
@@ -48,8 +48,8 @@ public class GameTests
         Assert.True(Loop.RunUntil(() => GameServer.Server.received.Skip(sent).Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 30f));
     }
 
-    static uint Money { get { return CGameMgr._instacne._playerMgr._iMoney; } }
-    static string Words(string path) { return Host.Find(path).GetComponent<UITools.UICharGenerator>().sWork; }
+    internal static uint Money { get { return CGameMgr._instacne._playerMgr._iMoney; } }
+    internal static string Words(string path) { return Host.Find(path).GetComponent<UITools.UICharGenerator>().sWork; }
     static string Sent(int i) { return GameServer.Server.Hex(GameServer.Server.received[i]); }
     static bool Interactable(string path) { return Host.Find(path).GetComponent<Button>().interactable; }
     static string[] Shown()
