@@ -47,13 +47,13 @@ public class Bonus03Tests
     [Fact]
     public void ClickedGuessesWinTwiceThenLoseAndTheScoreReachesTheSlot()
     {
-        BonusTests.Enter("13 03 u4:100 u4:500 05");                         // x5: two wins
+        BonusTests.Enter("13 03 u4:100 u4:500 05", score: 500);             // x5: two wins
         Assert.Equal("100", GameTests.Words("Bonus03/Bet"));
         Assert.Equal("500", Play("BSB"));
         Assert.Equal("BSB", Guesses(BonusTests.Record(), 2));
         Assert.Equal("500", GameTests.Words("Win(Clone)/Money"));          // the slot's bar
         BonusTests.BackToSlot();
-        Assert.Equal(4900u, GameTests.Money);   // washed in to 5,400, then the slot's check takes the spin reply's final (4,900)
+        Assert.Equal(5400u, GameTests.Money);                               // 5,000 - 100 + 500
     }
 
     [Fact]

@@ -8,12 +8,13 @@ using Xunit;
 public class BonusTests
 {
     /// <summary>Enters GameService006 and plays a round with three bonus icons on line 1; the server answers {0x13} with
-    /// the bonus packet [0x13, type, bet(4), final(4), ...]. Runs until the bonus game stands (or the loop's time is up).</summary>
-    internal static void Enter(string bonusPacket, int money = 5000)
+    /// the bonus packet [0x13, type, bet(4), score(4), ...]; the round's final money counts the bonus score, as the slot's
+    /// check wants. Runs until the bonus game stands (or the loop's time is up).</summary>
+    internal static void Enter(string bonusPacket, int money = 5000, int score = 0)
     {
         GameTests.EnterGame(money: money);
         Host.Execute("rule game 13 => " + bonusPacket);
-        Host.Execute("rule game 14 => 14 01 u4:" + (money - 100) + " u4:0 01 02 03 04 05 09 09 09 01 02 03 04 05 06 07");
+        Host.Execute("rule game 14 => 14 01 u4:" + (money - 100 + score) + " u4:0 01 02 03 04 05 09 09 09 01 02 03 04 05 06 07");
         Host.Click("AllButton(Clone)/Spin");
         Loop.RunUntil(() => Object.FindObjectOfType<Public.BonusGameInstance>() != null, 30f);
     }
