@@ -18,9 +18,9 @@ public class Bonus06Tests
     static string Odds() { return string.Join(" ", Enumerable.Range(0, 4).Select(i => GameTests.Words("prebonus06/Odds/Odd" + i))); }
 
     /// <summary>The bonus game stands after the cutscene with its help open; closing the help starts it.</summary>
-    static void Start(string packet)
+    static void Start(string packet, int score = 0)
     {
-        BonusTests.Enter(packet);
+        BonusTests.Enter(packet, score: score);
         Assert.True(Host.Find("prebonus06/Help").GetComponent<Canvas>().enabled);
         Host.Click("prebonus06/Help/Page/BtnClose");
     }
@@ -28,7 +28,7 @@ public class Bonus06Tests
     [Fact]
     public void ThreeRoundsPlayedOnClicksScoreTheirResultsTimesTheBetAndTheScoreReachesTheSlot()
     {
-        Start(A);
+        Start(A, 800);
         Assert.True(Loop.RunUntil(() => CupsTakeAPick(), 20f));
         Assert.Equal("100", GameTests.Words("prebonus06/Score/Bet"));
         Host.Click("prebonus06/Cups/Cup2");
@@ -48,9 +48,8 @@ public class Bonus06Tests
         Assert.True(Loop.RunUntil(() => BonusTests.Record() != null, 5f));
         Assert.Equal("", BonusTests.Record());                                              // GameOver(score, string.Empty)
         Assert.True(Loop.RunUntil(() => GameTests.Words("Win(Clone)/Money") == "800", 5f)); // the bar takes the server's 800
-        Assert.True(Loop.RunUntil(() => GameTests.Money > 4900u, 5f));                      // and washes it into the money,
         BonusTests.BackToSlot();
-        Assert.Equal(4900u, GameTests.Money);                                               // then checks it: the helper's spin said 4,900
+        Assert.Equal(5700u, GameTests.Money);                                               // 5,000 - 100 + 800
     }
 
     [Fact]

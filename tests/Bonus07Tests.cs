@@ -56,7 +56,7 @@ public class Bonus07Tests
     [Fact]
     public void TheGamePlaysOnClicksShowsItsScoreSendsItsRecordAndTheSlotCountsIt()
     {
-        BonusTests.Enter(ThreeRounds);
+        BonusTests.Enter(ThreeRounds, score: 15000);
         Assert.True(Enabled("prebonus07/Help"));                            // the help first; the game starts as it closes
         Host.Click("prebonus07/Help/Page/BtnClose");
         Loop.Run(1f);
@@ -68,10 +68,8 @@ public class Bonus07Tests
         Assert.Equal("15,000", GameTests.Words("Win(Clone)/Money"));        // the bonus on the bar, then its big win
         Assert.True(Loop.RunUntil(() => Host.Find("BigWin/Money") != null && GameTests.Words("BigWin/Money") == "15,000", 5f));
         BonusTests.BackToSlot();
-        // washed into the money, then the slot's check sets it to the spin reply's 4,900 (5,000 - 100), which left the
-        // bonus out: a reply of 19,900 keeps it (the player's job does)
-        Assert.Equal(4900u, GameTests.Money);
-        Assert.Equal("4,900", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
+        Assert.Equal(19900u, GameTests.Money);                              // 5,000 - 100 + 15,000
+        Assert.Equal("19,900", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
     }
 
     [Fact]
