@@ -107,7 +107,7 @@ namespace GameService004
             {
                 m_rewardData = _rewardData;
                 if (_rewardData.m_iPlayerWin > 0) {
-                    m_slotmachine.showRewardIconFX(_rewardData.getRewardUnits(SLOT_ROW, SLOT_COLUMN));
+                    m_slotmachine.showRewardIconFX(_rewardData.getRewardUnits(SLOT_ROW, SLOT_COLUMN), null);
                     m_rewardLineMgr.showRewardLines(_rewardData.getRewardLine());
                     m_winEffect.showEarnMoney((int)(_rewardData.m_iPlayerWin), checkBonus, 2f);
                     m_gameCtrlMgr.setTotalWin((int)(_rewardData.m_iPlayerWin));
