@@ -242,7 +242,7 @@ public class MapTests
     public void TestModeListsTheMachinesInsteadOfTheMapAndEntersAGame()
     {
         Setup.FreshDevice();
-        Setup.Boot(table: Setup.Table("scene GameService004\nSlot\n").Replace("m_bTestMode=false", "m_bTestMode=true"));
+        Setup.Boot(table: Setup.Table().Replace("m_bTestMode=false", "m_bTestMode=true"));
         Host.Execute("rule 01 00 => 01 00 01");
         Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
         Host.Execute("rule 0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:100 u4:5000 u2:3 u2:0 u1:0 u2:2 u3:23 u2:1 u2:1 u1:0 u2:6 u1:0 u1:0; 0d 02 02 u2:7006 u2:7004");
