@@ -103,6 +103,12 @@ namespace GameService007
             }
         }
 
+        // Nested types
+        public enum eSOUND
+        {
+            Slot_WheelStop = 3,
+        }
+
         // Properties
         public static SoundMgr GetInstance
         {

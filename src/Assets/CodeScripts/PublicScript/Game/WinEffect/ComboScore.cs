@@ -16,6 +16,12 @@ namespace Public
         private YouWin m_youWin;
 
         private int m_iCombo;
+        private UnityAction m_unityactionAddScoreEnd;
+
+        public void setCallBack(UnityAction _unityaction)
+        {
+            m_unityactionAddScoreEnd = _unityaction;
+        }
 
         public IComboWinEffect setCombo(int _iCombo)
         {
