@@ -43,7 +43,7 @@ namespace GameService015
 
         private Tween m_playingTween;
 
-        private CVirtualTween m_AcTimer = new CVirtualTween();
+        private AcTween.CVirtualTween m_AcTimer = new AcTween.CVirtualTween();
 
         private UnitAniEndCallback m_aniEndCallBack;
         private IconFXCallback m_iconFXCallback;
