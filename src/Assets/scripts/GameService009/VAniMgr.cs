@@ -1,4 +1,4 @@
-using GameData;
+using static GameService009.GameData;
 using System;
 using UnityEngine;
 
