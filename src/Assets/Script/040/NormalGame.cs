@@ -202,7 +202,7 @@ namespace GameService010
             {
                 int scanBarNumb = 4 - m_RoundData.m_FinalResult.m_iExceptLine;
 
-                if (GameService010Main.Instance.m_arrSlotBar[scanBarNumb].m_eSlotState != SlotBarData.ESlotState.STOP && !m_bshowExpect)
+                if (GameService010Main.Instance.m_arrSlotBar[scanBarNumb].m_eSlotState != SlotBar.ESlotState.IDLE && !m_bshowExpect)
                     return;
 
                 m_fTimer -= Time.deltaTime;
@@ -588,7 +588,7 @@ namespace GameService010
         {
             for (int i = 0; i < 5; ++i)
             {
-                if (GameService010Main.Instance.m_arrSlotBar[i].m_eSlotState != SlotBarData.ESlotState.STOP)
+                if (GameService010Main.Instance.m_arrSlotBar[i].m_eSlotState != SlotBar.ESlotState.IDLE)
                     return false;
             }
 

@@ -117,7 +117,7 @@ namespace GameService010
             {
                 for (int j = 0; j < 5; j++)
                 {
-                    this.m_arrSlotBar[j].m_listSlotUnit[i].setSprite(data[j + (5 * i)]);
+                    this.m_arrSlotBar[j].m_listSlotUnit[i].setSprite(data[1 + j + (5 * i)]);
                 }
             }
         }
