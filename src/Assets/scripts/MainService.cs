@@ -7,6 +7,14 @@ using System.Security.Cryptography;
 
 public class MainService : NatureEncodeClient.LoopClient
 {
+    /// <summary>
+    /// 封包回應的結果碼(第二個 byte)
+    /// </summary>
+    public enum EResultCode
+    {
+        SUCCESS = 1,        // 成功
+    }
+
     public bool connectionSucceed = false;
 
     public int cycleSteps = 0;

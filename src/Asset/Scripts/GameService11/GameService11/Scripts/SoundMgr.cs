@@ -4,6 +4,12 @@ namespace GameService011
 {
     public class SoundMgr : MonoBehaviour
     {
+        // m_AryAllSounds 的音效位置: 0 爆炸, 1 背景音樂, 2 轉動, 3 開始, 4 停輪, 5-7 得分, 8 Bonus
+        public enum EGameMusicType
+        {
+            START = 3,
+        }
+
         [SerializeField]
         private AudioClip[] m_AryAllSounds;
 
