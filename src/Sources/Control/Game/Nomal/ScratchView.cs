@@ -95,7 +95,7 @@ namespace GameService013
 				m_rfAirportStamp = m_goAirportStamp.GetComponent<RectTransform>();
 				// 도장이 찍히는 Animation 끝나고 Callback() 때문에 collider와 component가 활성화 상태이므로
 				// 끝나는 시점에 비활성화로 전환한다.
-				m_StampAnimationEndCallBack = m_goAirportStamp.GetComponentInChildren<AnimationEndCallBack>();
+				m_StampAnimationEndCallBack = m_goAirportStamp.GetComponentInChildren<AnimationEndCallBack>(true);
 				m_StampAnimationEndCallBack.setEndCallBack(StampAnimationEnd, null);
 			}
 
