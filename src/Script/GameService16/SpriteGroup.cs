@@ -5,6 +5,13 @@ namespace GameService016
     /// <summary>圖檔群組</summary>
     public class SpriteGroup : MonoBehaviour
     {
+        /// <summary>魔偶娃娃上半身圖檔編號</summary>
+        public enum EDOLLUPBODY
+        {
+            /// <summary>完整的無色娃娃(顏色0的第一層)</summary>
+            COMPLETE = 20,
+        }
+
         /// <summary>解壓縮時的圖檔庫</summary>
         [SerializeField]
         private GameObject m_pSpriteObj;

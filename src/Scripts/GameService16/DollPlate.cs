@@ -5,7 +5,6 @@ namespace GameService016{
     using UnityEngine.UI;
     using Public;
     using Utility;
-    using GameData;
     using UTimer_Test;  
 
     public class DollPlate : MonoBehaviour {
