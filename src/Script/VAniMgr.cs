@@ -253,7 +253,7 @@ namespace GameService017
 
             DebugMgr.Log("進FreeSpin動畫");
             this.m_SoundMgr.PlayBGMusic(1);
-            CCoinAniMgr.Instance.setCoinFadeOut();
+            Lobby.CCoinAniMgr.Instance.setCoinFadeOut();
             this.m_BgAni.GotoFreeGameAni(this.FreeSpinAni, this.ChangeFree, this.m_iFreeGameCount);
         }
 
@@ -353,7 +353,7 @@ namespace GameService017
         private void CloseFree()
         {
             this.m_SoundMgr.PlayBGMusic(0);
-            CCoinAniMgr.Instance.setCoinFadeIn();
+            Lobby.CCoinAniMgr.Instance.setCoinFadeIn();
             this.m_BgAni.BackToNormalAni(this.End);
         }
 
