@@ -86,6 +86,12 @@ public class GameNetworkMgr : NetWork
         get { return false; }
     }
 
+    /// <summary> 比倍選擇(大 23、小 24、收分 22) </summary>
+    public bool SendRateChoose(byte[] Data)
+    {
+        return su(Data);
+    }
+
     #region override
     // every tick do
     public override void tick()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Public;
-using GameData;
+using static GameService032.GameData;
 
 namespace GameService032
 {
