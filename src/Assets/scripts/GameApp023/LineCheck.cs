@@ -132,6 +132,7 @@ namespace GameService023
 			}
 			if(iCount >= WIN_COUNT)
 			{
+				m_AllWinData.AllWinScore += getScore(iIconType,iCount);
 				m_NowSingleWinData.WinScore += getScore(iIconType,iCount);
 				for(int i=0;i<=iCount;++i)
 				{

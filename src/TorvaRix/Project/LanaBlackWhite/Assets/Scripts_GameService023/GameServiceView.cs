@@ -1,7 +1,7 @@
 using I_MVC;
 using System.Collections;
 using System.Collections.Generic;
-using GameData;
+using static GameService023.GameData;
 using UnityEngine;
 using UnityEngine.Events;
 using UTimer_Test;
