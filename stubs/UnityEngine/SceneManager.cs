@@ -132,6 +132,7 @@ namespace UnityEngine.SceneManagement
             s_active = NewScene("", true);
             s_loaded.Add(s_active);
             s_dontDestroy.roots.Clear();
+            s_assets.roots.Clear();
             s_creation = null;
             sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null;
         }
