@@ -22,23 +22,7 @@ public class GameService003Tests
     /// game's opening is answered with its login and last board ([9, 15 icons]).</summary>
     static void EnterGame()
     {
-        Setup.FreshDevice();
-        Setup.Boot();
-        Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
-        Host.Execute("rule 01 00 => 01 00 01");
-        Host.Execute("rule 0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:100 u4:5000 u2:13 u2:0 u1:0 u2:2 u3:23 u2:1 u2:1 u1:0 u2:6 u1:0 u1:0; " +
-                     "0d 02 04 u2:7006 u2:7004 u2:7005 u2:7003");
-        Host.Execute("rule 0b 01 00 0d => 0b 01 01 u2:13 u1:0 u3:50000 u3:0 ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
-        Host.Execute("rule 0b 02 00 0d => 0b 02 01 u2:13");
-        Host.Execute("rule game open => 09 " + Board);
-        Host.Click("Login/BtnGuest");
-        Assert.True(Loop.RunUntil(() => LobbyMap.MapMgr._Instance != null && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Host.Click(Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 13).name);
-        Loop.Run(1f);
-        Host.Execute("call LobbyMap/MissionCanvas/Enter Mission_Enter.Play");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "GameService003" && DialogMgr._eCurrentScene == EExcutedScene.GAME, 5f));
-        Loop.Run(0.5f);
-        GameServer.Server.received.Clear();
+        GameTests.EnterLevel(13, "GameService003", "09 " + Board, money: 5000, services: "u2:7006 u2:7004 u2:7005 u2:7003");
     }
 
     /// <summary>One round from Spin to its acknowledgement (110).</summary>
@@ -136,7 +120,7 @@ public class GameService003Tests
         Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
         Assert.False(GameNetworkMgr.Current.connected);
         Assert.Equal("4,900", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
-        Assert.True(Host.Find(Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 13).name + "/State/Selected").activeSelf);
+        Assert.True(Host.Find(MapTests.Level(13) + "/State/Selected").activeSelf);
     }
 
     /// <summary>The game's own check of a board (15 hex icons, rows of five) on the bet of 100: each way's win (/ 10

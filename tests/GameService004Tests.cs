@@ -17,22 +17,7 @@ public class GameService004Tests
     /// <summary>A guest (money 5,000) taps level 2 (game 2, GameService004) and plays it; the game's login carries its board.</summary>
     static void EnterGame()
     {
-        Setup.FreshDevice();
-        Setup.Boot();
-        Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
-        Host.Execute("rule 01 00 => 01 00 01");
-        Host.Execute("rule 0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:100 u4:5000 u2:3 u2:0 u1:0 u2:2 u3:23 u2:1 u2:1 u1:0 u2:6 u1:0 u1:0; 0d 02 03 u2:7006 u2:7004 u2:7005");
-        Host.Execute("rule 0b 01 00 02 => 0b 01 01 u2:2 u1:1 u3:50000 u3:1200 ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
-        Host.Execute("rule 0b 02 00 02 => 0b 02 01 u2:2");
-        Host.Execute("rule game open => 09 05 02 08 04 08 02 01 06 05");
-        Host.Click("Login/BtnGuest");
-        Assert.True(Loop.RunUntil(() => LobbyMap.MapMgr._Instance != null && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Host.Click("Level01");
-        Loop.Run(1f);
-        Host.Execute("call LobbyMap/MissionCanvas/Enter Mission_Enter.Play");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "GameService004" && DialogMgr._eCurrentScene == EExcutedScene.GAME, 5f));
-        Loop.Run(0.5f);
-        GameServer.Server.received.Clear();
+        GameTests.EnterLevel(2, "GameService004", "09 05 02 08 04 08 02 01 06 05", money: 5000, maxLevel: 3, mission: "u1:1 u3:50000 u3:1200");
     }
 
     static void Spin(int finalMoney, int win, string round)

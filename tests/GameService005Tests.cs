@@ -18,22 +18,7 @@ public class GameService005Tests
     /// <summary>A guest with 5,000 logs in, taps level 3 (Level02) and plays it; the game's login reply carries its board.</summary>
     static void Enter()
     {
-        Setup.FreshDevice();
-        Setup.Boot();
-        Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
-        Host.Execute("rule 01 00 => 01 00 01");
-        Host.Execute("rule 0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:100 u4:5000 u2:3 u2:0 u1:0 u2:2 u3:23 u2:1 u2:1 u1:0 u2:6 u1:0 u1:0; 0d 02 03 u2:7006 u2:7004 u2:7005");
-        Host.Execute("rule 0b 01 00 03 => 0b 01 01 u2:3 u1:1 u3:50000 u3:1200 ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
-        Host.Execute("rule 0b 02 00 03 => 0b 02 01 u2:3");
-        Host.Execute("rule game open => 09 01 02 03 04 05 06 07 08 01 02 03 04 05 06 07 08 01 02 03");
-        Host.Click("Login/BtnGuest");
-        Assert.True(Loop.RunUntil(() => LobbyMap.MapMgr._Instance != null && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Host.Click("Level02");
-        Loop.Run(1f);
-        Host.Execute("call LobbyMap/MissionCanvas/Enter Mission_Enter.Play");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "GameService005" && DialogMgr._eCurrentScene == EExcutedScene.GAME, 5f));
-        Loop.Run(0.5f);
-        GameServer.Server.received.Clear();
+        GameTests.EnterLevel(3, "GameService005", "09 01 02 03 04 05 06 07 08 01 02 03 04 05 06 07 08 01 02 03", money: 5000, mission: "u1:1 u3:50000 u3:1200");
     }
 
     /// <summary>The round's icon bytes: each icon + 1, two a byte, the 19th alone in the tenth.</summary>

@@ -24,23 +24,7 @@ public class GameService007Tests
     /// game's opening is answered with its login and its board ([11, 16 icons]).</summary>
     static void EnterGame()
     {
-        Setup.FreshDevice();
-        Setup.Boot();
-        Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
-        Host.Execute("rule 01 00 => 01 00 01");
-        Host.Execute("rule 0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:100 u4:5000 u2:14 u2:0 u1:0 u2:2 u3:23 u2:1 u2:1 u1:0 u2:6 u1:0 u1:0; " +
-                     "0d 02 05 u2:7006 u2:7004 u2:7005 u2:7003 u2:7007");
-        Host.Execute("rule 0b 01 00 0e => 0b 01 01 u2:14 u1:0 u3:50000 u3:0 ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
-        Host.Execute("rule 0b 02 00 0e => 0b 02 01 u2:14");
-        Host.Execute("rule game open => 09; 0b 01 02 03 04 05 00 01 02 03 04 05 00 01 02 03 04");
-        Host.Click("Login/BtnGuest");
-        Assert.True(Loop.RunUntil(() => LobbyMap.MapMgr._Instance != null && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Host.Click(Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 14).name);
-        Loop.Run(1f);
-        Host.Execute("call LobbyMap/MissionCanvas/Enter Mission_Enter.Play");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "GameService007" && DialogMgr._eCurrentScene == EExcutedScene.GAME, 5f));
-        Loop.Run(0.5f);
-        GameServer.Server.received.Clear();
+        GameTests.EnterLevel(14, "GameService007", "09; 0b 01 02 03 04 05 00 01 02 03 04 05 00 01 02 03 04", money: 5000, services: "u2:7006 u2:7004 u2:7005 u2:7003 u2:7007");
     }
 
     static void Reply(int finalMoney, int win, string icons)
@@ -173,7 +157,7 @@ public class GameService007Tests
         Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
         Assert.False(GameNetworkMgr.Current.connected);
         Assert.Equal("4,000", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
-        Assert.True(Host.Find(Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 14).name + "/State/Selected").activeSelf);
+        Assert.True(Host.Find(MapTests.Level(14) + "/State/Selected").activeSelf);
     }
 
     /// <summary>The game's own check of a board (columns top to bottom) on the bet of 1,000: each line's number, icon and

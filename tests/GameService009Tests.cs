@@ -23,23 +23,7 @@ public class GameService009Tests
     /// game's opening is answered with its login, then its board [0x0b, 19 icon nibbles].</summary>
     static void EnterGame()
     {
-        Setup.FreshDevice();
-        Setup.Boot();
-        Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
-        Host.Execute("rule 01 00 => 01 00 01");
-        Host.Execute("rule 0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:100 u4:5000 u2:15 u2:0 u1:0 u2:2 u3:23 u2:1 u2:1 u1:0 u2:6 u1:0 u1:0; " +
-                     "0d 02 05 u2:7006 u2:7004 u2:7005 u2:7003 u2:7009");
-        Host.Execute("rule 0b 01 00 0f => 0b 01 01 u2:15 u1:0 u3:50000 u3:0 ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
-        Host.Execute("rule 0b 02 00 0f => 0b 02 01 u2:15");
-        Host.Execute("rule game open => 09; 0b " + Board);
-        Host.Click("Login/BtnGuest");
-        Assert.True(Loop.RunUntil(() => LobbyMap.MapMgr._Instance != null && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Host.Click(Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 15).name);
-        Loop.Run(1f);
-        Host.Execute("call LobbyMap/MissionCanvas/Enter Mission_Enter.Play");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "GameService009" && DialogMgr._eCurrentScene == EExcutedScene.GAME, 5f));
-        Loop.Run(0.5f);
-        GameServer.Server.received.Clear();
+        GameTests.EnterLevel(15, "GameService009", "09; 0b " + Board, money: 5000, services: "u2:7006 u2:7004 u2:7005 u2:7003 u2:7009");
     }
 
     /// <summary>One round from Spin to its acknowledgement (110).</summary>
@@ -139,7 +123,7 @@ public class GameService009Tests
         Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
         Assert.False(GameNetworkMgr.Current.connected);
         Assert.Equal("4,000", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
-        Assert.True(Host.Find(Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 15).name + "/State/Selected").activeSelf);
+        Assert.True(Host.Find(MapTests.Level(15) + "/State/Selected").activeSelf);
     }
 
     /// <summary>The game's own check of one board (19 icons, reels of 4-4-3-4-4) with the heads' rates, on the bet of 1,000:

@@ -22,26 +22,9 @@ public class GameService010Tests
     /// opening is answered with its login, then its board [11, 15 icons].</summary>
     static void EnterGame()
     {
-        Setup.FreshDevice();
-        Setup.Boot();
-        Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
-        Host.Execute("rule 01 00 => 01 00 01");
-        Host.Execute("rule 0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:100 u4:50000 u2:16 u2:0 u1:0 u2:2 u3:23 u2:1 u2:1 u1:0 u2:6 u1:0 u1:0; " +
-                     "0d 02 05 u2:7006 u2:7004 u2:7005 u2:7003 u2:7010");
-        Host.Execute("rule 0b 01 00 10 => 0b 01 01 u2:16 u1:0 u3:50000 u3:0 ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
-        Host.Execute("rule 0b 02 00 10 => 0b 02 01 u2:16");
-        Host.Execute("rule game open => 09; 0b " + Board);
-        Host.Click("Login/BtnGuest");
-        Assert.True(Loop.RunUntil(() => LobbyMap.MapMgr._Instance != null && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Host.Click(Level16());
-        Loop.Run(1f);
-        Host.Execute("call LobbyMap/MissionCanvas/Enter Mission_Enter.Play");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "GameService010" && DialogMgr._eCurrentScene == EExcutedScene.GAME, 5f));
-        Loop.Run(0.5f);
-        GameServer.Server.received.Clear();
+        GameTests.EnterLevel(16, "GameService010", "09; 0b " + Board, services: "u2:7006 u2:7004 u2:7005 u2:7003 u2:7010");
     }
 
-    static string Level16() { return Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 16).name; }
     static bool Acknowledged() { return GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(); }
 
     static string[] Shown()
@@ -138,7 +121,7 @@ public class GameService010Tests
         Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
         Assert.False(GameNetworkMgr.Current.connected);
         Assert.Equal("49,000", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
-        Assert.True(Host.Find(Level16() + "/State/Selected").activeSelf);
+        Assert.True(Host.Find(MapTests.Level(16) + "/State/Selected").activeSelf);
     }
 
     /// <summary>The game's own check of a board (rows of five) on the bet of 1,000: the win, the lines (their numbers),

@@ -22,23 +22,7 @@ public class GameService011Tests
     /// and plays it; the game's opening is answered with its login, then its board [0x0b, 15 icons].</summary>
     static void EnterGame()
     {
-        Setup.FreshDevice();
-        Setup.Boot();
-        Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
-        Host.Execute("rule 01 00 => 01 00 01");
-        Host.Execute("rule 0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:100 u4:10000 u2:17 u2:0 u1:0 u2:2 u3:23 u2:1 u2:1 u1:0 u2:6 u1:0 u1:0; " +
-                     "0d 02 02 u2:7006 u2:7011");
-        Host.Execute("rule 0b 01 00 11 => 0b 01 01 u2:17 u1:0 u3:50000 u3:0 ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
-        Host.Execute("rule 0b 02 00 11 => 0b 02 01 u2:17");
-        Host.Execute("rule game open => 09; 0b 00 01 02 03 04 05 06 07 00 01 02 03 04 05 06");
-        Host.Click("Login/BtnGuest");
-        Assert.True(Loop.RunUntil(() => LobbyMap.MapMgr._Instance != null && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Host.Click(Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 17).name);
-        Loop.Run(1f);
-        Host.Execute("call LobbyMap/MissionCanvas/Enter Mission_Enter.Play");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "GameService011" && DialogMgr._eCurrentScene == EExcutedScene.GAME, 5f));
-        Loop.Run(0.5f);
-        GameServer.Server.received.Clear();
+        GameTests.EnterLevel(17, "GameService011", "09; 0b 00 01 02 03 04 05 06 07 00 01 02 03 04 05 06", money: 10000, services: "u2:7006 u2:7011");
     }
 
     static bool Acked(int sent) { return GameServer.Server.received.Skip(sent).Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(); }
@@ -141,7 +125,7 @@ public class GameService011Tests
         Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
         Assert.False(GameNetworkMgr.Current.connected);
         Assert.Equal("9,000", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
-        Assert.True(Host.Find(Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 17).name + "/State/Selected").activeSelf);
+        Assert.True(Host.Find(MapTests.Level(17) + "/State/Selected").activeSelf);
     }
 
     /// <summary>The game's own check of a board (three rows of five, top to bottom) on the bet of 1,000: each line's

@@ -20,23 +20,7 @@ public class GameService012Tests
     /// game's opening is its login, then its board [11, 15 icon nibbles].</summary>
     static void EnterGame()
     {
-        Setup.FreshDevice();
-        Setup.Boot();
-        Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
-        Host.Execute("rule 01 00 => 01 00 01");
-        Host.Execute("rule 0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:100 u4:50000 u2:19 u2:0 u1:0 u2:2 u3:23 u2:1 u2:1 u1:0 u2:6 u1:0 u1:0; " +
-                     "0d 02 04 u2:7006 u2:7004 u2:7005 u2:7012");
-        Host.Execute("rule 0b 01 00 13 => 0b 01 01 u2:19 u1:0 u3:50000 u3:0 ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
-        Host.Execute("rule 0b 02 00 13 => 0b 02 01 u2:19");
-        Host.Execute("rule game open => 09; 0b 12 34 56 78 12 34 56 07");
-        Host.Click("Login/BtnGuest");
-        Assert.True(Loop.RunUntil(() => LobbyMap.MapMgr._Instance != null && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Host.Click(Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 19).name);
-        Loop.Run(1f);
-        Host.Execute("call LobbyMap/MissionCanvas/Enter Mission_Enter.Play");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "GameService012" && DialogMgr._eCurrentScene == EExcutedScene.GAME, 5f));
-        Loop.Run(0.5f);
-        GameServer.Server.received.Clear();
+        GameTests.EnterLevel(19, "GameService012", "09; 0b 12 34 56 78 12 34 56 07", services: "u2:7006 u2:7004 u2:7005 u2:7012");
     }
 
     /// <summary>Plates in rows of five ("|" between plates, "w" for 153) as the packet's bytes: their count, then the icons.</summary>
@@ -151,7 +135,7 @@ public class GameService012Tests
         Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
         Assert.False(GameNetworkMgr.Current.connected);
         Assert.Equal("49,000", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
-        Assert.True(Host.Find(Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 19).name + "/State/Selected").activeSelf);
+        Assert.True(Host.Find(MapTests.Level(19) + "/State/Selected").activeSelf);
     }
 
     /// <summary>The game's own check of a round's packet on the bet of 1,000: the round's win, the last plate's lines and

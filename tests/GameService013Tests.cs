@@ -26,23 +26,7 @@ public class GameService013Tests
     /// <summary>A guest with max level 20 logs in (7013 runs), taps the map's button that shows level 20 and plays it.</summary>
     static void EnterGame()
     {
-        Setup.FreshDevice();
-        Setup.Boot();
-        Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
-        Host.Execute("rule 01 00 => 01 00 01");
-        Host.Execute("rule 0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:100 u4:50000 u2:20 u2:0 u1:0 u2:2 u3:23 u2:1 u2:1 u1:0 u2:6 u1:0 u1:0; " +
-                     "0d 02 04 u2:7006 u2:7004 u2:7005 u2:7013");
-        Host.Execute("rule 0b 01 00 14 => 0b 01 01 u2:20 u1:0 u3:50000 u3:0 ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
-        Host.Execute("rule 0b 02 00 14 => 0b 02 01 u2:20");
-        Host.Execute("rule game open => 09; 0b 01 u1:7 u1:12 u1:23 u1:31 u1:45 u1:56 u1:64 u1:78 u1:89");
-        Host.Click("Login/BtnGuest");
-        Assert.True(Loop.RunUntil(() => LobbyMap.MapMgr._Instance != null && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Host.Click(Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 20).name);
-        Loop.Run(1f);
-        Host.Execute("call LobbyMap/MissionCanvas/Enter Mission_Enter.Play");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "GameService013" && DialogMgr._eCurrentScene == EExcutedScene.GAME, 5f));
-        Loop.Run(0.5f);
-        GameServer.Server.received.Clear();
+        GameTests.EnterLevel(20, "GameService013", "09; 0b 01 u1:7 u1:12 u1:23 u1:31 u1:45 u1:56 u1:64 u1:78 u1:89", services: "u2:7006 u2:7004 u2:7005 u2:7013");
     }
 
     /// <summary>Spin buys the card; runs until the ticket has turned and the card can be scratched.</summary>
@@ -170,7 +154,7 @@ public class GameService013Tests
         Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
         Assert.False(GameNetworkMgr.Current.connected);
         Assert.Equal("49,000", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
-        Assert.True(Host.Find(Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 20).name + "/State/Selected").activeSelf);
+        Assert.True(Host.Find(MapTests.Level(20) + "/State/Selected").activeSelf);
     }
 
     /// <summary>The lines of the winning codes' 3x3 (places 0-8, rows of three) as the scratched spots mark them, in turn

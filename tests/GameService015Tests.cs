@@ -23,23 +23,7 @@ public class GameService015Tests
     /// plays it; the game's login reply carries its board (12340 / 34501 / ... shifted: 01234 23450 45012 01234 23450).</summary>
     static void EnterGame()
     {
-        Setup.FreshDevice();
-        Setup.Boot();
-        Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
-        Host.Execute("rule 01 00 => 01 00 01");
-        Host.Execute("rule 0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:100 u4:50000 u2:22 u2:0 u1:0 u2:2 u3:23 u2:1 u2:1 u1:0 u2:6 u1:0 u1:0; " +
-                     "0d 02 05 u2:7006 u2:7004 u2:7005 u2:7003 u2:7015");
-        Host.Execute("rule 0b 01 00 16 => 0b 01 01 u2:22 u1:0 u3:50000 u3:0 ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
-        Host.Execute("rule 0b 02 00 16 => 0b 02 01 u2:22");
-        Host.Execute("rule game open => 09 02 40 21 35 13 24 02 43 51 35 40 24 00");
-        Host.Click("Login/BtnGuest");
-        Assert.True(Loop.RunUntil(() => LobbyMap.MapMgr._Instance != null && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Host.Click(Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 22).name);
-        Loop.Run(1f);
-        Host.Execute("call LobbyMap/MissionCanvas/Enter Mission_Enter.Play");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "GameService015" && DialogMgr._eCurrentScene == EExcutedScene.GAME, 5f));
-        Loop.Run(0.5f);
-        GameServer.Server.received.Clear();
+        GameTests.EnterLevel(22, "GameService015", "09 02 40 21 35 13 24 02 43 51 35 40 24 00", services: "u2:7006 u2:7004 u2:7005 u2:7003 u2:7015");
     }
 
     static void Spin(int finalMoney, int win, string round)
@@ -146,7 +130,7 @@ public class GameService015Tests
         Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
         Assert.False(GameNetworkMgr.Current.connected);
         Assert.Equal("49,000", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
-        Assert.True(Host.Find(Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 22).name + "/State/Selected").activeSelf);
+        Assert.True(Host.Find(MapTests.Level(22) + "/State/Selected").activeSelf);
     }
 
     /// <summary>The check of a board (rows of five) and its fillers at a bet of 1,000 (odds 0: 0.06, 1: 0.1, 2: 0.2, 3: 0.4,

@@ -24,25 +24,9 @@ public class GameService016Tests
     /// it; the game's login reply (09) is all its opening: the dolls change colours until the first spin.</summary>
     static void EnterGame()
     {
-        Setup.FreshDevice();
-        Setup.Boot();
-        Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
-        Host.Execute("rule 01 00 => 01 00 01");
-        Host.Execute("rule 0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:100 u4:50000 u2:23 u2:0 u1:0 u2:2 u3:23 u2:1 u2:1 u1:0 u2:6 u1:0 u1:0; 0d 02 01 u2:7016");
-        Host.Execute("rule 0b 01 00 17 => 0b 01 01 u2:23 u1:0 u3:50000 u3:0 ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
-        Host.Execute("rule 0b 02 00 17 => 0b 02 01 u2:23");
-        Host.Execute("rule game open => 09");
-        Host.Click("Login/BtnGuest");
-        Assert.True(Loop.RunUntil(() => LobbyMap.MapMgr._Instance != null && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Host.Click(LevelButton());
-        Loop.Run(1f);
-        Host.Execute("call LobbyMap/MissionCanvas/Enter Mission_Enter.Play");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "GameService016" && DialogMgr._eCurrentScene == EExcutedScene.GAME, 5f));
-        Loop.Run(0.5f);
-        GameServer.Server.received.Clear();
+        GameTests.EnterLevel(23, "GameService016", "09", services: "u2:7016");
     }
 
-    static string LevelButton() { return Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 23).name; }
 
     /// <summary>The plates as the server writes them: each its number, then three colours a byte (c0 x 36 + c1 x 6 + c2).</summary>
     static string Plates(params string[] plates)
@@ -165,7 +149,7 @@ public class GameService016Tests
         Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
         Assert.False(GameNetworkMgr.Current.connected);
         Assert.Equal("49,000", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
-        Assert.True(Host.Find(LevelButton() + "/State/Selected").activeSelf);
+        Assert.True(Host.Find(MapTests.Level(23) + "/State/Selected").activeSelf);
     }
 
     /// <summary>LineCheck over the 26 lines of LineCheckRule, as DollPlate.JudgeLine runs it, at a bet of 1,000: the lines

@@ -22,23 +22,7 @@ public class GameService018Tests
     /// game's opening is answered with its login, then its board [0x0b, 49 nibbles, the last a whole byte].</summary>
     static void EnterGame()
     {
-        Setup.FreshDevice();
-        Setup.Boot();
-        Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
-        Host.Execute("rule 01 00 => 01 00 01");
-        Host.Execute("rule 0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:100 u4:5000 u2:26 u2:0 u1:0 u2:2 u3:23 u2:1 u2:1 u1:0 u2:6 u1:0 u1:0; " +
-                     "0d 02 05 u2:7006 u2:7004 u2:7005 u2:7003 u2:7018");
-        Host.Execute("rule 0b 01 00 1a => 0b 01 01 u2:26 u1:0 u3:50000 u3:0 ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
-        Host.Execute("rule 0b 02 00 1a => 0b 02 01 u2:26");
-        Host.Execute("rule game open => 09; 0b " + Bytes(string.Concat(Enumerable.Range(0, 48).Select(i => (i % 6).ToString())) + "5"));
-        Host.Click("Login/BtnGuest");
-        Assert.True(Loop.RunUntil(() => LobbyMap.MapMgr._Instance != null && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Host.Click(Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 26).name);
-        Loop.Run(1f);
-        Host.Execute("call LobbyMap/MissionCanvas/Enter Mission_Enter.Play");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "GameService018" && DialogMgr._eCurrentScene == EExcutedScene.GAME, 5f));
-        Loop.Run(0.5f);
-        GameServer.Server.received.Clear();
+        GameTests.EnterLevel(26, "GameService018", "09; 0b " + Bytes(string.Concat(Enumerable.Range(0, 48).Select(i => (i % 6).ToString())) + "5"), money: 5000, services: "u2:7006 u2:7004 u2:7005 u2:7003 u2:7018");
     }
 
     /// <summary>Hex digits as the packet's nibbles: two a byte, an odd last one a whole byte.</summary>
@@ -151,7 +135,7 @@ public class GameService018Tests
         Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
         Assert.False(GameNetworkMgr.Current.connected);
         Assert.Equal("4,000", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
-        Assert.True(Host.Find(Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 26).name + "/State/Selected").activeSelf);
+        Assert.True(Host.Find(MapTests.Level(26) + "/State/Selected").activeSelf);
     }
 
     /// <summary>The game's own check of a board on the bet of 1,000: seven balls (hex digits) down bar 0 or along row 0 of

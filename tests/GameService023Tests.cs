@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using GameService023;
 using UnityEngine;
@@ -20,40 +19,9 @@ public class GameService023Tests
 
     /// <summary>A guest with max level 27 logs in (7023 runs), taps the map's button that shows level 27 and plays it; the
     /// game's opening is its login, then its board.</summary>
-    static void EnterGame(bool videos = false)
+    static void EnterGame()
     {
-        Setup.FreshDevice();
-        Setup.Boot();
-        if (videos) VideosOnTheDevice();
-        Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
-        Host.Execute("rule 01 00 => 01 00 01");
-        Host.Execute("rule 0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:100 u4:50000 u2:27 u2:0 u1:0 u2:2 u3:23 u2:1 u2:1 u1:0 u2:6 u1:0 u1:0; " +
-                     "0d 02 04 u2:7006 u2:7004 u2:7005 u2:7023");
-        Host.Execute("rule 0b 01 00 1b => 0b 01 01 u2:27 u1:0 u3:50000 u3:0 ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
-        Host.Execute("rule 0b 02 00 1b => 0b 02 01 u2:27");
-        Host.Execute("rule game open => 09; 0b " + Bytes(Lose));
-        Host.Click("Login/BtnGuest");
-        Assert.True(Loop.RunUntil(() => LobbyMap.MapMgr._Instance != null && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Host.Click(Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 27).name);
-        Loop.Run(1f);
-        Host.Execute("call LobbyMap/MissionCanvas/Enter Mission_Enter.Play");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "GameService023" && DialogMgr._eCurrentScene == EExcutedScene.GAME, 5f));
-        Loop.Run(0.5f);
-        GameServer.Server.received.Clear();
-    }
-
-    /// <summary>The free games' and the bonus's videos the game asks the update host for (gamevideo/game016/LANG/
-    /// game016video01.mp4 and 02.mp4): data/ has none, so the device holds them as if downloaded before.</summary>
-    static void VideosOnTheDevice()
-    {
-        Utility.CFileManager files = Utility.CFileManager.GetInstance();
-        string folder = files.GetSubfolders("gamevideo/game016/" + Language.GetLanguageAbbreviation(Language.GameLanguage));
-        foreach (string name in new[] { "game016video01.mp4", "game016video02.mp4" })
-        {
-            string path = files.GetFilePath(name, folder);
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllText(path, name);
-        }
+        GameTests.EnterLevel(27, "GameService023", "09; 0b " + Bytes(Lose), services: "u2:7006 u2:7004 u2:7005 u2:7023");
     }
 
     /// <summary>Boards in rows of five ("|" between boards) as the packet's bytes: icon + 1.</summary>
@@ -113,7 +81,7 @@ public class GameService023Tests
     [Fact]
     public void AFreeSymbolTurnsToFreeGamesByTheVideoAndEachFreeBoardPays()
     {
-        EnterGame(videos: true);
+        EnterGame();
         Host.Execute("rule game 15 => " + Round(72200, 23200, "88545 88456 54345 36563|" + Lose + "|44435 44456 44465 36563|66663 66665 66663 66665"));
         Host.Click("AllButton(Clone)/Spin");
         Assert.True(Loop.RunUntil(() => Shown(0, 0) == "m_SprFreeAni_0", 10f));       // the 2x2 free symbol plays
@@ -135,7 +103,7 @@ public class GameService023Tests
     [Fact]
     public void FourBonusIconsPlayTheBonus66AndItsScoreReachesTheMoney()
     {
-        EnterGame(videos: true);
+        EnterGame();
         Host.Execute("rule game 15 => " + Round(68100, 2500, "77545 77456 33345 36563", "22 0b 15 64"));
         Host.Click("AllButton(Clone)/Spin");
         Assert.True(Loop.RunUntil(() => Host.Find("GameService023/Bonus").activeSelf, 20f));
@@ -164,7 +132,7 @@ public class GameService023Tests
         Host.Click("LobbyToolbar/upBar/BtnHome");
         Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
         Assert.False(GameNetworkMgr.Current.connected);
-        Assert.True(Host.Find(Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 27).name + "/State/Selected").activeSelf);
+        Assert.True(Host.Find(MapTests.Level(27) + "/State/Selected").activeSelf);
     }
 
     /// <summary>The game's own check of a round's packet on the bet of 1,000: the win, each board's lines ("-" none), the

@@ -22,26 +22,9 @@ public class GameService029Tests
     /// plays it; the game's login reply carries its board (01234 56789 12345; the 15th icon the last byte's high nibble).</summary>
     static void EnterGame()
     {
-        Setup.FreshDevice();
-        Setup.Boot();
-        Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
-        Host.Execute("rule 01 00 => 01 00 01");
-        Host.Execute("rule 0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:100 u4:50000 u2:28 u2:0 u1:0 u2:2 u3:23 u2:1 u2:1 u1:0 u2:6 u1:0 u1:0; " +
-                     "0d 02 05 u2:7006 u2:7004 u2:7005 u2:7003 u2:7029");
-        Host.Execute("rule 0b 01 00 1c => 0b 01 01 u2:28 u1:0 u3:50000 u3:0 ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
-        Host.Execute("rule 0b 02 00 1c => 0b 02 01 u2:28");
-        Host.Execute("rule game open => 09 01 23 45 67 89 12 34 50");
-        Host.Click("Login/BtnGuest");
-        Assert.True(Loop.RunUntil(() => LobbyMap.MapMgr._Instance != null && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Host.Click(Level28());
-        Loop.Run(1f);
-        Host.Execute("call LobbyMap/MissionCanvas/Enter Mission_Enter.Play");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "GameService029" && DialogMgr._eCurrentScene == EExcutedScene.GAME, 5f));
-        Loop.Run(0.5f);
-        GameServer.Server.received.Clear();
+        GameTests.EnterLevel(28, "GameService029", "09 01 23 45 67 89 12 34 50", services: "u2:7006 u2:7004 u2:7005 u2:7003 u2:7029");
     }
 
-    static string Level28() { return Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == 28).name; }
 
     static void Spin(int finalMoney, int win, string icons)
     {
@@ -177,8 +160,8 @@ public class GameService029Tests
         Host.Click("LobbyToolbar/upBar/BtnHome");
         Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
         Assert.False(GameNetworkMgr.Current.connected);
-        Assert.Equal("Level03", Level28());                                     // the page of levels 25-30
-        Assert.True(Host.Find(Level28() + "/State/Selected").activeSelf);
+        Assert.Equal("Level03", MapTests.Level(28));                                     // the page of levels 25-30
+        Assert.True(Host.Find(MapTests.Level(28) + "/State/Selected").activeSelf);
         Assert.Equal("49,000", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
     }
 

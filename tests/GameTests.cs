@@ -17,23 +17,32 @@ public class GameTests
     /// answered with the game's login, then its board.</summary>
     internal static void EnterGame(string opening = "09; " + Board, int money = 5000, int diamonds = 100, bool fb = false, string round = null)
     {
+        EnterLevel(1, "GameService006", opening, money, maxLevel: 3, mission: "u1:1 u3:50000 u3:1200", diamonds: diamonds,
+                   commands: new[] { fb ? "fbuser 1000123 EAAtoken" : null, round != null ? "rule game 14 => " + round : null });
+    }
+
+    /// <summary>A guest (money and diamonds as given, max level the level unless given; the server runs the services given)
+    /// logs in after the commands given, taps the level on the map (its mission: stars, target and progress as given) and
+    /// plays it in its scene; the game's opening is answered as given.</summary>
+    internal static void EnterLevel(int level, string scene, string opening, int money = 50000, string services = "u2:7006 u2:7004 u2:7005",
+                                    int maxLevel = 0, string mission = "u1:0 u3:50000 u3:0", int diamonds = 100, params string[] commands)
+    {
         Setup.FreshDevice();
         Setup.Boot();
-        if (fb) Host.Execute("fbuser 1000123 EAAtoken");
+        foreach (string command in commands) if (command != null) Host.Execute(command);
         Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
         Host.Execute("rule 01 00 => 01 00 01");
-        Host.Execute("rule 0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:" + diamonds + " u4:" + money +
-                     " u2:3 u2:0 u1:0 u2:2 u3:23 u2:1 u2:1 u1:0 u2:6 u1:0 u1:0; 0d 02 03 u2:7006 u2:7004 u2:7005");
-        Host.Execute("rule 0b 01 00 01 => 0b 01 01 u2:1 u1:1 u3:50000 u3:1200 ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
-        Host.Execute("rule 0b 02 00 01 => 0b 02 01 u2:1");
+        Host.Execute("rule 0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:" + diamonds + " u4:" + money + " u2:" + (maxLevel > 0 ? maxLevel : level) +
+                     " u2:0 u1:0 u2:2 u3:23 u2:1 u2:1 u1:0 u2:6 u1:0 u1:0; 0d 02 " + services.Split(' ').Length.ToString("x2") + " " + services);
+        Host.Execute("rule 0b 01 00 " + level.ToString("x2") + " => 0b 01 01 u2:" + level + " " + mission + " ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
+        Host.Execute("rule 0b 02 00 " + level.ToString("x2") + " => 0b 02 01 u2:" + level);
         Host.Execute("rule game open => " + opening);
-        if (round != null) Host.Execute("rule game 14 => " + round);
         Host.Click("Login/BtnGuest");
         Assert.True(Loop.RunUntil(() => LobbyMap.MapMgr._Instance != null && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Host.Click("Level00");
+        Host.Click(MapTests.Level(level));
         Loop.Run(1f);
         Host.Execute("call LobbyMap/MissionCanvas/Enter Mission_Enter.Play");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "GameService006" && DialogMgr._eCurrentScene == EExcutedScene.GAME, 5f));
+        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == scene && DialogMgr._eCurrentScene == EExcutedScene.GAME, 5f));
         Loop.Run(0.5f);
         GameServer.Server.received.Clear();
     }

@@ -24,7 +24,7 @@ public class MapTests
     }
 
     /// <summary>The button that shows a level on the map now.</summary>
-    static string Level(int level) { return Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == level).name; }
+    internal static string Level(int level) { return Object.FindObjectsOfType<LobbyMap.LevelBtn>().Single(b => b.iGameLevel == level).name; }
     static bool Active(string path) { return Host.Find(path).activeInHierarchy; }
     static string Words(string path) { return Host.Find(path).GetComponent<UITools.UICharGenerator>().sWork; }
     static string Text(string path) { return Host.Find(path).GetComponent<Text>().text; }
