@@ -29,7 +29,7 @@ public class BonusTests
     /// <summary>Runs until the slot's round is over after the bonus (its acknowledgement sent).</summary>
     internal static void BackToSlot()
     {
-        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 60f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 60f));
     }
 
     [Fact]

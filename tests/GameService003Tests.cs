@@ -29,9 +29,7 @@ public class GameService003Tests
     static void Spin(int finalMoney, int win, string icons)
     {
         Host.Execute("rule game 15 => 15 01 u4:" + finalMoney + " u4:" + win + " " + icons);
-        int sent = GameServer.Server.received.Count;
-        Host.Click("AllButton(Clone)/Spin");
-        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Skip(sent).Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 60f));
+        GameTests.SpinToAcknowledgement(60f);
     }
 
     /// <summary>The 15 cells' pictures, rows of five, as the reels show them.</summary>
@@ -76,7 +74,7 @@ public class GameService003Tests
         Host.Click("AllButton(Clone)/Spin");
         Assert.True(Loop.RunUntil(() => WildFX(2), 2f));
         Assert.False(WildFX(0) || WildFX(1) || WildFX(3) || WildFX(4));
-        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 30f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 30f));
         Assert.False(WildFX(2));                                            // closed once the reels stood
         Assert.Equal(new[] { "Wild2Top", "Wild2Middle", "Wild2Bottom" }, new[] { Shown()[2], Shown()[7], Shown()[12] });
         Assert.Equal("720", GameTests.Words("WinEffect/Money"));

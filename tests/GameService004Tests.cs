@@ -28,7 +28,7 @@ public class GameService004Tests
 
     static void RoundOver()
     {
-        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 60f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 60f));
     }
 
     /// <summary>The board's icons, rows of three: each column's three lowest units (the top one is out of sight).</summary>

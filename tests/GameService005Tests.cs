@@ -49,7 +49,7 @@ public class GameService005Tests
             string now = Flashing();
             if (now != last && now != "") shown.Add(now + ":" + (Host.Find("WinEffect").activeSelf ? GameTests.Words("WinEffect/Money") : "0"));
             last = now;
-            return GameServer.Server.received.Skip(sent).Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying();
+            return GameTests.Acknowledged(sent);
         }, 40f));
         return shown;
     }

@@ -36,9 +36,7 @@ public class GameService007Tests
     static void Spin(int finalMoney, int win, string icons)
     {
         Reply(finalMoney, win, icons);
-        int sent = GameServer.Server.received.Count;
-        Host.Click("AllButton(Clone)/Spin");
-        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Skip(sent).Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 90f));
+        GameTests.SpinToAcknowledgement(90f);
     }
 
     /// <summary>The 16 cells' pictures as they stand, columns top to bottom (each bar's four highest units).</summary>
@@ -53,7 +51,6 @@ public class GameService007Tests
     {
         return Host.Find("GameService007/Font/RoundImage").GetComponent<Image>().enabled ? Host.Find("RoundImage/Num").transform.GetChild(0).GetComponent<Image>().sprite.name : null;
     }
-    static bool Acked() { return GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(); }
 
     [Fact]
     public void ALosingAndACascadingWinningRoundStopOnTheirIconsAndSettleIntoTheMoney()
@@ -76,7 +73,7 @@ public class GameService007Tests
         Assert.True(Loop.RunUntil(() => GameTests.Words("Win(Clone)/Money") == "200", 10f));
         Assert.True(Loop.RunUntil(() => LineSprite(4) == "Line2", 10f));   // the refill's row of 2s
         Assert.True(Loop.RunUntil(() => GameTests.Words("Win(Clone)/Money") == "1,200", 10f));
-        Assert.True(Loop.RunUntil(Acked, 30f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 30f));
         Assert.Equal(AfterCascade, Shown());                                // refilled twice: 2 2 2 2, then 1 3 4 1
         Assert.Equal("1,200", GameTests.Words("GameService007/WinScore/YouWin/Score"));
         Assert.Equal("0", GameTests.Words("Win(Clone)/Money"));            // washed into the money
@@ -101,7 +98,7 @@ public class GameService007Tests
         Assert.True(Loop.RunUntil(() => RoundShown() == "Num2", 20f));
         Assert.True(Loop.RunUntil(() => RoundShown() == "Num3", 20f));
         Assert.True(Loop.RunUntil(() => Host.Find("GameService007/Font/GameOver").transform.localScale.x > 0.9f, 20f));
-        Assert.True(Loop.RunUntil(Acked, 30f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 30f));
         Assert.False(Host.Find("FreeParticle(Clone)").activeSelf);
         Assert.Equal("3,500", GameTests.Words("GameService007/WinScore/YouWin/Score"));
         Assert.Equal(7500u, GameTests.Money);                               // 5,000 - 1,000 + 3,500
@@ -143,7 +140,7 @@ public class GameService007Tests
         Host.Click("AllButton(Clone)/Spin");
         Assert.True(Loop.RunUntil(() => Host.Find("BigWin").activeSelf, 60f));
         Assert.True(Host.Find("BigWin/Big").activeSelf);
-        Assert.True(Loop.RunUntil(Acked, 30f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 30f));
         Assert.Equal(Icons("1 2 3 4 2 3 4 1 3 4 1 2 1 2 3 4"), Shown());
         Assert.Equal(44000u, GameTests.Money);
     }

@@ -30,9 +30,7 @@ public class GameService009Tests
     static void Spin(int finalMoney, int win, string boards)
     {
         Host.Execute("rule game 15 => 15 01 u4:" + finalMoney + " u4:" + win + " " + boards);
-        int sent = GameServer.Server.received.Count;
-        Host.Click("AllButton(Clone)/Spin");
-        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Skip(sent).Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 60f));
+        GameTests.SpinToAcknowledgement(60f);
     }
 
     static PlayUnit Unit(int cell) { return Object.FindObjectOfType<CBarMachine>().m_AryPlayUnit[cell]; }

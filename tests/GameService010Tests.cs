@@ -25,7 +25,6 @@ public class GameService010Tests
         GameTests.EnterLevel(16, "GameService010", "09; 0b " + Board, services: "u2:7006 u2:7004 u2:7005 u2:7003 u2:7010");
     }
 
-    static bool Acknowledged() { return GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(); }
 
     static string[] Shown()
     {
@@ -45,7 +44,7 @@ public class GameService010Tests
 
         Host.Execute("rule game 14 => 14 01 u4:49000 u4:0 " + Lose);
         Host.Click("AllButton(Clone)/Spin");
-        Assert.True(Loop.RunUntil(Acknowledged, 20f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 20f));
         Assert.Equal(new byte[] { 20, 1 }, GameServer.Server.received[0]);  // bet 1,000 / 1,000
         Assert.Equal(Icons(Lose), Shown());
         Assert.Equal(49000u, GameTests.Money);
@@ -59,7 +58,7 @@ public class GameService010Tests
         Assert.Equal(0.5f, GameService010Main.Instance.m_arrSlotBar[0].m_listSlotUnit[0].GetComponent<Image>().color.r);
         Assert.True(On("GameService010/Game/Canvas/LineMgr/Line/Line0") && On("Game010Lines(Clone)/Numbers/N01"));
         Assert.False(On("Game010Lines(Clone)/Numbers/N02"));
-        Assert.True(Loop.RunUntil(Acknowledged, 20f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 20f));
         Assert.Equal("4,000", GameTests.Words("WinEffect/Money"));
         Assert.Equal("0", GameTests.Words("Win(Clone)/Money"));              // washed into the money
         Assert.Equal(52000u, GameTests.Money);
@@ -86,7 +85,7 @@ public class GameService010Tests
         Assert.True(Loop.RunUntil(() => GameTests.Words("AllButton(Clone)/Customize/Count") == "X7", 20f));
         Assert.True(Loop.RunUntil(() => Frames()[5], 10f));                  // the third free game's line
         Assert.Equal(Icons(FiveFives), Shown());
-        Assert.True(Loop.RunUntil(Acknowledged, 60f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 60f));
         Assert.Single(GameServer.Server.received, p => p[0] == 20);          // one spin for all eleven rounds
         Assert.Single(GameServer.Server.received, p => p[0] == 110);
         Assert.Equal(Icons(Lose), Shown());
@@ -116,7 +115,7 @@ public class GameService010Tests
         EnterGame();
         Host.Execute("rule game 14 => 14 01 u4:49000 u4:0 " + Lose);
         Host.Click("AllButton(Clone)/Spin");
-        Assert.True(Loop.RunUntil(Acknowledged, 20f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 20f));
         Host.Click("LobbyToolbar/upBar/BtnHome");
         Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
         Assert.False(GameNetworkMgr.Current.connected);

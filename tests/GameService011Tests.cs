@@ -25,15 +25,12 @@ public class GameService011Tests
         GameTests.EnterLevel(17, "GameService011", "09; 0b 00 01 02 03 04 05 06 07 00 01 02 03 04 05 06", money: 10000, services: "u2:7006 u2:7011");
     }
 
-    static bool Acked(int sent) { return GameServer.Server.received.Skip(sent).Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(); }
 
     /// <summary>One round from Spin to its acknowledgement (110).</summary>
     static void Spin(int finalMoney, int win, string icons)
     {
         Host.Execute("rule game 14 => 14 01 u4:" + finalMoney + " u4:" + win + " " + icons);
-        int sent = GameServer.Server.received.Count;
-        Host.Click("AllButton(Clone)/Spin");
-        Assert.True(Loop.RunUntil(() => Acked(sent), 60f));
+        GameTests.SpinToAcknowledgement(60f);
     }
 
     /// <summary>The board as the play units show it: three rows of five, top to bottom.</summary>
@@ -61,7 +58,7 @@ public class GameService011Tests
         Assert.True(Loop.RunUntil(() => LineShown(1), 20f));                // three 0s on line 1, the top row
         Assert.Equal("00034 23451 45512", Shown());
         Assert.Equal("600", GameTests.Words("Win(Clone)/Money"));           // 0.6 x 1,000
-        Assert.True(Loop.RunUntil(() => Acked(sent), 30f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(sent), 30f));
         Assert.Equal("51234 23451 45512", Shown());                         // the row exploded, its refill fell in
         Assert.Equal("600", GameTests.Words("Game011WinEffect(Clone)/YouWin/Score"));
         Assert.Equal("0", GameTests.Words("Win(Clone)/Money"));             // washed into the money
@@ -81,7 +78,7 @@ public class GameService011Tests
         Assert.True(Loop.RunUntil(() => LineShown(3), 20f));                // the refilled 2, the fallen 2 and the bottom 2
         Assert.Equal("23451 32451 45231", Shown());
         Assert.Equal("1,000", GameTests.Words("Win(Clone)/Money"));         // + 0.4 x 1,000
-        Assert.True(Loop.RunUntil(() => Acked(sent), 30f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(sent), 30f));
         Assert.Equal("51234 33451 45431", Shown());
         Assert.Equal("1,000", GameTests.Words("Game011WinEffect(Clone)/YouWin/Score"));
         Assert.Equal(10000u, GameTests.Money);

@@ -40,9 +40,7 @@ public class GameService012Tests
     static void Spin(string reply)
     {
         Host.Execute("rule game 15 => " + reply);
-        int sent = GameServer.Server.received.Count;
-        Host.Click("AllButton(Clone)/Spin");
-        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Skip(sent).Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 60f));
+        GameTests.SpinToAcknowledgement(60f);
     }
 
     static GameObject Cell(int i) { return Host.Find("GameService012/View/Bar/Cell" + i.ToString("00") + "/PlayUnit(Clone)"); }
@@ -91,7 +89,7 @@ public class GameService012Tests
         Assert.Equal("Free5", Host.Find("GameService012/FreeGame(Clone)/Count").GetComponent<Image>().sprite.name);
         Assert.True(Loop.RunUntil(() => GameTests.Words("AllButton(Clone)/Customize/Count") == "X4", 10f));
         Assert.True(Loop.RunUntil(() => Cell(7).activeInHierarchy && Cell(7).GetComponent<Image>().sprite.name == "Icon0", 10f));   // 153: a wild
-        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 40f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 40f));
         Assert.Equal("FrameNormal", Frame());
         Assert.False(Host.Find("AllButton(Clone)/Customize").activeSelf);
         Assert.Equal("400", GameTests.Words("WinEffect/Money"));

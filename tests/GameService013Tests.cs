@@ -40,7 +40,7 @@ public class GameService013Tests
 
     static void Scratch(params int[] spots) { foreach (int s in spots) Host.Click("ScratchBtn" + s.ToString("00")); }
 
-    static void Settled() { Assert.True(Loop.RunUntil(() => GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 30f)); }
+    static void Settled() { Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 30f)); }
 
     static byte[] Sent(byte cmd) { return GameServer.Server.received.Last(p => p[0] == cmd); }
     static Image Img(string path) { return Host.Find(path).GetComponent<Image>(); }

@@ -30,7 +30,7 @@ public class GameService014Tests
     {
         Host.Execute("rule game 15 => 15 01 u4:" + finalMoney + " u4:" + win + " " + cells);
         Host.Click("AllButton(Clone)/Spin");
-        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 60f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 60f));
     }
 
     static PlayUnit[] Units { get { return Object.FindObjectOfType<CBarManager>().AryPlayUnit; } }
@@ -71,7 +71,7 @@ public class GameService014Tests
         Assert.True(Loop.RunUntil(() => GameTests.Words("WinEffect/Money") == "2,400", 10f));
         Assert.True(Lit(0) && Lit(2) && Lit(5) && !Lit(3));
         Assert.Equal("4,000", GameTests.Words("Win(Clone)/Money"));
-        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 20f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 20f));
         Assert.Equal(53000u, GameTests.Money);
     }
 

@@ -34,7 +34,7 @@ public class GameService015Tests
 
     static void RoundOver()
     {
-        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 60f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 60f));
     }
 
     static Image Cell(int i) { return Host.Find("View(Clone)/Units").transform.GetChild(i).Find("Icon").GetComponent<Image>(); }
@@ -81,7 +81,7 @@ public class GameService015Tests
             string w = GameTests.Words("Win(Clone)/Money");
             if (wins.LastOrDefault() != w) wins.Add(w);
             wild |= Cell(5).sprite.name == "Icon6" && Cell(0).sprite.name == "Icon2";
-            return GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying();
+            return GameTests.Acknowledged();
         }, 60f));
         Assert.Equal(new[] { "0", "300", "5,100", "5,900" }, wins.Take(4));      // 0.3 x1, then + 3.2 x1.5, then + 0.4 x2
         Assert.True(wild);                                                        // step 3: the wild dropped in and linked

@@ -46,7 +46,7 @@ public class GameService016Tests
 
     static void RoundOver()
     {
-        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 90f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 90f));
     }
 
     static DollUnit[] Units() { return Host.Find("GameService16Main/Canvas/DollPlate").GetComponentsInChildren<DollUnit>(true); }
@@ -98,7 +98,7 @@ public class GameService016Tests
             string b = Board(), w = GameTests.Words("Win(Clone)/Money");
             if (boards.LastOrDefault() != b) boards.Add(b);
             if (wins.LastOrDefault() != w) wins.Add(w);
-            return GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying();
+            return GameTests.Acknowledged();
         }, 90f));
         Assert.Equal(new[] { Win, Win2, Win3 }, boards.SkipWhile(b => b != Win).Take(3));
         Assert.Equal(new[] { "0", "600", "1,800" }, wins.Take(3));                 // 600, then + 1,200

@@ -44,7 +44,7 @@ public class GameService017Tests
 
     static void RoundOver(float seconds = 60f)
     {
-        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), seconds));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), seconds));
     }
 
     static string Cell(int i) { return "GameService017/View/Bar/Cell" + i; }

@@ -36,15 +36,12 @@ public class GameService018Tests
         Host.Execute("rule game 15 => 15 01 u4:" + finalMoney + " u4:" + win + " u2:0 u2:" + cells.Length + " " + Bytes(cells));
     }
 
-    static bool Acked(int sent) { return GameServer.Server.received.Skip(sent).Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(); }
 
     /// <summary>One round from Spin to its acknowledgement (110).</summary>
     static void Spin(int finalMoney, int win, string cells)
     {
         Reply(finalMoney, win, cells);
-        int sent = GameServer.Server.received.Count;
-        Host.Click("AllButton(Clone)/Spin");
-        Assert.True(Loop.RunUntil(() => Acked(sent), 60f));
+        GameTests.SpinToAcknowledgement(60f);
     }
 
     /// <summary>The 49 balls as they stand (hex digits, bar after bar), read from their pictures.</summary>
@@ -72,7 +69,7 @@ public class GameService018Tests
         Host.Click("AllButton(Clone)/Spin");
         Assert.True(Loop.RunUntil(Stood, 10f));
         Assert.Equal(Win, Cells());
-        Assert.True(Loop.RunUntil(() => Acked(sent), 30f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(sent), 30f));
         Assert.Equal(Lose, Cells());                                        // the run and its neighbours burst and refilled
         Assert.Equal("150", GameTests.Words("WinScore/YouWin/Score"));
         Assert.Equal("0", GameTests.Words("Win(Clone)/Money"));             // washed into the money
@@ -92,7 +89,7 @@ public class GameService018Tests
         Assert.Equal("3633240" + Lose.Substring(7), Cells());
         Assert.Equal("150", GameTests.Words("Win(Clone)/Money"));
         Assert.True(Loop.RunUntil(() => GameTests.Words("Win(Clone)/Money") == "400", 10f));
-        Assert.True(Loop.RunUntil(() => Acked(sent), 30f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(sent), 30f));
         Assert.Equal(Lose, Cells());
         Assert.Equal("400", GameTests.Words("WinScore/YouWin/Score"));
         Assert.Equal(4400u, GameTests.Money);

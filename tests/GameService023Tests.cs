@@ -38,7 +38,7 @@ public class GameService023Tests
 
     static void RoundOver()
     {
-        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 60f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 60f));
     }
 
     static PlayUnit Cell(int row, int reel) { return Object.FindObjectOfType<CBarMachine>().m_AryPlayUnit[reel * 4 + row]; }

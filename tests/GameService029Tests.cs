@@ -34,7 +34,7 @@ public class GameService029Tests
 
     static void RoundOver()
     {
-        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 60f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 60f));
     }
 
     /// <summary>The shown icons (hex digits), rows of five: each reel's units at y 150, 0, -150.</summary>

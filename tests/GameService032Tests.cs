@@ -36,7 +36,7 @@ public class GameService032Tests
         Host.Execute("rule game 15 => " + reply);
         int sent = GameServer.Server.received.Count;
         Host.Click("AllButton(Clone)/Spin");
-        Assert.True(Loop.RunUntil(() => Choice() || GameServer.Server.received.Skip(sent).Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 40f));
+        Assert.True(Loop.RunUntil(() => Choice() || GameTests.Acknowledged(sent), 40f));
     }
 
     /// <summary>Take Win (on the choice or in the rate game) with the server's final money, until the round is over.</summary>
@@ -45,7 +45,7 @@ public class GameService032Tests
         Host.Execute("rule game 16 => 16 u4:" + finalMoney);
         Host.Click(path);
         Host.Execute("rule game 16 =>");                        // the round's {22} is answered once (see the double-up test)
-        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 20f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 20f));
         Loop.Run(2f);
     }
 
@@ -178,7 +178,7 @@ public class GameService032Tests
         Host.Click("Rate(Clone)/Game/Result/Battle/Big");
         Assert.True(Loop.RunUntil(() => Host.Find("Rate(Clone)/Game/Result/Lose").activeSelf, 8f));
         Assert.Equal("0", GameTests.Words("Win(Clone)/Money"));
-        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 10f));
+        Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 10f));
         Assert.Single(Sent(22));
         Assert.Equal(49000u, GameTests.Money);
     }

@@ -52,10 +52,19 @@ public class GameTests
     internal static void Spin(int finalMoney, int win, string icons)
     {
         Host.Execute("rule game 14 => 14 01 u4:" + finalMoney + " u4:" + win + " " + icons);
+        SpinToAcknowledgement(30f);
+    }
+
+    /// <summary>Spin, then the loop runs until the round (as the server's rule gives it) is over and acknowledged (110).</summary>
+    internal static void SpinToAcknowledgement(float maxSeconds)
+    {
         int sent = GameServer.Server.received.Count;
         Host.Click("AllButton(Clone)/Spin");
-        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Skip(sent).Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 30f));
+        Assert.True(Loop.RunUntil(() => Acknowledged(sent), maxSeconds));
     }
+
+    /// <summary>The round is over and acknowledged (110 sent after the first packets given).</summary>
+    internal static bool Acknowledged(int since = 0) { return GameServer.Server.received.Skip(since).Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(); }
 
     internal static uint Money { get { return CGameMgr._instacne._playerMgr._iMoney; } }
     internal static string Words(string path) { return Host.Find(path).GetComponent<UITools.UICharGenerator>().sWork; }
@@ -173,7 +182,7 @@ public class GameTests
         byte[] share = GameServer.Server.received.First(p => p[0] == 12);
         Assert.Equal(new byte[] { 12, 14, 1 }, share.Take(3));
         Assert.Contains("1000123_", System.Text.Encoding.Unicode.GetString(share, 3, share.Length - 3));
-        Assert.True(Loop.RunUntil(() => GameServer.Server.received.Any(p => p[0] == 110) && !Public.CGameControlStructure.isPlaying(), 10f));
+        Assert.True(Loop.RunUntil(() => Acknowledged(), 10f));
         Assert.Equal(15900u, Money);
 
         EnterGame();                                                        // no Facebook user: the share sends nothing
