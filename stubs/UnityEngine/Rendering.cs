@@ -56,6 +56,7 @@ namespace UnityEngine
     }
 
     public class MeshRenderer : Renderer { }
+    public class SkinnedMeshRenderer : Renderer { }
     public sealed class TrailRenderer : Renderer { }
     public sealed class ParticleSystemRenderer : Renderer { }
 
