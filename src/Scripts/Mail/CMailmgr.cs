@@ -140,7 +140,7 @@ namespace Mail
 				CreateMail();
 			}
 			m_IMail.ReceiveData();
-			UpdateView();
+			if(m_bMailEnable) UpdateView();
 		}
 
 		private void OnDataReady()

@@ -66,7 +66,7 @@ namespace Mission
 
 				m_progressBar.setBarValue ( _dailyMissionItemData.iNowProgress, _dailyMissionItemData.iTargetProgress );
 
-				if (_dailyMissionItemData.eMissionStatus == EMissionStatus.NONE) {
+				if (_dailyMissionItemData.eMissionStatus == EMissionStatus.NOT_YET_REACHED) {
 
 					m_btnCollect.interactable = false;
 					m_goCompleteMask.SetActive (false);
