@@ -67,6 +67,7 @@ public class CMissionMgr
         m_missionView.setCloseCallback(onMissionViewClose);
         m_missionView.initView(m_bAryPageNotice);
         m_missionView.initDailyTimer(m_DailyCountdown._iCountdownSec);
+        m_missionView.startShowDialog();
     }
 
     private void onMissionViewClose()
