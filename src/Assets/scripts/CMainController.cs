@@ -25,9 +25,10 @@ public class CMainController
         mainService.connect();
     }
 
-    /// <summary>結束大廳連線</summary>
+    /// <summary>結束大廳連線(主動結束: 登出、綁定後重新登入, 不是斷線, 不顯示斷線訊息)</summary>
     public void sendExitMainService()
     {
+        XMain._bConnectToServer = false;
         if (null != mainService)
             mainService.close("ExitMainService");
     }

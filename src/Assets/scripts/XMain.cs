@@ -38,6 +38,10 @@ public class XMain : MonoBehaviour
         _sTerminatedAckMsg = string.Empty;
         DontDestroyOnLoad(gameObject);
         setGameFrameRate();
+
+        // 音樂、音效開關: 開始時套用玩家的設定(設定頁存在裝置上的)
+        SoundPlayer.SetMusicVolumn(CGameMgr._instacne._sysSettingMgr._musicSwitch ? 1 : 0);
+        SoundPlayer.SetSoundVolumn(CGameMgr._instacne._sysSettingMgr._soundSwitch ? 1 : 0);
     }
 
     /// <summary>開始: 下載版本清單與必要檔案, 完成後進入登入場景</summary>
