@@ -128,8 +128,8 @@ namespace UnityEngine.UI
                 m_OnValueChanged.Invoke(v);
             }
         }
-        /// <summary>What a player's typing does: the text set, then the edit ended.</summary>
-        public void Type(string value) { if (readOnly || !IsInteractable()) return; text = value; m_OnEndEdit.Invoke(m_Text); }
+        /// <summary>What a player's typing does (an active, enabled, interactable field): the text set, then the edit ended.</summary>
+        public void Type(string value) { if (readOnly || !IsActive() || !IsInteractable()) return; text = value; m_OnEndEdit.Invoke(m_Text); }
         public virtual void OnSubmit(BaseEventData eventData) { m_OnEndEdit.Invoke(m_Text); }
     }
 }
