@@ -22,6 +22,7 @@ namespace Lobby
         {
             ADVERTISING = 0,//廣告
             STOREDVALUE = 1,//儲值
+            FREE_GIFTCODES = 2,//免費序號
             LIMITED_TIME = 3,//限時優惠
             FB_BINDING = 4,//facebook
             FB_PRESS_LIKE = 5,//喜歡
