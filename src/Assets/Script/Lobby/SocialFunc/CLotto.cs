@@ -44,7 +44,7 @@ namespace Lobby
         /// <summary>
         /// 中獎個數
         /// </summary>
-        public static int WINNING_BALL_COUNT;
+        public static int WINNING_BALL_COUNT = 6;
 
         /// <summary>
         /// 個別玩家個數

@@ -56,6 +56,8 @@ namespace WorldRanking
 			m_view = obj.GetComponentInChildren<WorldRankView>(true);
 			m_view.Initial(this);
 			m_view.m_OnAskDataEvent += askRankData;
+			//資料到之前先顯示空的榜 (列表建立時要有資料)
+			m_view.setRankData(new WorldRankingData());
 			askRankData(0);
 		}
 

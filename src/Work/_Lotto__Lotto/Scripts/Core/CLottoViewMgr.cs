@@ -407,7 +407,7 @@ namespace Lobby {
 		///////////////////////////////////////////////////////////
 		/// 외부 함수
 		///////////////////////////////////////////////////////////
-		public static GameObject addGameObject (GameObject _go, Transform _tfParent, Vector3 _v3Position) {
+		public static GameObject addGameObject (GameObject _go, Transform _tfParent, Vector3 _v3Position = default) {
 			var	c_go = (null == _go) ? (new GameObject()) : (Object.Instantiate(_go) as GameObject);
 			var c_go_tf = c_go.transform;
 			c_go_tf.SetParent(_tfParent);
@@ -419,7 +419,7 @@ namespace Lobby {
 		/////////////////////////////////
 		/// UI Help
 		/////////////////////////////////
-		public static void setUICharGenerator(UITools.UICharGenerator uichargenerator, string sImageWork, object[] oArr, string sWork, UITools.UICharGenerator.EAlinmentType eAlinmentType = UITools.UICharGenerator.EAlinmentType.Center, float fBlankApacing = 10.0f, float fInterval = 2.0f) {
+		public static void setUICharGenerator(UITools.UICharGenerator uichargenerator, string sImageWork, object[] oArr, string sWork = "", UITools.UICharGenerator.EAlinmentType eAlinmentType = UITools.UICharGenerator.EAlinmentType.Center, float fBlankApacing = 10.0f, float fInterval = 2.0f) {
 			for(int i = 0; i < oArr.Length; i++) {
 				uichargenerator.SetSpriteWork(getResource(sImageWork + oArr[i]) as Sprite );
 			}

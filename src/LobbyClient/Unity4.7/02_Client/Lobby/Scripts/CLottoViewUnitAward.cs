@@ -76,7 +76,7 @@ namespace Lobby
                 m_imageIcon[iTemp].sprite = spriteIconLight;
             }
 
-            for (; iTemp < CLotto.NUMBER_WINNING_NUMBERS; iTemp++)
+            for (; iTemp < CLotto.WINNING_BALL_COUNT; iTemp++)
             {
                 m_imageIcon[iTemp].sprite = spriteIconDim;
             }

@@ -38,7 +38,7 @@ namespace Lobby
             m_imgWinningNumberWord.sprite = CLottoViewMgr.getResource("lottery_strip") as Sprite;
 
             GameObject goWinningNumberBall = null;
-            for (int i = 0; i < CLotto.NUMBER_WINNING_NUMBERS; i++)
+            for (int i = 0; i < CLotto.WINNING_BALL_COUNT; i++)
             {
                 goWinningNumberBall = CLottoViewMgr.addGameObject(m_goBallPrefab, m_recttfWinningNumberBall, m_v3ArrBallWinning[i]);
                 m_lottoballArrWinning[i] = goWinningNumberBall.GetComponent(typeof(CLottoViewUnitBall)) as CLottoViewUnitBall;
@@ -57,7 +57,7 @@ namespace Lobby
         public void recordingBall()
         {
             m_recttfWinningNumberBallLastTime.localPosition = m_recttfWinningNumberBall.localPosition;
-            for (int i = 0; i < CLotto.NUMBER_WINNING_NUMBERS; i++)
+            for (int i = 0; i < CLotto.WINNING_BALL_COUNT; i++)
             {
                 m_lottoballArrWinningLastTime[i].setNumber(m_lottoballArrWinning[i].iNumber);
                 m_lottoballArrWinningLastTime[i].setActive(true);
@@ -70,7 +70,7 @@ namespace Lobby
         public void setLottoData(CLotto.LottoData lottodata)
         {
 
-            for(int i = 0; i < CLotto.NUMBER_WINNING_NUMBERS; i++)
+            for(int i = 0; i < CLotto.WINNING_BALL_COUNT; i++)
             {
                 m_lottoballArrWinning[i].showShineBall(null);
                 m_lottoballArrWinning[i].setNumber(lottodata._iArrWinningNumbers[i]);
@@ -91,7 +91,7 @@ namespace Lobby
         public void showAllBall(LotteryBall lotteryBallCallback)
         {
             CLottoViewUnitBall lottoBall = null;
-            for (int i = 0; i < CLotto.NUMBER_WINNING_NUMBERS; i++)
+            for (int i = 0; i < CLotto.WINNING_BALL_COUNT; i++)
             {
                 lottoBall = getBall(i);
                 lottoBall.setActive(true);
@@ -110,7 +110,7 @@ namespace Lobby
 
         public void setAllWinningBallActiveFalse()
         {
-            for (int i = 0; i < CLotto.NUMBER_WINNING_NUMBERS; i++)
+            for (int i = 0; i < CLotto.WINNING_BALL_COUNT; i++)
             {
                 m_lottoballArrWinning[i].setActive(false);
             }
@@ -119,7 +119,7 @@ namespace Lobby
 
         public void setAllWinningBallLastTimeActiveFalse()
         {
-            for (int i = 0; i < CLotto.NUMBER_WINNING_NUMBERS; i++)
+            for (int i = 0; i < CLotto.WINNING_BALL_COUNT; i++)
             {
                 m_lottoballArrWinningLastTime[i].setActive(false);
             }
@@ -143,7 +143,7 @@ namespace Lobby
             m_recttfWinningNumberBallLastTime.localPosition = m_v3MaxValue;
             m_recttfWinningNumberBallLastTime.localScale = new Vector3(0.4f, 0.4f, 0.4f);
 
-            for (int _iTemp = 0; _iTemp < CLotto.NUMBER_WINNING_NUMBERS; _iTemp++)
+            for (int _iTemp = 0; _iTemp < CLotto.WINNING_BALL_COUNT; _iTemp++)
             {
                 m_lottoballArrWinningLastTime[_iTemp].showShadowBall(true);
             }
