@@ -95,7 +95,7 @@ namespace UnityHost
                 case "tree": Tree(arg); break;
                 case "rule": GameServer.Server.AddRule(arg); break;
                 case "push": GameServer.Server.Push(arg); break;
-                case "fbuser": string[] u = arg.Split(' '); Facebook.Unity.SignInStandIn.Give(u[0], u.Length > 1 ? u[1] : ""); break;
+                case "fbuser": string[] u = arg.Split(' '); Facebook.Unity.SignInStandIn.Give(u[0], u.Length > 1 ? u[1] : "", u.Skip(2).ToArray()); break;
                 default: Fail("unknown command " + w[0]); break;
             }
         }

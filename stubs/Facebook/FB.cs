@@ -39,19 +39,23 @@ namespace Facebook.Unity
     {
         internal static string s_userId;
         internal static string s_token;
+        internal static string[] s_friends = new string[0];
 
-        /// <summary>The next login answers with this user id and token (a different user logged in before is logged out).</summary>
-        public static void Give(string userId, string token)
+        /// <summary>The next login answers with this user id and token (a different user logged in before is logged out); an app
+        /// request the user makes without naming its recipients goes to the friends given.</summary>
+        public static void Give(string userId, string token, params string[] friends)
         {
             if (string.IsNullOrEmpty(userId) || string.IsNullOrEmpty(token)) throw new ArgumentException("a user id and a token are needed");
             if (AccessToken.CurrentAccessToken != null && AccessToken.CurrentAccessToken.UserId != userId) AccessToken.CurrentAccessToken = null;
             s_userId = userId;
             s_token = token;
+            s_friends = friends ?? new string[0];
         }
         /// <summary>Takes the user away and sets the SDK back as at the start (not initialized, not logged in).</summary>
         public static void Clear()
         {
             s_userId = s_token = null;
+            s_friends = new string[0];
             AccessToken.CurrentAccessToken = null;
             FB.IsInitialized = false;
         }
@@ -115,7 +119,13 @@ namespace Facebook.Unity
         public static void AppRequest(string message, IEnumerable<string> to, IEnumerable<object> filters, IEnumerable<string> excludeIds, int? maxRecipients, string data, string title, FacebookDelegate<IAppRequestResult> callback)
         {
             Need();
-            Loop.Schedule(0f, () => { Result r = Result.Cancel(); Deliver(() => callback?.Invoke(r)); });
+            Loop.Schedule(0f, () =>
+            {
+                AccessToken token = AccessToken.CurrentAccessToken;
+                List<string> ids = to != null ? to.ToList() : SignInStandIn.s_friends.ToList();
+                Result r = token == null || ids.Count == 0 ? Result.Cancel() : new Result(null, new Dictionary<string, object> { { "request", token.UserId + "_r" + ++s_posts }, { "to", string.Join(",", ids) } });
+                Deliver(() => callback?.Invoke(r));
+            });
         }
 
         static void Need() { if (!IsInitialized) throw new NullReferenceException("Facebook object is not yet loaded. Did you call FB.Init()?"); }
