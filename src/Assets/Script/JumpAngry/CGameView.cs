@@ -46,6 +46,7 @@ public class CFestivalGameView : CGenerallyDialogView {
 
 	protected override void Start() {
 		base.Start();
+		startShowDialog();
 		m_btnAccept.gameObject.SetActive(false);
 	}
 }
