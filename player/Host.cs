@@ -189,6 +189,8 @@ namespace UnityHost
                     if (image.sprite != null) sb.Append(" sprite=").Append(image.sprite.name);
                     if (image.type == Image.Type.Filled) sb.Append(" fill=").Append(image.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
                 }
+                else if (c is SpriteRenderer sr && sr.sprite != null) sb.Append(" sprite=").Append(sr.sprite.name);
+                else if (c is AudioSource audio && audio.clip != null) sb.Append(" clip=").Append(audio.clip.name);
                 if (c is Selectable s && !s.interactable) sb.Append(" (not interactable)");
                 if (c is Behaviour b && !b.enabled) sb.Append(" (" + c.GetType().Name + " disabled)");
             }
