@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// 選項Button
+/// </summary>
+public class UIButton : MonoBehaviour
+{
+}
