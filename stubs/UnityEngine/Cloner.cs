@@ -111,13 +111,13 @@ namespace UnityEngine
             if (v is Array a)
             {
                 Array copy = Array.CreateInstance(t.GetElementType(), a.Length);
-                for (int i = 0; i < a.Length; i++) copy.SetValue(CopyValue(a.GetValue(i), map, depth + 1), i);
+                for (int i = 0; i < a.Length; i++) copy.SetValue(CopyValue(a.GetValue(i), map, depth), i);
                 return copy;
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 IList copy = (IList)Activator.CreateInstance(t);
-                foreach (object e in (IList)v) copy.Add(CopyValue(e, map, depth + 1));
+                foreach (object e in (IList)v) copy.Add(CopyValue(e, map, depth));
                 return copy;
             }
             if (t.Assembly != s_engine && !Serializable(t)) return t.IsValueType ? v : null;

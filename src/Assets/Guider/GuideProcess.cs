@@ -71,7 +71,7 @@ public class GuideProcess
         StartStep(iStep, iFocusObject);
     }
 
-    // 步驟開始：先找它的物件，找到後 StartWork
+    // 步驟開始：先找課程要的物件，找到後 StartWork
     private void StartStep(int iStep, int iFocusObject)
     {
         m_iShowTimes++;
@@ -84,7 +84,10 @@ public class GuideProcess
             FinishThisLession();
             return;
         }
-        SearchFcousObject._Instance.GetFocusObject(iStep, iFocusObject);
+        if (m_TeachingCourse.m_listFocusObjectInScene.Count > 0)
+            SearchFcousObject._Instance.GetFocusObject(iStep, iFocusObject);
+        else
+            SearchFcousObject._Instance.InitFocusObject(iStep, iFocusObject);     // 沒有要找的物件：直接開始
     }
 
     public void StartWork(TeachingCourse teachingCourse, int iStep, int iFocusObject, GameObject goCombineObject)
