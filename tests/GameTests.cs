@@ -23,7 +23,7 @@ public class GameTests
 
     /// <summary>A guest (money and diamonds as given, max level the level unless given; the server runs the services given)
     /// logs in after the commands given, taps the level on the map (its mission: stars, target and progress as given) and
-    /// plays it in its scene; the game's opening is answered as given.</summary>
+    /// plays it in its scene; the game's opening is answered as given. The guest is past the new-player guide (its level 0).</summary>
     internal static void EnterLevel(int level, string scene, string opening, int money = 50000, string services = "u2:7006 u2:7004 u2:7005",
                                     int maxLevel = 0, string mission = "u1:0 u3:50000 u3:0", int diamonds = 100, params string[] commands)
     {
@@ -33,7 +33,7 @@ public class GameTests
         Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
         Host.Execute("rule 01 00 => 01 00 01");
         Host.Execute("rule 0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:" + diamonds + " u4:" + money + " u2:" + (maxLevel > 0 ? maxLevel : level) +
-                     " u2:0 u1:0 u2:2 u3:23 u2:1 u2:1 u1:0 u2:6 u1:0 u1:0; 0d 02 " + services.Split(' ').Length.ToString("x2") + " " + services);
+                     " u2:0 u1:0 u2:2 u3:23 u2:1 u2:0 u1:0 u2:6 u1:0 u1:0; 0d 02 " + services.Split(' ').Length.ToString("x2") + " " + services);
         Host.Execute("rule 0b 01 00 " + level.ToString("x2") + " => 0b 01 01 u2:" + level + " " + mission + " ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
         Host.Execute("rule 0b 02 00 " + level.ToString("x2") + " => 0b 02 01 u2:" + level);
         Host.Execute("rule game open => " + opening);

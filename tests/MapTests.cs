@@ -9,7 +9,7 @@ using Xunit;
 public class MapTests
 {
     /// <summary>A guest logs in and reaches the map: the login packet gives the max level and its map's stars (a digit a
-    /// level, the first level last), then the server tells which game services run (13/2).</summary>
+    /// level, the first level last), then the server tells which game services run (13/2); the guest is past the new-player guide.</summary>
     static void EnterMap(int maxLevel, int stars, int diamonds = 100, string services = "03 u2:7006 u2:7004 u2:7005", string table = "")
     {
         Setup.FreshDevice();
@@ -17,7 +17,7 @@ public class MapTests
         Host.Execute("rule 00 00 => 00 00 01 \"guest01\" \"tok01\"");
         Host.Execute("rule 01 00 => 01 00 01");
         Host.Execute("rule 0a 00 => 0a 00 \"guest01\" \"Guest\" \"TW\" u4:" + diamonds + " u4:5000 u2:" + maxLevel + " u2:0 u1:0 u2:2 u3:" + stars +
-                     " u2:1 u2:1 u1:0 u2:6 u1:0 u1:0; 0d 02 " + services);
+                     " u2:1 u2:0 u1:0 u2:6 u1:0 u1:0; 0d 02 " + services);
         Host.Click("Login/BtnGuest");
         Assert.True(Loop.RunUntil(() => LobbyMap.MapMgr._Instance != null && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
         GameServer.Server.received.Clear();
