@@ -114,9 +114,7 @@ public class GameService003Tests
     {
         EnterGame();
         Spin(4900, 0, Lose);
-        Host.Click("LobbyToolbar/upBar/BtnHome");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Assert.False(GameNetworkMgr.Current.connected);
+        GameTests.Home();
         Assert.Equal("4,900", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
         Assert.True(Host.Find(MapTests.Level(13) + "/State/Selected").activeSelf);
     }

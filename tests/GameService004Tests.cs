@@ -107,9 +107,7 @@ public class GameService004Tests
         EnterGame();
         Spin(4800, 0, Lose);
         RoundOver();
-        Host.Click("LobbyToolbar/upBar/BtnHome");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Assert.False(GameNetworkMgr.Current.connected);
+        GameTests.Home();
         Assert.Equal("4,800", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
     }
 

@@ -123,10 +123,8 @@ public class GameService005Tests
     {
         Enter();
         Spin(4700, 0, Lose);
-        Host.Click("LobbyToolbar/upBar/BtnHome");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
+        GameTests.Home();
         Assert.Equal("4,700", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
-        Assert.False(GameNetworkMgr.Current.connected);
     }
 
     [Theory]

@@ -150,9 +150,7 @@ public class GameService007Tests
     {
         EnterGame();
         Spin(4000, 0, Lose);
-        Host.Click("LobbyToolbar/upBar/BtnHome");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Assert.False(GameNetworkMgr.Current.connected);
+        GameTests.Home();
         Assert.Equal("4,000", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
         Assert.True(Host.Find(MapTests.Level(14) + "/State/Selected").activeSelf);
     }

@@ -116,9 +116,7 @@ public class GameService010Tests
         Host.Execute("rule game 14 => 14 01 u4:49000 u4:0 " + Lose);
         Host.Click("AllButton(Clone)/Spin");
         Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 20f));
-        Host.Click("LobbyToolbar/upBar/BtnHome");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Assert.False(GameNetworkMgr.Current.connected);
+        GameTests.Home();
         Assert.Equal("49,000", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
         Assert.True(Host.Find(MapTests.Level(16) + "/State/Selected").activeSelf);
     }

@@ -118,9 +118,7 @@ public class GameService011Tests
     {
         EnterGame();
         Spin(9000, 0, Lose);
-        Host.Click("LobbyToolbar/upBar/BtnHome");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Assert.False(GameNetworkMgr.Current.connected);
+        GameTests.Home();
         Assert.Equal("9,000", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
         Assert.True(Host.Find(MapTests.Level(17) + "/State/Selected").activeSelf);
     }

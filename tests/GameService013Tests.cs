@@ -150,9 +150,7 @@ public class GameService013Tests
         Buy(Card(), 49000, 0);
         Scratch(0, 1, 2, 3, 4, 5, 6, 7, 8);
         Settled();
-        Host.Click("LobbyToolbar/upBar/BtnHome");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Assert.False(GameNetworkMgr.Current.connected);
+        GameTests.Home();
         Assert.Equal("49,000", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
         Assert.True(Host.Find(MapTests.Level(20) + "/State/Selected").activeSelf);
     }

@@ -129,9 +129,7 @@ public class GameService023Tests
     {
         EnterGame();
         Spin(Round(49000, 0, Lose));
-        Host.Click("LobbyToolbar/upBar/BtnHome");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Assert.False(GameNetworkMgr.Current.connected);
+        GameTests.Home();
         Assert.True(Host.Find(MapTests.Level(27) + "/State/Selected").activeSelf);
     }
 

@@ -157,9 +157,7 @@ public class GameService029Tests
         EnterGame();
         Spin(49000, 0, Lose);
         RoundOver();
-        Host.Click("LobbyToolbar/upBar/BtnHome");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
-        Assert.False(GameNetworkMgr.Current.connected);
+        GameTests.Home();
         Assert.Equal("Level03", MapTests.Level(28));                                     // the page of levels 25-30
         Assert.True(Host.Find(MapTests.Level(28) + "/State/Selected").activeSelf);
         Assert.Equal("49,000", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));

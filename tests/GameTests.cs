@@ -55,6 +55,14 @@ public class GameTests
         SpinToAcknowledgement(30f);
     }
 
+    /// <summary>Home in a game: the lobby's scene and its map are back, and the game's connection is closed.</summary>
+    internal static void Home()
+    {
+        Host.Click("LobbyToolbar/upBar/BtnHome");
+        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
+        Assert.False(GameNetworkMgr.Current.connected);
+    }
+
     /// <summary>Spin, then the loop runs until the round (as the server's rule gives it) is over and acknowledged (110).</summary>
     internal static void SpinToAcknowledgement(float maxSeconds)
     {
@@ -243,10 +251,8 @@ public class GameTests
     {
         EnterGame();
         Spin(4900, 0, Lose);
-        Host.Click("LobbyToolbar/upBar/BtnHome");
-        Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "preLobby" && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
+        GameTests.Home();
         Assert.Equal("4,900", Words("LobbyToolbar/upBar/imageMoney/Money"));
         Assert.True(Host.Find("Level00/State/Close") != null && !Host.Find("Level00/State/Lock").activeSelf);
-        Assert.False(GameNetworkMgr.Current.connected);
     }
 }
