@@ -41,7 +41,7 @@ public class GameTests
         Assert.True(Loop.RunUntil(() => LobbyMap.MapMgr._Instance != null && LobbyMap.MapMgr._Instance._LobbyMapWork, 5f));
         Host.Click(MapTests.Level(level));
         Loop.Run(1f);
-        Host.Execute("call LobbyMap/MissionCanvas/Enter Mission_Enter.Play");
+        Host.Click("LobbyMap/MissionCanvas/Enter/Window/BtnPlay");
         Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == scene && DialogMgr._eCurrentScene == EExcutedScene.GAME, 5f));
         Loop.Run(0.5f);
         GameServer.Server.received.Clear();

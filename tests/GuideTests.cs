@@ -48,7 +48,7 @@ public class GuideTests
     [Fact]
     public void GameLessonEntersLevelOnesGameAndOnlyATapOnSpinPlays()
     {
-        Login(guideLevel: 200);                                               // resumes at lesson 1
+        Login(guideLevel: 200, maxLevel: 2);                                  // resumes at lesson 1; level 1's game all the same
         Assert.Equal(Level1, Prompt());
         Tap("BG");
         Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "GameService006" && Host.Find("preguidercanvas/FocusLayer/Spin") != null, 8f));

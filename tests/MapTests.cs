@@ -94,7 +94,7 @@ public class MapTests
         Assert.Equal("3", Words(Enter + "MissionLogo/Level"));
         Assert.True(Host.Find(Enter + "BtnPlay").GetComponent<Button>().interactable);
 
-        Host.Execute("call LobbyMap/MissionCanvas/Enter Mission_Enter.Play");
+        Host.Click(Enter + "BtnPlay");
         Assert.True(Loop.RunUntil(() => SceneManager.GetActiveScene().name == "GameService005", 3f));   // level 3's game: 7005
         Assert.Equal("0b 02 00 03", Sent(2));
     }
@@ -107,20 +107,19 @@ public class MapTests
         Host.Execute("rule 0b 02 00 03 => 0b 02 00 u3:9601");
         Host.Click(Level(3));
         Loop.Run(1f);
-        Run("call LobbyMap/MissionCanvas/Enter Mission_Enter.Play");
+        Run("click " + Enter + "BtnPlay");
         Assert.Equal("This level can't be played now.", Text("XMain/UIMsgBox/Body/Message"));
         Assert.Equal("preLobby", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
-    public void FriendsTopThreeFillTheRankingBesideTheMission()
+    public void FriendsTopThreeFillTheRankingWhicheverReplyComesFirst()
     {
         EnterMap(3, 23);
-        Host.Execute("rule 0b 01 00 03 => 0b 01 01 u2:3 u1:0 u3:50000 u3:1200 ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
-        Host.Click(Level(3));
-        Loop.Run(1f);
         Run("push 0c 0b u1:1 \"f1\" \"\" \"Amy\" u1:0 ff ff \"TW\" u4:1 u2:0 u2:5 u4:1000 u4:10 u2:0 u2:3 u2:12 u2:0");
-        Run("push fd 0b u2:3 \"f1\" u4:9000 \"guest01\" u4:5000 \"\" u4:0 u1:2 u4:5000");
+        Host.Execute("rule 0b 01 00 03 => 0b 01 01 u2:3 u1:0 u3:50000 u3:1200 ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
+        Host.Execute("rule fd 0b 00 03 => fd 0b u2:3 \"f1\" u4:9000 \"guest01\" u4:5000 \"\" u4:0 u1:2 u4:5000");   // with the mission
+        Run("click " + Level(3));
         const string ranking = "LobbyMap/MissionCanvas/Ranking/";
         Assert.Equal("Amy", Text(ranking + "Top1/Info/Name/Label"));
         Assert.Equal("9,000", Words(ranking + "Top1/Info/Score"));
@@ -129,6 +128,15 @@ public class MapTests
         Assert.False(Host.Find(ranking + "Top2/Info/BtnGift").GetComponent<Button>().interactable);   // the player
         Assert.False(Active(ranking + "Top3/Info"));                                                   // nobody third
         Assert.Equal("2", Words(ranking + "Total"));
+
+        Run("click " + Enter + "BtnClose");
+        Host.Execute("rule 0b 01 00 02 => 0b 01 01 u2:2 u1:2 u3:50000 u3:1200 ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
+        Run("click " + Level(2));
+        Run("push fd 0b u2:2 \"guest01\" u4:7000 \"\" u4:0 \"\" u4:0 u1:1 u4:7000");                  // after the dialog opened
+        Assert.Equal("Guest", Text(ranking + "Top1/Info/Name/Label"));
+        Assert.Equal("7,000", Words(ranking + "Top1/Info/Score"));
+        Assert.False(Active(ranking + "Top2/Info"));
+        Assert.Equal("1", Words(ranking + "Total"));
     }
 
     [Fact]
@@ -137,7 +145,7 @@ public class MapTests
         EnterMap(5, 12333, diamonds: 50);
         Run("click " + Level(7));                                              // a plain locked level: its stage's text
         Assert.Equal("Clear the level before to open this one.", Text("LobbyMap/MissionCanvas/UnlockNormal/Window/Content"));
-        Run("call LobbyMap/MissionCanvas CLobbyMissionCanvas.Close True");
+        Run("click LobbyMap/MissionCanvas/UnlockNormal/Window/BtnClose");
 
         Host.Execute("rule 0b 00 00 06 => 0b 00 01 u2:6 u1:10 u2:80 u1:3 u3:0 u1:1 u1:0");
         Run("click " + Level(6));                                              // the special level after an open one with stars
@@ -194,14 +202,24 @@ public class MapTests
         Run("push 0b 13 u2:3");                                                // friends' tickets reached: skip, not play
         Assert.False(Host.Find(Enter + "BtnPlay").GetComponent<Button>().interactable);
         Assert.True(Host.Find(Enter + "BtnSkip").GetComponent<Button>().interactable);
-        Run("call LobbyMap/MissionCanvas CLobbyMissionCanvas.Close True");
+        Run("click " + Enter + "BtnClose");
         Run("push 0b 03 u2:3 u3:50000 u3:30000");                              // progress made in the game
         Run("click " + Level(3));                                              // the mission is known: asked no more
         Assert.Equal("30,000/50,000", Words(Enter + "Progress"));
         Assert.Single(GameServer.Server.received, p => p[0] == 11);
+    }
 
-        Run("call LobbyMap/MissionCanvas CLobbyMissionCanvas.Close True");
-        Run("push 0b 15 u2:4 u2:30 u1:2 u3:0 u1:1 u1:0");                      // the skip offer for level 4
+    [Fact]
+    public void SkipOnTheMissionDialogShowsTheServersOfferInItsPlace()
+    {
+        EnterMap(3, 23);
+        Host.Execute("rule 0b 01 00 03 => 0b 01 01 u2:3 u1:0 u3:50000 u3:1200 ff ff 2c 01 u1:0 u1:0 u2:9501 \"50000\"");
+        Host.Execute("rule 0b 15 00 03 => 0b 15 u2:3 u2:30 u1:2 u3:0 u1:1 u1:0");
+        Run("click " + Level(3));
+        Run("click " + Enter + "BtnSkip");
+        Assert.Equal("0b 15 00 03", Sent(2));
+        Assert.False(Active("LobbyMap/MissionCanvas/Enter"));                  // the mission dialog gives way
+        Assert.True(Active("LobbyMap/MissionCanvas/Skip/Window"));
         Assert.Equal("30", Words("LobbyMap/MissionCanvas/Skip/Window/Diamonds"));
         Assert.Equal("1/2", Words("LobbyMap/MissionCanvas/Skip/Window/Tickets"));
     }

@@ -22,7 +22,7 @@ namespace UnityEngine.Events
     }
 
     /// <summary>A call the editor wired in the inspector: the target object, its method ("Component.Method" or "Method", public,
-    /// with no parameter or one) and the argument the inspector gave it.</summary>
+    /// with no parameter or one of a type the inspector takes: a number, bool, enum or string) and the argument it gave.</summary>
     [Serializable]
     internal sealed class PersistentCall
     {
@@ -40,7 +40,7 @@ namespace UnityEngine.Events
             foreach (Component c in go.GetComponents<Component>())
             {
                 if (type != null && c.GetType().Name != type && c.GetType().FullName != type) continue;
-                MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == count);
+                MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == count && (count == 0 || x.GetParameters()[0].ParameterType.IsPrimitive || x.GetParameters()[0].ParameterType.IsEnum || x.GetParameters()[0].ParameterType == typeof(string)));
                 if (m == null) continue;
                 Type pt = count == 0 ? null : m.GetParameters()[0].ParameterType;
                 m.Invoke(c, count == 0 ? null : new[] { pt.IsEnum ? Enum.Parse(pt, m_Argument) : Convert.ChangeType(m_Argument, pt, CultureInfo.InvariantCulture) });

@@ -135,8 +135,9 @@ namespace LobbyMap
 
             switch (eCmd)
             {
-                case eCommandType.ENTER_GAME:
+                case eCommandType.ENTER_GAME:               // 進入的關卡(地圖點選或新手引導直接進入)
                     eSubCmd = ELobbyMessageType.PLAYGAME;
+                    iLevelIndex = GameUnitManager._Instance._CurrentGameUnit._iLevelIndex;
                     break;
                 case eCommandType.UNLOCK_GAME_UNIT_BY_STARS:
                     eSubCmd = ELobbyMessageType.QUERY_UNLOCK;

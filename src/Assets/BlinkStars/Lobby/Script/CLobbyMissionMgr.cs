@@ -76,8 +76,9 @@ namespace LobbyMap
                     MapMgr._Instance.AllowedToEnterGameRoom();
                     break;
 
-                case ELobbyMessageType.SHOW_SKIP_DLG:
+                case ELobbyMessageType.SHOW_SKIP_DLG:      // 跳關對話框取代此關的任務對話框
                     UILoading.Cancel();
+                    _MissionCanvas.CloseEnterGameDlg(iLevelIndex);
                     _MissionCanvas.ShowSkipDlg(msg);
                     break;
 

@@ -15,6 +15,8 @@ namespace LobbyMap
         [SerializeField] private PersonalRecorder[] m_aryRecorder = new PersonalRecorder[3];    // 前三名
         [SerializeField] private UIScrolledTextMgr m_UIScrolledTextMgr;                         // 前三名的名字
 
+        private LobbyMessagePackage m_msgWaiting = null;       // 對話框開啟前收到的排行資料
+
         public class CFriendData
         {
             public Sprite spriteHead = null;
@@ -28,6 +30,8 @@ namespace LobbyMap
             _iLayer = iLayer;
             _bOpened = true;
             gameObject.SetActive(true);
+            if (m_msgWaiting != null)
+                ShowRanking(m_msgWaiting);
         }
 
         public void CloseDlg()
@@ -39,6 +43,9 @@ namespace LobbyMap
         // 好友排行資料：排行人數與自己在此關的分數
         public void ShowRanking(LobbyMessagePackage msg)
         {
+            m_msgWaiting = gameObject.activeInHierarchy ? null : msg;      // 名字的跑馬燈只在開啟時找得到文字
+            if (m_msgWaiting != null)
+                return;
             FriendRankData[] aryUsers = FriendRanksDataMgr._Instance._ExcellentUsers;
             for (int i = 0; i < m_aryRecorder.Length && i < aryUsers.Length; i++)
             {
