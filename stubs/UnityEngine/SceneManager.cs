@@ -22,6 +22,8 @@ namespace UnityEngine.SceneManagement
         internal Scene(Data data) { m_data = data; }
 
         public string name { get { return m_data == null ? null : m_data.name; } }
+        /// <summary>The scene's asset path as Unity writes it; the host's table holds no folders, so it is formed from the name.</summary>
+        public string path { get { return m_data == null ? null : "Assets/" + m_data.name + ".unity"; } }
         public int handle { get { return m_data == null ? 0 : m_data.handle; } }
         public bool isLoaded { get { return m_data != null && m_data.loaded; } }
         public bool IsValid() { return m_data != null; }
