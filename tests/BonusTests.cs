@@ -14,7 +14,7 @@ public class BonusTests
     {
         GameTests.EnterGame(money: money);
         Host.Execute("rule game 13 => " + bonusPacket);
-        Host.Execute("rule game 14 => 14 01 u4:" + (money - 100 + score) + " u4:0 01 02 03 04 05 09 09 09 01 02 03 04 05 06 07");
+        Host.Execute("rule game 14 => 14 01 u4:" + (money - 90 + score) + " u4:0 01 02 03 04 05 09 09 09 01 02 03 04 05 06 07");
         Host.Click("AllButton(Clone)/Spin");
         Loop.RunUntil(() => Object.FindObjectOfType<Public.BonusGameInstance>() != null, 30f);
     }
@@ -40,6 +40,6 @@ public class BonusTests
         Assert.True(Loop.errors > errors);                                  // "AssetBundle [prebonus01] has no prefab", then the selector's null
         Assert.False(Host.Find("BonusSelector/Cutscenes").activeSelf);      // the cutscene ended
         Assert.Null(Record());                                              // no game, no record
-        Assert.Equal(4900u, GameTests.Money);
+        Assert.Equal(4910u, GameTests.Money);
     }
 }

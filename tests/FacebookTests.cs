@@ -8,10 +8,10 @@ using Xunit;
 
 public class FacebookTests
 {
-    // A share as the big-win share builds it; its callback records that the work ran.
+    // A share as the big-win share builds it; its callback records that the work ran, or that it failed.
     static FbFeatures.ShareData Share(List<string> ran, string name)
     {
-        return new FbFeatures.ShareData { link = new Uri("https://example.com/bigwin"), linkName = name, callback = (ok, result) => ran.Add(name) };
+        return new FbFeatures.ShareData { link = new Uri("https://example.com/bigwin"), linkName = name, callback = (ok, result) => ran.Add(ok ? name : name + " failed") };
     }
 
     [Fact]
@@ -33,18 +33,18 @@ public class FacebookTests
     }
 
     [Fact]
-    public void CancelledSignInDropsTheWaitingWork()
+    public void CancelledSignInFailsTheWaitingWork()
     {
         Host.Start("");
         List<string> ran = new List<string>();
         FbFeatures.getInstance().runWork(Share(ran, "dropped"));
         Loop.Run(0.2f);
         Assert.False(FB.IsLoggedIn);
-        Assert.Empty(ran);
+        Assert.Equal(new[] { "dropped failed" }, ran);                  // its callback hears it, once
 
         SignInStandIn.Give("1002", "token2");
         FbFeatures.getInstance().runWork(Share(ran, "later"));
         Loop.Run(0.2f);
-        Assert.Equal(new[] { "later" }, ran);
+        Assert.Equal(new[] { "dropped failed", "later" }, ran);
     }
 }

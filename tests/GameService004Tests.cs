@@ -44,34 +44,34 @@ public class GameService004Tests
     {
         EnterGame();
         Assert.Equal("5 2 8 4 8 2 1 6 5", Board());                              // the login's board
-        Assert.Equal("200", GameTests.Words("TotalBet(Clone)/Bet"));              // level 2's bet
-        Spin(4800, 0, Lose);
+        Assert.Equal("800", GameTests.Words("TotalBet(Clone)/Bet"));              // level 2's bet
+        Spin(4200, 0, Lose);
         RoundOver();
-        Assert.Equal(new byte[] { 20, 0 }, GameServer.Server.received[0]);        // 200 / 800
+        Assert.Equal(new byte[] { 20, 1 }, GameServer.Server.received[0]);        // 800 / 800
         Assert.Equal("2 3 4 5 6 7 8 2 3", Board());
-        Assert.Equal("4,800", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
+        Assert.Equal("4,200", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
 
         GameServer.Server.received.Clear();
-        Spin(5120, 320, Threes);                                                  // 16 x the line bet 20 (bet 160 / 8)
+        Spin(5000, 1600, Threes);                                                 // 16 x the line bet 100 (bet 800 / 8)
         Assert.True(Loop.RunUntil(() => Host.Find("Lines(Clone)/Line0").GetComponent<Image>().enabled, 10f));
         Assert.Equal("3 3 3 2 4 5 6 7 8", Board());
         Assert.False(Host.Find("Lines(Clone)/Line1").GetComponent<Image>().enabled);
         RoundOver();
-        Assert.Equal("320", GameTests.Words("WinEffect/Money"));
-        Assert.Equal(5120u, GameTests.Money);
-        Assert.Equal("5,120", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
+        Assert.Equal("1,600", GameTests.Words("WinEffect/Money"));
+        Assert.Equal(5000u, GameTests.Money);
+        Assert.Equal("5,000", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
     }
 
     [Fact]
     public void ABonusLineLightsItsIconsThenAsksForTheBonus()
     {
         EnterGame();
-        Host.Execute("rule game 13 => 13 03 u4:200 u4:1000 05");
-        Spin(5840, 40, Bonus);
+        Host.Execute("rule game 13 => 13 03 u4:800 u4:4000 05");
+        Spin(8400, 200, Bonus);
         Assert.True(Loop.RunUntil(() => GameServer.Server.received.Any(p => p.Length == 1 && p[0] == 19), 20f));
         Vector3[] lit = Object.FindObjectsOfType<CBonusFx>().Where(f => f.GetComponent<Image>().enabled).Select(f => f.transform.localPosition).ToArray();
         Assert.Equal(new[] { new Vector3(-160, -150, 0), new Vector3(0, 0, 0), new Vector3(160, 150, 0) }, lit.OrderBy(v => v.x));   // line 8
-        Assert.Equal("40", GameTests.Words("Win(Clone)/Money"));                 // the cherry's 2 x 20 first
+        Assert.Equal("200", GameTests.Words("Win(Clone)/Money"));                // the cherry's 2 x 100 first
         Assert.True(Loop.RunUntil(() => Object.FindObjectOfType<Bonus03.PokerGame>() != null, 10f));
         Assert.Equal("Poker", Host.Find("BonusSelector/Cutscenes/MidIcon").GetComponent<Image>().sprite.name);
     }
@@ -80,14 +80,14 @@ public class GameService004Tests
     public void TheBonusGamesScoreIsAddedToTheRoundsWinAndReachesTheMoney()
     {
         EnterGame();
-        Host.Execute("rule game 13 => 13 03 u4:200 u4:1000 05");                 // poker, x5: 1,000
-        Spin(5840, 40, Bonus);
+        Host.Execute("rule game 13 => 13 03 u4:800 u4:4000 05");                 // poker, x5: 4,000
+        Spin(8400, 200, Bonus);
         Assert.True(Loop.RunUntil(() => Object.FindObjectOfType<Bonus03.PokerGame>() != null, 30f));
         Host.Click("Bonus03/Help/Page/Close");                                    // then it plays itself
-        Assert.True(Loop.RunUntil(() => GameTests.Words("Win(Clone)/Money") == "1,040", 60f));
+        Assert.True(Loop.RunUntil(() => GameTests.Words("Win(Clone)/Money") == "4,200", 60f));
         Assert.NotNull(BonusTests.Record());
         RoundOver();
-        Assert.Equal(5840u, GameTests.Money);
+        Assert.Equal(8400u, GameTests.Money);
         Assert.DoesNotContain(Object.FindObjectsOfType<CBonusFx>(), f => f.GetComponent<Image>().enabled);
     }
 
@@ -95,20 +95,20 @@ public class GameService004Tests
     public void AServerWinThatDiffersIsShownAsTheClientCountsItAndTheMoneyIsSetToTheServers()
     {
         EnterGame();
-        Spin(6500, 1700, Threes);                                                 // the client counts 320
+        Spin(11000, 6800, Threes);                                                // the client counts 1,600
         RoundOver();
-        Assert.Equal("320", GameTests.Words("WinEffect/Money"));
-        Assert.Equal(6500u, GameTests.Money);
+        Assert.Equal("1,600", GameTests.Words("WinEffect/Money"));
+        Assert.Equal(11000u, GameTests.Money);
     }
 
     [Fact]
     public void HomeClosesTheGameAndTheMapShowsAgain()
     {
         EnterGame();
-        Spin(4800, 0, Lose);
+        Spin(4200, 0, Lose);
         RoundOver();
         GameTests.Home();
-        Assert.Equal("4,800", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
+        Assert.Equal("4,200", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
     }
 
     // The check at a bet of 800 (line bet 100): line states 1-10 three of that icon (odds 10 14 16 18 20 30 50 100 200 300),

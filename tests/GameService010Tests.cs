@@ -98,10 +98,13 @@ public class GameService010Tests
     public void AServerWinThatDiffersKeepsTheRoundCountingAsTheCodeDoes()
     {
         EnterGame();
-        Host.Execute("rule game 14 => 14 01 u4:54000 u4:5000 " + FiveFives);   // the client counts 4,000
+        const string WildFives = "01 02 03 04 06 05 09 05 05 05 02 03 04 00 01"; // line 1 with a wild 9: 4,000 x 2
+        Host.Execute("rule game 14 => 14 01 u4:54000 u4:5000 " + WildFives);   // the client counts 8,000
+        int errors = Loop.errors;
         Host.Click("AllButton(Clone)/Spin");
         Loop.Run(30f);
-        Assert.Equal(Icons(FiveFives), Shown());                             // the reels stand on the round
+        Assert.Equal(errors, Loop.errors);                                   // the line's shine closes on the default material
+        Assert.Equal(Icons(WildFives), Shown());                             // the reels stand on the round
         Assert.Equal(NormalGame.ENormalGameState.COUNTING, GameService010Main.Instance.m_normalGame.m_eNormalGaneState);
         Assert.DoesNotContain(GameServer.Server.received, p => p[0] == 110);
         Assert.True(Public.CGameControlStructure.isPlaying());

@@ -13,9 +13,9 @@ using Xunit;
 public class GameService032Tests
 {
     const string Lose = "12345 67812 34567";
-    const string Win = "12345 55567 81234";                    // line 0 from the left: three 5s, 4 x 1,000 / 9 = 444
-    const string BothWays = "16283 55077 38412";               // line 0: 5 5 0 from the left (444), 0 7 7 from the right (222)
-    const string Blanks = "00056 81771 85426";                 // line 1: 0 0 0 5 (1,111), line 5: 0 0 7 (222), the bonus
+    const string Win = "12345 55567 81234";                    // line 0 from the left: three 5s, 4 x 900 / 9 = 400
+    const string BothWays = "16283 55077 38412";               // line 0: 5 5 0 from the left (400), 0 7 7 from the right (200)
+    const string Blanks = "00056 81771 85426";                 // line 1: 0 0 0 5 (1,000), line 5: 0 0 7 (200), the bonus
 
     /// <summary>A guest with max level 29 logs in (7032 runs), taps the map's button that shows level 29 and plays it; the
     /// game's opening is its login, then its board [11, 15 icon nibbles reel by reel].</summary>
@@ -62,32 +62,32 @@ public class GameService032Tests
     {
         EnterGame();
         Assert.Equal("Icon5", Host.Find("GameService032/View/Bar/Reel1/0").GetComponent<Image>().sprite.name);   // the opening's board
-        Assert.Equal("1,000", GameTests.Words("TotalBet(Clone)/Bet"));
+        Assert.Equal("900", GameTests.Words("TotalBet(Clone)/Bet"));
 
-        Spin(Round(49000, 0, Lose));
-        Assert.Equal(new byte[] { 21, 11 }, GameServer.Server.received[0]);      // bet 1,000 / 90
+        Spin(Round(49100, 0, Lose));
+        Assert.Equal(new byte[] { 21, 10 }, GameServer.Server.received[0]);      // bet 900 / 90
         Assert.Equal(Icons(Lose), Shown());
-        Assert.Equal(49000u, GameTests.Money);
+        Assert.Equal(49100u, GameTests.Money);
 
-        Host.Execute("rule game 15 => " + Round(48444, 444, Win));
+        Host.Execute("rule game 15 => " + Round(48600, 400, Win));
         Host.Click("AllButton(Clone)/Spin");
         Assert.True(Loop.RunUntil(() => Lit(5), 10f));                          // the middle row's first three cells
         Assert.True(Lit(6) && Lit(7) && !Lit(8) && !Lit(0));
         Assert.Equal("LeftBody", Line(0));
         Assert.True(Loop.RunUntil(Choice, 10f));                                 // the double-up is offered
         Assert.Equal(Icons(Win), Shown());
-        Assert.Equal("444", GameTests.Words("WinEffect/Money"));
-        TakeWin("Rate(Clone)/Choose/TakeWin", 48444);
+        Assert.Equal("400", GameTests.Words("WinEffect/Money"));
+        TakeWin("Rate(Clone)/Choose/TakeWin", 48600);
         Assert.Single(Sent(22));
         Assert.Equal("0", GameTests.Words("Win(Clone)/Money"));                 // washed into the money
-        Assert.Equal(48444u, GameTests.Money);
+        Assert.Equal(48600u, GameTests.Money);
     }
 
     [Fact]
     public void RunsFromTheLeftAndFromTheRightShareTheWildAndDrawTheLineBothWays()
     {
         EnterGame();
-        Host.Execute("rule game 15 => " + Round(49666, 666, BothWays));
+        Host.Execute("rule game 15 => " + Round(49700, 600, BothWays));
         Host.Click("AllButton(Clone)/Spin");
         Assert.True(Loop.RunUntil(() => Lit(5), 10f));
         Assert.True(Lit(6) && Lit(7) && Lit(8) && Lit(9) && !Lit(2));
@@ -95,50 +95,50 @@ public class GameService032Tests
         Assert.Equal("RightBody", Line(9));                                     // ... and from the right
         Assert.True(Host.Find("Lines(Clone)/Numbers/L1").GetComponent<Image>().enabled && Host.Find("Lines(Clone)/Numbers/R1").GetComponent<Image>().enabled);
         Assert.True(Loop.RunUntil(Choice, 10f));
-        Assert.Equal("666", GameTests.Words("WinEffect/Money"));
-        TakeWin("Rate(Clone)/Choose/TakeWin", 49666);
-        Assert.Equal(49666u, GameTests.Money);
+        Assert.Equal("600", GameTests.Words("WinEffect/Money"));
+        TakeWin("Rate(Clone)/Choose/TakeWin", 49700);
+        Assert.Equal(49700u, GameTests.Money);
     }
 
     [Fact]
     public void ThreeBlanksFromALinesEndAskForTheBonusAndThePokersScoreReachesTheBar()
     {
         EnterGame();
-        Host.Execute("rule game 13 => 13 03 u4:1000 u4:5000 05");             // poker, x5: 5,000
-        Host.Execute("rule game 15 => " + Round(55333, 1333, Blanks));
+        Host.Execute("rule game 13 => 13 03 u4:900 u4:4500 05");              // poker, x5: 4,500
+        Host.Execute("rule game 15 => " + Round(54800, 1200, Blanks));
         Host.Click("AllButton(Clone)/Spin");
         Assert.True(Loop.RunUntil(() => Sent(0x13).Length == 1 && Sent(0x13)[0].Length == 1, 20f));   // {19}
         Assert.True(Loop.RunUntil(() => Host.Find("Bonus03/Help/Page/Close") != null && Host.Find("Bonus03/Help").activeInHierarchy, 20f));
         Host.Click("Bonus03/Help/Page/Close");
         Assert.True(Loop.RunUntil(() => BonusTests.Record() != null, 60f));
         Assert.True(Loop.RunUntil(Choice, 20f));
-        Assert.Equal("6,333", GameTests.Words("Win(Clone)/Money"));             // the lines' 1,333 and the bonus' 5,000
-        TakeWin("Rate(Clone)/Choose/TakeWin", 55333);
-        Assert.Equal(55333u, GameTests.Money);
+        Assert.Equal("5,700", GameTests.Words("Win(Clone)/Money"));             // the lines' 1,200 and the bonus' 4,500
+        TakeWin("Rate(Clone)/Choose/TakeWin", 54800);
+        Assert.Equal(54800u, GameTests.Money);
     }
 
     [Fact]
     public void AServerWinThatDiffersIsWashedAsCountedThenSetToTheServersMoney()
     {
         EnterGame();
-        Spin(Round(49500, 500, Win));                                          // the client counts 444
-        Assert.Equal("444", GameTests.Words("WinEffect/Money"));
-        TakeWin("Rate(Clone)/Choose/TakeWin", 49500);
-        Assert.Equal(49500u, GameTests.Money);
-        Assert.Equal("49,500", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
+        Spin(Round(49600, 500, Win));                                          // the client counts 400
+        Assert.Equal("400", GameTests.Words("WinEffect/Money"));
+        TakeWin("Rate(Clone)/Choose/TakeWin", 49600);
+        Assert.Equal(49600u, GameTests.Money);
+        Assert.Equal("49,600", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
     }
 
     [Fact]
     public void HomeClosesTheGameAndTheMapShowsLevel29Again()
     {
         EnterGame();
-        Spin(Round(49000, 0, Lose));
+        Spin(Round(49100, 0, Lose));
         GameTests.Home();
-        Assert.Equal("49,000", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
+        Assert.Equal("49,100", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
         Assert.True(Host.Find(MapTests.Level(29) + "/State/Selected").activeSelf);
     }
 
-    /// <summary>Double up twice: Big {23} and Small {24} each win (1): 444 -> 888 -> 1,776; Take Win asks {22}. The rate
+    /// <summary>Double up twice: Big {23} and Small {24} each win (1): 400 -> 800 -> 1,600; Take Win asks {22}. The rate
     /// game's end asks {22} again (RateView -> RateMgr.RateGameOver), and a second answer would start the take-win over.</summary>
     [Fact]
     public void TheDoubleUpTwiceInARowDoublesTheWinTwiceAndTakeWinSettlesTheServersFinalMoney()
@@ -146,22 +146,22 @@ public class GameService032Tests
         EnterGame();
         Host.Execute("rule game 17 => 17 01");
         Host.Execute("rule game 18 => 18 01");
-        Spin(Round(49444, 444, Win));
+        Spin(Round(49500, 400, Win));
         Host.Click("Rate(Clone)/Choose/DoubleUp");
         Assert.True(Loop.RunUntil(() => Host.Find("Rate(Clone)/Game/Result/Battle").activeSelf, 5f));   // after the collision video
         Host.Click("Rate(Clone)/Game/Result/Battle/Big");
         Assert.True(Loop.RunUntil(() => Host.Find("Rate(Clone)/Game/Result/Win").activeSelf, 5f));
         Assert.Equal("Big", Host.Find("Rate(Clone)/Game/Result/Pick").GetComponent<Image>().sprite.name);
-        Assert.Equal("888", GameTests.Words("Rate(Clone)/Game/Result/Win/Score"));
+        Assert.Equal("800", GameTests.Words("Rate(Clone)/Game/Result/Win/Score"));
         Host.Click("Rate(Clone)/Game/Result/Win/DoubleUp");
         Assert.True(Loop.RunUntil(() => GameTests.Words("Rate(Clone)/Game/Round") == "2" && Host.Find("Rate(Clone)/Game/Result/Battle").activeSelf, 5f));
         Host.Click("Rate(Clone)/Game/Result/Battle/Small");
-        Assert.True(Loop.RunUntil(() => GameTests.Words("Rate(Clone)/Game/Result/Win/Score") == "1,776", 5f));
-        Assert.Equal("1,776", GameTests.Words("Win(Clone)/Money"));
-        TakeWin("Rate(Clone)/Game/Result/Win/TakeWin", 50776);
+        Assert.True(Loop.RunUntil(() => GameTests.Words("Rate(Clone)/Game/Result/Win/Score") == "1,600", 5f));
+        Assert.Equal("1,600", GameTests.Words("Win(Clone)/Money"));
+        TakeWin("Rate(Clone)/Game/Result/Win/TakeWin", 50700);
         Assert.Equal(new[] { "17", "18", "16", "16" }, GameServer.Server.received.Where(p => p.Length == 1 && p[0] >= 22 && p[0] <= 24).Select(GameServer.Server.Hex).ToArray());
-        Assert.Equal(50776u, GameTests.Money);                                  // 49,000 + 1,776
-        Assert.Equal("50,776", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
+        Assert.Equal(50700u, GameTests.Money);                                  // 49,100 + 1,600
+        Assert.Equal("50,700", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
     }
 
     [Fact]
@@ -169,8 +169,8 @@ public class GameService032Tests
     {
         EnterGame();
         Host.Execute("rule game 17 => 17 00");
-        Host.Execute("rule game 16 => 16 u4:49000");
-        Spin(Round(49444, 444, Win));
+        Host.Execute("rule game 16 => 16 u4:49100");
+        Spin(Round(49500, 400, Win));
         Host.Click("Rate(Clone)/Choose/DoubleUp");
         Assert.True(Loop.RunUntil(() => Host.Find("Rate(Clone)/Game/Result/Battle").activeSelf, 5f));
         Host.Click("Rate(Clone)/Game/Result/Battle/Big");
@@ -178,7 +178,7 @@ public class GameService032Tests
         Assert.Equal("0", GameTests.Words("Win(Clone)/Money"));
         Assert.True(Loop.RunUntil(() => GameTests.Acknowledged(), 10f));
         Assert.Single(Sent(22));
-        Assert.Equal(49000u, GameTests.Money);
+        Assert.Equal(49100u, GameTests.Money);
     }
 
     /// <summary>The game's own check of a round's packet on the bet of 1,000: the win, the lines (9-17: from the right),

@@ -88,24 +88,24 @@ public class GameTests
     {
         EnterGame();
         Assert.Equal("Icon7", Host.Find("Game006Bar(Clone)/Cell07/0").GetComponent<Image>().sprite.name);
-        Assert.Equal("100", Words("TotalBet(Clone)/Bet"));                 // level 1's default bet
+        Assert.Equal("90", Words("TotalBet(Clone)/Bet"));                  // level 1's default bet
         Assert.Equal("5,000", Words("LobbyToolbar/upBar/imageMoney/Money"));
         Assert.True(Host.Find("LobbyToolbar/upBar/BtnHome").activeSelf);
         Assert.Equal("Win 50,000 coins in this level.", Host.Find("TaskProgress(Clone)/Content").GetComponent<Text>().text);
     }
 
     [Theory]
-    [InlineData("01 02 03 04 05 00 00 00 01 02 03 04 05 06 07", "0:1100")]            // three 0s from the left of line 1
-    [InlineData("01 02 03 04 05 00 00 00 00 00 01 02 03 04 05", "0:11000")]           // five 0s: the top score
+    [InlineData("01 02 03 04 05 00 00 00 01 02 03 04 05 06 07", "0:1000")]            // three 0s from the left of line 1
+    [InlineData("01 02 03 04 05 00 00 00 00 00 01 02 03 04 05", "0:10000")]           // five 0s: the top score
     [InlineData("01 02 03 04 05 00 00 01 00 00 01 02 03 04 05", "")]                  // broken after two
-    [InlineData("03 03 03 04 05 06 07 00 01 02 05 06 07 00 01", "1:550")]             // line 2 (the top row): three 3s
-    [InlineData("08 02 03 04 08 06 07 00 01 02 05 06 08 00 01", "-1:110")]            // three scatters anywhere
+    [InlineData("03 03 03 04 05 06 07 00 01 02 05 06 07 00 01", "1:500")]             // line 2 (the top row): three 3s
+    [InlineData("08 02 03 04 08 06 07 00 01 02 05 06 08 00 01", "-1:100")]            // three scatters anywhere
     [InlineData("01 02 03 04 05 09 09 09 01 02 03 04 05 06 07", "0:0 bonus")]         // three bonus icons on a line
     public void TheLineCheckFindsLinesScattersAndTheBonus(string icons, string expected)
     {
         int[] board = icons.Split(' ').Select(x => int.Parse(x, System.Globalization.NumberStyles.HexNumber)).ToArray();
         string found = null;
-        new GameService006.LineCheck().CheckData(board, 100, (lines, bonus) =>
+        new GameService006.LineCheck().CheckData(board, 90, (lines, bonus) =>
             found = string.Join(" ", lines.Select(l => l.iLine + ":" + l.iScore)) + (bonus ? " bonus" : ""));
         Assert.Equal(expected, found);
     }
@@ -114,15 +114,15 @@ public class GameTests
     public void ALosingAndAWinningRoundSettleIntoTheMoney()
     {
         EnterGame();
-        Spin(4900, 0, Lose);
+        Spin(4910, 0, Lose);
         Assert.Equal("14 01", Sent(0));                                    // the spin with bet / 90
         Assert.Equal(new[] { "Icon1", "Icon2", "Icon3", "Icon4", "Icon5", "Icon6", "Icon7", "Icon0" }, Shown().Take(8));
-        Assert.Equal(4900u, Money);
-        Assert.Equal("4,900", Words("LobbyToolbar/upBar/imageMoney/Money"));
+        Assert.Equal(4910u, Money);
+        Assert.Equal("4,910", Words("LobbyToolbar/upBar/imageMoney/Money"));
 
-        Spin(5900, 1100, LineOfZeros);                                      // 0 0 0 on line 1: 100 x (100 / 9)
-        Assert.Equal(5900u, Money);
-        Assert.Equal("1,100", Words("WinEffect/Money"));
+        Spin(5910, 1000, LineOfZeros);                                      // 0 0 0 on line 1: 100 x (90 / 9)
+        Assert.Equal(5910u, Money);
+        Assert.Equal("1,000", Words("WinEffect/Money"));
         Assert.Equal("0", Words("Win(Clone)/Money"));                       // the win washed into the money
         Assert.Equal("6e", Sent(GameServer.Server.received.Count - 1));
     }
@@ -131,7 +131,7 @@ public class GameTests
     public void AServerWinThatDiffersFromTheClientsIsCorrectedToTheServersMoney()
     {
         EnterGame();
-        Spin(6000, 1200, LineOfZeros);                                      // the client counts 1,100
+        Spin(6000, 1200, LineOfZeros);                                      // the client counts 1,000
         Assert.Equal(6000u, Money);
     }
 
@@ -140,12 +140,12 @@ public class GameTests
     {
         EnterGame();
         for (int i = 0; i < 50; i++) Host.Click("TotalBet(Clone)/Plus");
-        Assert.Equal("500", Words("TotalBet(Clone)/Bet"));                  // level 1: 10 to 500 by 10
+        Assert.Equal("450", Words("TotalBet(Clone)/Bet"));                  // level 1: 90 to 450 by 90
         Assert.False(Interactable("TotalBet(Clone)/Plus"));
-        Spin(4500, 0, Lose);
+        Spin(4550, 0, Lose);
         Assert.Equal("14 05", Sent(0));
         for (int i = 0; i < 60; i++) Host.Click("TotalBet(Clone)/Subtract");
-        Assert.Equal("10", Words("TotalBet(Clone)/Bet"));
+        Assert.Equal("90", Words("TotalBet(Clone)/Bet"));
         Assert.False(Interactable("TotalBet(Clone)/Subtract"));
     }
 
@@ -153,7 +153,7 @@ public class GameTests
     public void ALongPressOnSpinSpinsAgainAfterEachRoundUntilAutoIsTurnedOff()
     {
         EnterGame();
-        Host.Execute("rule game 14 => 14 01 u4:4900 u4:0 " + Lose);
+        Host.Execute("rule game 14 => 14 01 u4:4910 u4:0 " + Lose);
         Host.Execute("call AllButton(Clone)/Spin UIButtonLongPress.OnPointerDown 0,0");
         Loop.Run(1.5f);
         Host.Execute("call AllButton(Clone)/Spin UIButtonLongPress.OnPointerUp 0,0");
@@ -180,26 +180,27 @@ public class GameTests
     public void ABigWinShowsItsAmountAndItsShareIsPostedOnlyForAFacebookUser()
     {
         EnterGame(fb: true);
-        Host.Execute("rule game 14 => 14 01 u4:15900 u4:11000 01 02 03 04 05 00 00 00 00 00 01 02 03 04 05");   // five 0s
+        Host.Execute("rule game 14 => 14 01 u4:14910 u4:10000 01 02 03 04 05 00 00 00 00 00 01 02 03 04 05");   // five 0s
         Host.Click("AllButton(Clone)/Spin");
         Assert.True(Loop.RunUntil(() => Host.Find("BigWin/Share").activeInHierarchy, 20f));
-        Assert.Equal("11,000", Words("BigWin/Money"));
-        Assert.True(Host.Find("BigWin/Huge").activeSelf);                  // 110 times the bet
-        Host.Execute("call BigWin/Share CBigWinFBShare.onFbShareClick");
+        Assert.Equal("10,000", Words("BigWin/Money"));
+        Assert.True(Host.Find("BigWin/Huge").activeSelf);                  // 111 times the bet
+        Host.Click("BigWin/Share/Btn");
         Assert.True(Loop.RunUntil(() => GameServer.Server.received.Any(p => p[0] == 12), 2f));
         byte[] share = GameServer.Server.received.First(p => p[0] == 12);
         Assert.Equal(new byte[] { 12, 14, 1 }, share.Take(3));
         Assert.Contains("1000123_", System.Text.Encoding.Unicode.GetString(share, 3, share.Length - 3));
         Assert.True(Loop.RunUntil(() => Acknowledged(), 10f));
-        Assert.Equal(15900u, Money);
+        Assert.Equal(14910u, Money);
 
-        EnterGame();                                                        // no Facebook user: the share sends nothing
-        Host.Execute("rule game 14 => 14 01 u4:15900 u4:11000 01 02 03 04 05 00 00 00 00 00 01 02 03 04 05");
+        EnterGame();                                                        // no Facebook user: nothing shared, the round ends
+        Host.Execute("rule game 14 => 14 01 u4:14910 u4:10000 01 02 03 04 05 00 00 00 00 00 01 02 03 04 05");
         Host.Click("AllButton(Clone)/Spin");
         Assert.True(Loop.RunUntil(() => Host.Find("BigWin/Share").activeInHierarchy, 20f));
-        Host.Execute("call BigWin/Share CBigWinFBShare.onFbShareClick");
-        Loop.Run(2f);
+        Host.Click("BigWin/Share/Btn");
+        Assert.True(Loop.RunUntil(() => Acknowledged(), 10f));
         Assert.DoesNotContain(GameServer.Server.received, p => p[0] == 12);
+        Assert.Equal(14910u, Money);
     }
 
     [Fact]
@@ -220,7 +221,7 @@ public class GameTests
         EnterGame();
         Assert.Equal("2%", Words("TaskProgress(Clone)/BarBg/Percent"));    // 1,200 of 50,000
         Host.Execute("push 0b 03 u2:1 u3:50000 u3:25000");
-        Spin(4900, 0, Lose);
+        Spin(4910, 0, Lose);
         Assert.Equal("50%", Words("TaskProgress(Clone)/BarBg/Percent"));
         Assert.NotEqual("05:00", Words("TaskProgress(Clone)/Hourglass/Time"));   // the countdown runs once played
 
@@ -241,18 +242,18 @@ public class GameTests
     {
         EnterGame();
         Host.Execute("rule game 13 => 13 00 00 00 00 00 u4:0");            // bonus type 0: nothing to play, the round goes on
-        Spin(4900, 0, "01 02 03 04 05 09 09 09 01 02 03 04 05 06 07");
+        Spin(4910, 0, "01 02 03 04 05 09 09 09 01 02 03 04 05 06 07");
         Assert.Contains(GameServer.Server.received, p => p.Length == 1 && p[0] == 0x13);
-        Assert.Equal(4900u, Money);
+        Assert.Equal(4910u, Money);
     }
 
     [Fact]
     public void HomeLeavesTheGameAndTheMapShowsAgain()
     {
         EnterGame();
-        Spin(4900, 0, Lose);
+        Spin(4910, 0, Lose);
         GameTests.Home();
-        Assert.Equal("4,900", Words("LobbyToolbar/upBar/imageMoney/Money"));
+        Assert.Equal("4,910", Words("LobbyToolbar/upBar/imageMoney/Money"));
         Assert.True(Host.Find("Level00/State/Close") != null && !Host.Find("Level00/State/Lock").activeSelf);
     }
 }

@@ -62,7 +62,7 @@ public class GuideTests
         Assert.Empty(GameServer.Server.received);
         Assert.Equal("Tap Spin to play.", Prompt());
 
-        Host.Execute("rule game 14 => 14 01 u4:6000 u4:1100 01 02 03 04 05 00 00 00 01 02 03 04 05 06 07");
+        Host.Execute("rule game 14 => 14 01 u4:5910 u4:1000 01 02 03 04 05 00 00 00 01 02 03 04 05 06 07");
         Tap("MaskFront");
         Assert.Equal("14 01", LobbyTests.Sent(0));
         Assert.True(Loop.RunUntil(() => Prompt() == "Well done! Wins add to your coins.", 15f));

@@ -16,6 +16,36 @@ public class ReadFileTests
         Assert.Equal(900, table._getGameMachine[2]._iMaxBet);
     }
 
+    /// <summary>The divisor of each game service's spin packet, whose bet is one byte of bet / unit.</summary>
+    static int SpinUnit(int service)
+    {
+        switch (service)
+        {
+            case 7006: case 7032: return 90;
+            case 7004: return 800;
+            case 7005: case 7014: return 500;
+            case 7007: case 7013: case 7016: case 7023: case 7029: return 100;
+            default: return 1000;
+        }
+    }
+
+    [Fact]
+    public void ShippedBetRangesAreWholeUnitsOfTheirGamesSpinPacket()
+    {
+        string data = System.IO.Path.Combine(System.AppContext.BaseDirectory, "data");
+        CGameMachine machines = new CGameMachine(System.IO.File.ReadAllText(System.IO.Path.Combine(data, "readGameMachine.ver")));
+        CMapStageSet stages = new CMapStageSet(System.IO.File.ReadAllText(System.IO.Path.Combine(data, "readMaplevel.ver")));
+        var ranges = machines._getGameMachine.Values.Select(m => (m._iServiceNo, m._iDefaultBet, m._iMinBet, m._iMaxBet, m._iLvBet))
+            .Concat(stages.getMapStageData().Values.Select(s => (machines._getGameNoToServceNo(s._iGameNo), s._iDefaultBet, s._iMinBet, s._iMaxBet, s._iLvBet)));
+        Assert.Equal(18 + 29, ranges.Count());
+        foreach (var (service, def, min, max, step) in ranges)
+        {
+            int unit = SpinUnit(service);
+            Assert.True(min >= unit && min % unit == 0 && step % unit == 0 && step > 0 && max / unit < 256, service + ": " + min + "-" + max + " by " + step);
+            Assert.True(min <= def && def <= max && (def - min) % step == 0 && (max - min) % step == 0, service + ": " + def);
+        }
+    }
+
     [Fact]
     public void BuyItemListKeepsEnabledItemsByPrice()
     {

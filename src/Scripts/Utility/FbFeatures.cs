@@ -84,8 +84,13 @@ namespace Utility
             }
             else
             {
-                // about destroying the queue
-                m_sharedataQueue.Clear();
+                // about destroying the queue: each share hears of its failure
+                while (m_sharedataQueue.Count > 0)
+                {
+                    ShareData share = m_sharedataQueue.Dequeue() as ShareData;
+                    if (share != null && share.callback != null)
+                        share.callback(false, errorMessage ?? string.Empty);
+                }
             }
         }
 

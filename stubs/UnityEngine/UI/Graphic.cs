@@ -18,7 +18,10 @@ namespace UnityEngine.UI
         /// <summary>The mesh the last canvas update built (a quad over the rect, then the object's mesh effects).</summary>
         [NonSerialized] internal VertexHelper m_Mesh;
         public virtual Color color { get { return m_Color; } set { if (m_Color == value) return; m_Color = value; SetVerticesDirty(); } }
-        public virtual Material material { get { return m_Material; } set { m_Material = value; } }
+        static Material s_defaultGraphicMaterial;
+        /// <summary>The material a graphic with none set draws with (Unity's "Default UI Material"), shared by all.</summary>
+        public static Material defaultGraphicMaterial { get { return s_defaultGraphicMaterial ?? (s_defaultGraphicMaterial = new Material((Shader)null) { name = "Default UI Material" }); } }
+        public virtual Material material { get { return m_Material != null ? m_Material : defaultGraphicMaterial; } set { m_Material = value; } }
         public bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
         /// <summary>The mesh is built again at the next canvas update.</summary>
