@@ -120,18 +120,28 @@ public class GameService017Tests
     }
 
     [Fact]
-    public void TheBonusInTheSpinsReplyPlaysThePokerAndItsScoreReachesTheMoney()
+    public void TheBonusInTheSpinsReplyPlaysThePokerAndItsScoreIsSettledInItsOwnRound()
     {
         EnterGame();
-        Host.Execute("rule game 15 => " + Round(54800, 800, TopRow) + "; 13 03 u4:1000 u4:5000 05");   // poker, x5: 5,000
+        // a losing round (its reels stop while the bonus's cutscene runs) and the poker, x5: 5,000
+        Host.Execute("rule game 15 => " + Round(54000, 0, Lose) + "; 13 03 u4:1000 u4:5000 05");
         Host.Click("AllButton(Clone)/Spin");
         Assert.True(Loop.RunUntil(() => Host.Find("Bonus03/Help/Page/Close") != null && Host.Find("Bonus03/Help").activeInHierarchy, 20f));
         Host.Click("Bonus03/Help/Page/Close");
         Assert.True(Loop.RunUntil(() => BonusTests.Record() != null, 60f));
         BonusTests.BackToSlot();
-        Assert.Equal("800", GameTests.Words("WinEffect/Money"));
-        Assert.Equal(54800u, GameTests.Money);                              // 50,000 - 1,000 + 800 + 5,000
-        Assert.Equal("54,800", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
+        int record = GameServer.Server.received.FindIndex(p => p[0] == 18), ack = GameServer.Server.received.FindIndex(p => p[0] == 110);
+        Assert.True(record >= 0 && record < ack);                            // the round acknowledged after the poker
+        Assert.Equal("0", GameTests.Words("Win(Clone)/Money"));              // the bonus washed in, nothing left on the bar
+        Assert.Equal(54000u, GameTests.Money);                              // 50,000 - 1,000 + 5,000
+        Assert.Equal("54,000", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
+
+        uint most = 0;                                                       // the next round washes in only its own 800
+        Host.Execute("rule game 15 => " + Round(53800, 800, TopRow));
+        Host.Click("AllButton(Clone)/Spin");
+        Assert.True(Loop.RunUntil(() => { most = System.Math.Max(most, GameTests.Money); return GameTests.Acknowledged(ack + 1); }, 60f));
+        Assert.Equal(53800u, most);                                          // never past the server's: no correction
+        Assert.Equal(53800u, GameTests.Money);
     }
 
     [Fact]

@@ -82,6 +82,7 @@ namespace GameService017
             if(data[0] == (byte)PRO.ProBuffCode.BONEGAME_RESULT)
             {
                 // 開始獎金遊戲
+                m_GameControl.BonusStart();
                 BonusMgr.Instance.StartBonus(data, this, m_GameControl.BonusOver);
             }
 			

@@ -12,6 +12,9 @@ namespace GameService017
         private CGameControlMgr m_CGameControlMgr;
         [SerializeField]
         GameSerivice17View m_GameView;
+        //獎金遊戲進行中、此局等獎金遊戲結束再結算
+        private bool m_bBonus = false;
+        private bool m_bWaitBonus = false;
 
         public void SetWinEffect(GameObject _go)
         {
@@ -75,10 +78,20 @@ namespace GameService017
         {
             m_GameView.SetResult(m_GameData.m_ResultData);
         }
+        public void BonusStart()
+        {
+            m_bBonus = true;
+        }
         public void BonusOver(int _iBonusMoney)
         {
+            m_bBonus = false;
             m_GameData.m_iBonusMoney += _iBonusMoney;
             m_GameView.BonusBack(_iBonusMoney);
+            if (m_bWaitBonus)
+            {
+                m_bWaitBonus = false;
+                SettleScore();
+            }
         }
         #endregion
 
@@ -141,7 +154,10 @@ namespace GameService017
         }
         private void PlayWinAniOver()
         {
-            SettleScore();
+            if (m_bBonus)
+                m_bWaitBonus = true;
+            else
+                SettleScore();
         }
         #endregion
 
