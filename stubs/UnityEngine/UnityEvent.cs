@@ -40,7 +40,7 @@ namespace UnityEngine.Events
             foreach (Component c in go.GetComponents<Component>())
             {
                 if (type != null && c.GetType().Name != type && c.GetType().FullName != type) continue;
-                MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == count && (count == 0 || x.GetParameters()[0].ParameterType.IsPrimitive || x.GetParameters()[0].ParameterType.IsEnum || x.GetParameters()[0].ParameterType == typeof(string)));
+                MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(x => x.Name == name && x.GetParameters().Length == count && (count == 0 || InspectorArgument(x.GetParameters()[0].ParameterType)));
                 if (m == null) continue;
                 Type pt = count == 0 ? null : m.GetParameters()[0].ParameterType;
                 m.Invoke(c, count == 0 ? null : new[] { pt.IsEnum ? Enum.Parse(pt, m_Argument) : Convert.ChangeType(m_Argument, pt, CultureInfo.InvariantCulture) });
@@ -48,6 +48,8 @@ namespace UnityEngine.Events
             }
             Debug.LogError("UnityEvent: no method " + m_MethodName + " on " + go.name);
         }
+
+        static bool InspectorArgument(Type t) { return t.IsPrimitive || t.IsEnum || t == typeof(string); }
     }
 
     [Serializable]
