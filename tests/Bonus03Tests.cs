@@ -47,19 +47,19 @@ public class Bonus03Tests
     [Fact]
     public void ClickedGuessesWinTwiceThenLoseAndTheScoreReachesTheSlot()
     {
-        BonusTests.Enter("13 03 u4:100 u4:500 05", score: 500);             // x5: two wins
-        Assert.Equal("100", GameTests.Words("Bonus03/Bet"));
-        Assert.Equal("500", Play("BSB"));
+        BonusTests.Enter("13 03 u4:90 u4:450 05", score: 450);              // x5: two wins
+        Assert.Equal("90", GameTests.Words("Bonus03/Bet"));
+        Assert.Equal("450", Play("BSB"));
         Assert.Equal("BSB", Guesses(BonusTests.Record(), 2));
-        Assert.Equal("500", GameTests.Words("Win(Clone)/Money"));          // the slot's bar
+        Assert.Equal("450", GameTests.Words("Win(Clone)/Money"));          // the slot's bar
         BonusTests.BackToSlot();
-        Assert.Equal(5400u, GameTests.Money);                               // 5,000 - 100 + 500
+        Assert.Equal(5360u, GameTests.Money);                               // 5,000 - 90 + 450
     }
 
     [Fact]
     public void WithoutClicksTheGamePlaysItselfSixSecondsAfterTheGuessIsOffered()
     {
-        BonusTests.Enter("13 03 u4:100 u4:200 02");                         // x2: one win
+        BonusTests.Enter("13 03 u4:90 u4:180 02");                          // x2: one win
         Host.Click("Bonus03/Help/Page/Close");
         Assert.True(Loop.RunUntil(Offered, 30f));
         Loop.Run(5.5f);
@@ -67,12 +67,12 @@ public class Bonus03Tests
         Assert.True(Loop.RunUntil(() => Host.Find("Bonus03/Auto").GetComponent<Canvas>().enabled, 1f));
         Assert.True(Loop.RunUntil(() => BonusTests.Record() != null, 30f));
         Guesses(BonusTests.Record(), 1);
-        Assert.Equal("200", GameTests.Words("Win(Clone)/Money"));
+        Assert.Equal("180", GameTests.Words("Win(Clone)/Money"));
     }
 
     [Theory]
-    [InlineData("13 03 u4:100 u4:100 01", "S", 0, "100")]                  // x1: the first guess loses, the bet is kept
-    [InlineData("13 03 u4:100 u4:5000 32", "BSBSBSBS", 8, "5,000")]        // x50: eight wins, the top odds end it
+    [InlineData("13 03 u4:90 u4:90 01", "S", 0, "90")]                     // x1: the first guess loses, the bet is kept
+    [InlineData("13 03 u4:90 u4:4500 32", "BSBSBSBS", 8, "4,500")]         // x50: eight wins, the top odds end it
     public void TwoPacketsScoreTheirOddsTimesTheBet(string packet, string guesses, int wins, string score)
     {
         BonusTests.Enter(packet);
@@ -83,7 +83,7 @@ public class Bonus03Tests
     [Fact]
     public void TheHelpPausesTheGameAndClosingItResumes()
     {
-        BonusTests.Enter("13 03 u4:100 u4:500 05");
+        BonusTests.Enter("13 03 u4:90 u4:450 05");
         Host.Click("Bonus03/Help/Page/Close");
         Assert.True(Loop.RunUntil(Offered, 30f));
         Host.Click("Bonus03/Big");
@@ -92,11 +92,11 @@ public class Bonus03Tests
         Loop.Run(8f);
         Assert.True(Host.Find("Bonus03/Help").GetComponent<Canvas>().enabled);
         Assert.Null(Host.Find("Bonus03/OddsBar/X2").GetComponent<Image>().sprite);
-        Assert.Equal("100", GameTests.Words("Bonus03/Score"));
+        Assert.Equal("90", GameTests.Words("Bonus03/Score"));
         Host.Click("Bonus03/Help/Page/Close");
         Assert.True(Loop.RunUntil(Offered, 10f));                          // dealt, odds up, the next guess offered
         Assert.Equal("X2lit", Host.Find("Bonus03/OddsBar/X2").GetComponent<Image>().sprite.name);
-        Assert.Equal("200", GameTests.Words("Bonus03/Score"));
+        Assert.Equal("180", GameTests.Words("Bonus03/Score"));
         Assert.False(Host.Find("Bonus03/Help").GetComponent<Canvas>().enabled);
     }
 

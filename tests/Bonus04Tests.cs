@@ -21,7 +21,7 @@ public class Bonus04Tests
     [Fact]
     public void ThePenguinPlaysOnStopsAndItsScoreReachesTheMoney()
     {
-        BonusTests.Enter("13 04 u4:100 u4:2500 05 00 14", score: 2500);    // 5 at level 0, 0 levels up, 20 at level 1
+        BonusTests.Enter("13 04 u4:90 u4:2250 05 00 14", score: 2250);     // 5 at level 0, 0 levels up, 20 at level 1
         CloseFirstHelp();
         string[] scores = new string[3];
         for (int turn = 0; turn < 3; turn++)
@@ -32,31 +32,31 @@ public class Bonus04Tests
             Assert.True(Loop.RunUntil(() => StopReady() || BonusTests.Record() != null || Host.Find("Bonus04/UI/Win/m_imgWin").GetComponent<Image>().enabled, 30f));
             scores[turn] = GameTests.Words("Bonus04/UI/Score");
         }
-        Assert.Equal(new[] { "500", "500", "2,500" }, scores);
+        Assert.Equal(new[] { "450", "450", "2,250" }, scores);
         Assert.True(Loop.RunUntil(() => BonusTests.Record() != null, 20f));
         Assert.Equal("", BonusTests.Record());                              // the game's record is empty
-        Assert.Equal("2,500", GameTests.Words("Win(Clone)/Money"));        // the bonus on the bar
+        Assert.Equal("2,250", GameTests.Words("Win(Clone)/Money"));        // the bonus on the bar
         BonusTests.BackToSlot();
-        Assert.Equal(7400u, GameTests.Money);
-        Assert.Equal("7,400", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
+        Assert.Equal(7160u, GameTests.Money);
+        Assert.Equal("7,160", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
     }
 
     [Fact]
     public void WithNoStopTheGameTurnsAutoOnAndPlaysToItsEnd()
     {
-        BonusTests.Enter("13 04 u4:100 u4:25000 00 00 fa");                 // two level-ups, then level 2's top odds 250
+        BonusTests.Enter("13 04 u4:90 u4:22500 00 00 fa");                  // two level-ups, then level 2's top odds 250
         CloseFirstHelp();
         Assert.True(Loop.RunUntil(() => Host.Find("Bonus04/Auto").GetComponent<Canvas>().enabled, 20f));
-        Assert.True(Loop.RunUntil(() => GameTests.Words("Bonus04/UI/Score") == "25,000", 90f));
+        Assert.True(Loop.RunUntil(() => GameTests.Words("Bonus04/UI/Score") == "22,500", 90f));
         Assert.Equal("m_sprAryBGSky_2", Host.Find("Bonus04/Game/Sky/m_imgBGSky").GetComponent<Image>().sprite.name);
         Assert.True(Loop.RunUntil(() => BonusTests.Record() != null, 20f));
-        Assert.Equal("25,000", GameTests.Words("Win(Clone)/Money"));
+        Assert.Equal("22,500", GameTests.Words("Win(Clone)/Money"));
     }
 
     [Fact]
     public void TheHelpPausesTheGameAndItsAutoWaitAndClosingGoesOn()
     {
-        BonusTests.Enter("13 04 u4:100 u4:2500 05 00 14");
+        BonusTests.Enter("13 04 u4:90 u4:2250 05 00 14");
         CloseFirstHelp();
         Assert.True(Loop.RunUntil(StopReady, 20f));
         Host.Click("Bonus04/UI/BtnHelp");                                   // while the Stop waits: its auto wait is off
@@ -78,7 +78,7 @@ public class Bonus04Tests
         Host.Click("Bonus04/Help/Window/BtnClose");
         Loop.Run(1f);
         Assert.NotEqual(at, odds.localPosition);
-        Assert.True(Loop.RunUntil(() => GameTests.Words("Bonus04/UI/Score") == "500", 20f));
+        Assert.True(Loop.RunUntil(() => GameTests.Words("Bonus04/UI/Score") == "450", 20f));
         Assert.False(Host.Find("Bonus04/Help").GetComponent<Canvas>().enabled);
     }
 
@@ -88,7 +88,7 @@ public class Bonus04Tests
         System.Collections.Generic.List<string> logs = new System.Collections.Generic.List<string>();
         Application.LogCallback log = (text, stack, type) => logs.Add(text);
         Application.logMessageReceived += log;
-        try { BonusTests.Enter("13 04 u4:100 u4:1100 09 00 01"); }           // 9 is not a level-0 odds, 1 not a level-1 one
+        try { BonusTests.Enter("13 04 u4:90 u4:990 09 00 01"); }             // 9 is not a level-0 odds, 1 not a level-1 one
         finally { Application.logMessageReceived -= log; }
         Assert.Contains(logs, l => l.Contains("OddsNum:0 Odds:9[Client]") && l.EndsWith("Bonus004封包解析異常"));
         Assert.Contains(logs, l => l.Contains("OddsNum:2 Odds:1[Client] curLevelData:10,15,20,30,45,60,75,0"));   // checked at level 1
@@ -96,7 +96,7 @@ public class Bonus04Tests
         Assert.True(Loop.RunUntil(StopReady, 20f));
         View.onClickStop();
         Assert.True(Loop.RunUntil(StopReady, 30f));
-        Assert.Equal("100", GameTests.Words("Bonus04/UI/Score"));           // 1 x 100: level 0's first odds
+        Assert.Equal("90", GameTests.Words("Bonus04/UI/Score"));            // 1 x 90: level 0's first odds
     }
 
     /// <summary>The game's turns as CPenguinGame plays them: a turn's odds 0 levels up, else bet x odds is added; a life

@@ -11,7 +11,7 @@ using Xunit;
 // wheel stops on game over and the game ends with the server's final, whatever the points.
 public class Bonus05Tests
 {
-    const string A = "13 05 u4:100 u4:1500 00 02 01 04";             // map 0: cells 2 (+2), 3 (+3), 7 (x5, an end cell)
+    const string A = "13 05 u4:90 u4:1500 00 02 01 04";              // map 0: cells 2 (+2), 3 (+3), 7 (x5, an end cell)
 
     static Button Spin { get { return Host.Find("RichGame/Wheel/Body/Spin").GetComponent<Button>(); } }
     static Vector2 Plane { get { return Host.Find("RichGame/Map/Board/Plane").GetComponent<RectTransform>().anchoredPosition; } }
@@ -42,8 +42,8 @@ public class Bonus05Tests
         Assert.True(Loop.RunUntil(() => GameTests.Words("RichGame/RichYouWin/Score") == "1,500", 5f));
         BonusTests.BackToSlot();
         Assert.Equal("", BonusTests.Record());
-        Assert.Equal(6400u, GameTests.Money);                           // 5,000 - 100 + 1,500
-        Assert.Equal("6,400", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
+        Assert.Equal(6410u, GameTests.Money);                           // 5,000 - 90 + 1,500
+        Assert.Equal("6,410", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
     }
 
     [Fact]
@@ -59,7 +59,7 @@ public class Bonus05Tests
 
     [Theory]
     [InlineData(A, "2:S+2=2 3:S+3=5 7:SX5=25")]
-    [InlineData("13 05 u4:200 u4:4000 05 01 06 06 01", "1:S+4=4 7:SX3=12 13:SX3=36 14:S+4=40")]   // map 5
+    [InlineData("13 05 u4:90 u4:4000 05 01 06 06 01", "1:S+4=4 7:SX3=12 13:SX3=36 14:S+4=40")]   // map 5
     public void EachLandingShowsItsCellsOddsAndThePointsTheyGive(string packet, string landings)
     {
         BonusTests.Enter(packet);

@@ -9,8 +9,8 @@ using Xunit;
 // odd]]; each round the chosen cup gets the result, the others the three odds; a round pays result x bet.
 public class Bonus06Tests
 {
-    const string A = "13 06 u4:100 u4:800 03 05 02 03 0a 00 04 06 08 03 02 05 00";    // (5 + 0 + 3) x 100
-    const string B = "13 06 u4:100 u4:1700 02 0f 03 05 0a 02 00 04 06";               // (15 + 2) x 100
+    const string A = "13 06 u4:90 u4:720 03 05 02 03 0a 00 04 06 08 03 02 05 00";     // (5 + 0 + 3) x 90
+    const string B = "13 06 u4:90 u4:1530 02 0f 03 05 0a 02 00 04 06";                // (15 + 2) x 90
 
     static bool CupsTakeAPick() { return Host.Find("prebonus06/Cups/Cup0").GetComponent<Button>().enabled; }
     static bool AutoPanel() { return Host.Find("prebonus06/Auto").GetComponent<Canvas>().enabled; }
@@ -28,28 +28,28 @@ public class Bonus06Tests
     [Fact]
     public void ThreeRoundsPlayedOnClicksScoreTheirResultsTimesTheBetAndTheScoreReachesTheSlot()
     {
-        Start(A, 800);
+        Start(A, 720);
         Assert.True(Loop.RunUntil(() => CupsTakeAPick(), 20f));
-        Assert.Equal("100", GameTests.Words("prebonus06/Score/Bet"));
+        Assert.Equal("90", GameTests.Words("prebonus06/Score/Bet"));
         Host.Click("prebonus06/Cups/Cup2");
         Loop.Run(1f);
         Assert.Equal("x5", GameTests.Words("prebonus06/Odds/Odd2"));                      // the result under the chosen cup
         Assert.Equal(new[] { "x10", "x2", "x3", "x5" }, Odds().Split(' ').OrderBy(o => o));
         Assert.True(Loop.RunUntil(() => CupsTakeAPick(), 25f));
-        Assert.Equal("500", GameTests.Words("prebonus06/Score/Total"));
+        Assert.Equal("450", GameTests.Words("prebonus06/Score/Total"));
         Host.Click("prebonus06/Cups/Cup0");                                                 // result 0: the collect picture
         Loop.Run(1f);
         Assert.True(Host.Find("prebonus06/Odds/Odd0/Collect").GetComponent<Image>().enabled);
         Assert.True(Loop.RunUntil(() => CupsTakeAPick(), 25f));
         Host.Click("prebonus06/Cups/Cup3");
-        Assert.True(Loop.RunUntil(() => GameTests.Words("prebonus06/Score/Show") == "800", 15f));
-        Assert.Equal("800", GameTests.Words("prebonus06/Score/Total"));
+        Assert.True(Loop.RunUntil(() => GameTests.Words("prebonus06/Score/Show") == "720", 15f));
+        Assert.Equal("720", GameTests.Words("prebonus06/Score/Total"));
         Assert.False(AutoPanel());
         Assert.True(Loop.RunUntil(() => BonusTests.Record() != null, 5f));
         Assert.Equal("", BonusTests.Record());                                              // GameOver(score, string.Empty)
-        Assert.True(Loop.RunUntil(() => GameTests.Words("Win(Clone)/Money") == "800", 5f)); // the bar takes the server's 800
+        Assert.True(Loop.RunUntil(() => GameTests.Words("Win(Clone)/Money") == "720", 5f)); // the bar takes the server's 720
         BonusTests.BackToSlot();
-        Assert.Equal(5700u, GameTests.Money);                                               // 5,000 - 100 + 800
+        Assert.Equal(5630u, GameTests.Money);                                               // 5,000 - 90 + 720
     }
 
     [Fact]
@@ -57,8 +57,8 @@ public class Bonus06Tests
     {
         Start(B);
         Assert.True(Loop.RunUntil(() => AutoPanel(), 30f));                                 // 6 s after the shuffle
-        Assert.True(Loop.RunUntil(() => GameTests.Words("prebonus06/Score/Show") == "1,700", 40f));
-        Assert.Equal("1,700", GameTests.Words("prebonus06/Score/Total"));
+        Assert.True(Loop.RunUntil(() => GameTests.Words("prebonus06/Score/Show") == "1,530", 40f));
+        Assert.Equal("1,530", GameTests.Words("prebonus06/Score/Total"));
         Assert.True(Loop.RunUntil(() => BonusTests.Record() != null, 5f));
         BonusTests.BackToSlot();
     }
@@ -109,7 +109,7 @@ public class Bonus06Tests
     }
 
     [Theory]
-    [InlineData(A, "500 0 300", 800, true)]
+    [InlineData(A, "450 0 270", 720, true)]
     [InlineData("13 06 u4:250 u4:0 01 00 02 03 04", "0", 0, true)]                        // one round, nothing won
     [InlineData("13 06 u4:40 u4:999 02 0f 03 05 0a 02 00 04 06", "600 80", 680, false)]   // the server's final is 999
     public void EachRoundPaysItsResultTimesTheBetAndTheGameEndsAfterItsRounds(string packet, string rewards, int total, bool agrees)

@@ -9,10 +9,10 @@ using Xunit;
 public class Bonus07Tests
 {
     const string Bonus = "01 02 03 04 05 09 09 09 01 02 03 04 05 06 07";
-    // bet 100, final 15,000: rounds 1 and 2 end on a second 0, round 3 on a second 150
-    const string ThreeRounds = "13 07 u4:100 u4:15000 0f 1e 00 0a 00 14 19 23 28 2d 3c 00 50 00 41 46 4b 55 5a 5f 64 37 6e 96 c8 96 78 82 8c a0 aa b4 be d2 dc e6";
-    // bet 100, final 6,500: round 1 ends on a second 0, round 2 on a second 65; round 3 is not reached
-    const string SecondRound = "13 07 u4:100 u4:6500 00 14 00 0a 0f 19 1e 23 28 2d 3c 41 50 41 46 4b 55 5a 5f 64 37 2d 00 00 00 00 00 00 00 00 00 00 00 00 00 00";
+    // bet 90, final 13,500: rounds 1 and 2 end on a second 0, round 3 on a second 150
+    const string ThreeRounds = "13 07 u4:90 u4:13500 0f 1e 00 0a 00 14 19 23 28 2d 3c 00 50 00 41 46 4b 55 5a 5f 64 37 6e 96 c8 96 78 82 8c a0 aa b4 be d2 dc e6";
+    // bet 90, final 5,850: round 1 ends on a second 0, round 2 on a second 65; round 3 is not reached
+    const string SecondRound = "13 07 u4:90 u4:5850 00 14 00 0a 0f 19 1e 23 28 2d 3c 41 50 41 46 4b 55 5a 5f 64 37 2d 00 00 00 00 00 00 00 00 00 00 00 00 00 00";
 
     static int s_score;
     static string s_course;
@@ -56,20 +56,20 @@ public class Bonus07Tests
     [Fact]
     public void TheGamePlaysOnClicksShowsItsScoreSendsItsRecordAndTheSlotCountsIt()
     {
-        BonusTests.Enter(ThreeRounds, score: 15000);
+        BonusTests.Enter(ThreeRounds, score: 13500);
         Assert.True(Enabled("prebonus07/Help"));                            // the help first; the game starts as it closes
         Host.Click("prebonus07/Help/Page/BtnClose");
         Loop.Run(1f);
         Shoot("5 4 4");
-        Assert.Equal("15,000", GameTests.Words("prebonus07/View/Score/Money"));
+        Assert.Equal("13,500", GameTests.Words("prebonus07/View/Score/Money"));
         Assert.True(Host.Find("prebonus07/View/YouWin").activeSelf);
         Assert.True(Loop.RunUntil(() => BonusTests.Record() != null, 10f));
         Assert.Equal("0,0,15. 0,1,30. 0,2,0. 0,3,10. 0,4,0. 1,0,60. 1,1,0. 1,2,80. 1,3,0. 2,0,110. 2,1,150. 2,2,200. 2,3,150. ", BonusTests.Record());
-        Assert.Equal("15,000", GameTests.Words("Win(Clone)/Money"));        // the bonus on the bar, then its big win
-        Assert.True(Loop.RunUntil(() => Host.Find("BigWin/Money") != null && GameTests.Words("BigWin/Money") == "15,000", 5f));
+        Assert.Equal("13,500", GameTests.Words("Win(Clone)/Money"));        // the bonus on the bar, then its big win
+        Assert.True(Loop.RunUntil(() => Host.Find("BigWin/Money") != null && GameTests.Words("BigWin/Money") == "13,500", 5f));
         BonusTests.BackToSlot();
-        Assert.Equal(19900u, GameTests.Money);                              // 5,000 - 100 + 15,000
-        Assert.Equal("19,900", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
+        Assert.Equal(18410u, GameTests.Money);                              // 5,000 - 90 + 13,500
+        Assert.Equal("18,410", GameTests.Words("LobbyToolbar/upBar/imageMoney/Money"));
     }
 
     [Fact]
@@ -83,7 +83,7 @@ public class Bonus07Tests
         Assert.True(Enabled("prebonus07/Auto"));                            // auto-play: a random board each half second
         Assert.True(Loop.RunUntil(() => s_course != null, 60f));
         Assert.Matches(new Regex(@"^0,\d,0\. 0,\d,20\. 0,\d,0\. 1,\d+,60\. 1,\d+,65\. 1,\d+,80\. 1,\d+,65\. $"), s_course);
-        Assert.Equal(6500, s_score);
+        Assert.Equal(5850, s_score);
         Assert.False(Enabled("prebonus07/Auto"));                           // closed as the score shows
     }
 
@@ -111,15 +111,15 @@ public class Bonus07Tests
     }
 
     [Theory]
-    // a second 25 at the third shot: a win of 100 x 25 in round 1
-    [InlineData("13 07 u4:100 u4:2500 19 32 19 0a 0f 14 1e 23 28 2d 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00", "3",
-                "2,500", 2500, "0,0,25. 0,1,50. 0,2,25. ")]
-    // a second 0 levels up, then a second 65 wins 100 x 65 in round 2
-    [InlineData(SecondRound, "3 4", "6,500", 6500, "0,0,0. 0,1,20. 0,2,0. 1,0,60. 1,1,65. 1,2,80. 1,3,65. ")]
-    // the game's own test packet: two level-ups, then a second 110 (shown as 21, 100 x 110); the game ends with the
-    // server's final 8,000, the client shows its own 11,000
-    [InlineData("13 07 u4:100 u4:8000 0f 1e 0a 00 00 1e 28 00 0a 0f 3c 50 41 00 46 37 00 00 4b 00 37 4b 6e 78 8c a0 c8 6e 6e 96 8c a0 b4 c8 c8 78", "5 7 6",
-                "11,000", 8000, "0,0,15. 0,1,30. 0,2,10. 0,3,0. 0,4,0. 1,0,60. 1,1,80. 1,2,65. 1,3,0. 1,4,70. 1,5,55. 1,6,0. 2,0,110. 2,1,120. 2,2,140. 2,3,160. 2,4,200. 2,5,110. ")]
+    // a second 25 at the third shot: a win of 90 x 25 in round 1
+    [InlineData("13 07 u4:90 u4:2250 19 32 19 0a 0f 14 1e 23 28 2d 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00 00", "3",
+                "2,250", 2250, "0,0,25. 0,1,50. 0,2,25. ")]
+    // a second 0 levels up, then a second 65 wins 90 x 65 in round 2
+    [InlineData(SecondRound, "3 4", "5,850", 5850, "0,0,0. 0,1,20. 0,2,0. 1,0,60. 1,1,65. 1,2,80. 1,3,65. ")]
+    // the game's own test packet at bet 90: two level-ups, then a second 110 (shown as 21, 90 x 110); the game ends with
+    // the server's final 8,000, the client shows its own 9,900
+    [InlineData("13 07 u4:90 u4:8000 0f 1e 0a 00 00 1e 28 00 0a 0f 3c 50 41 00 46 37 00 00 4b 00 37 4b 6e 78 8c a0 c8 6e 6e 96 8c a0 b4 c8 c8 78", "5 7 6",
+                "9,900", 8000, "0,0,15. 0,1,30. 0,2,10. 0,3,0. 0,4,0. 1,0,60. 1,1,80. 1,2,65. 1,3,0. 1,4,70. 1,5,55. 1,6,0. 2,0,110. 2,1,120. 2,2,140. 2,3,160. 2,4,200. 2,5,110. ")]
     public void TheFirstRepeatEndsARoundWithAWinOrALevelUp(string packet, string shots, string shown, int final, string course)
     {
         Open(packet);

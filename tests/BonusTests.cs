@@ -36,7 +36,7 @@ public class BonusTests
     public void ABonusWithNoGameInSrcEndsOnTheMissingBundleAsTheCodeDoes()
     {
         int errors = Loop.errors;
-        Enter("13 01 u4:100 u4:300");                                      // type 1: its bundle prebonus01 is not there
+        Enter("13 01 u4:90 u4:300");                                       // type 1: its bundle prebonus01 is not there
         Assert.True(Loop.errors > errors);                                  // "AssetBundle [prebonus01] has no prefab", then the selector's null
         Assert.False(Host.Find("BonusSelector/Cutscenes").activeSelf);      // the cutscene ended
         Assert.Null(Record());                                              // no game, no record
