@@ -40,6 +40,7 @@ namespace GameService029
             m_imgIconShadow.sprite = _sprIcon;
             m_imgIcon.sprite = _sprIcon;
             m_rimgIconFXShader.uvRect = new Rect(IconIndex2UV(_iIconIndex), m_v2IconFX_WH);
+            m_rimgIconFXShader.enabled = true;
             m_endCallBack = _endCallBack;
 
             this.gameObject.SetActive(true);
