@@ -259,7 +259,7 @@ namespace GameService032
         }
         void CheckOver()
         {
-            if (m_AllWinData.m_WinData.m_listSingleWinData.Count <= 0)
+            if (!IsDataExist() || m_AllWinData.m_WinData.m_listSingleWinData.Count <= 0)
             {
                 m_AllWinData = null;
             }
