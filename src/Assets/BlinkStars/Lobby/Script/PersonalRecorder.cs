@@ -114,7 +114,7 @@ namespace LobbyMap
 		}
 		private void SetFriendState (string sID)
 		{
-			m_UIScrolledTextMgr.Refresh (m_iOrderIndex, m_ExcellentUsers.m_sNickName);
+			m_UIScrolledTextMgr.Refresh (m_iOrderIndex, m_ExcellentUsers.m_sNickName == string.Empty ? sID : m_ExcellentUsers.m_sNickName);
 			m_numScore.ShowWords (m_Parent.ConvertScoreToString (m_ExcellentUsers.m_lScore));
 			if (this.m_InfoUI != null)
 			{
