@@ -86,6 +86,7 @@ namespace BonusGame04
             {
                 this.setOddsInfo(_sprOdds);
                 this.updateOddsTransform(_v3Position, _v3Rotation, _v3Scale);
+                this.m_imgOddsLine.sprite = _sprLine;
                 if (null != _uaCallback)
                 {
                     _uaCallback();
