@@ -188,7 +188,7 @@ namespace BonusGame04
         /// <returns>大きさ計算</returns>
 		private float getScaleByDistance(float _fDistance)
 		{
-            return (this.m_fStartScale + (_fDistance / this.m_fStarEndDistance) * this.m_fDeltaScale);
+            return (this.m_fEndScale + (_fDistance / this.m_fStarEndDistance) * (this.m_fEndScale - this.m_fStartScale));
 		}
 
 		/// <summary>
