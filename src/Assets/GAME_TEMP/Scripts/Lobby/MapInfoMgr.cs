@@ -451,7 +451,7 @@ namespace LobbyMap
 
             //Store for updated
             _MapLevelsDB.HadBeenUpdatedStars(iMapIndex, bArrStars != null);
-            _MapLevelsDB.SetTotalStars(iMapIndex, _iNumStarsOfCurrentMap);
+            _MapLevelsDB.SetTotalStars(iMapIndex, iNumOfStars);
 
             RevLobbyMapData.EditorModePrintLog("設定第" + iMapIndex + " 地圖星星" + iNumOfStars + ", 當前地圖的星星總數:" + _iNumStarsOfCurrentMap);
         }
