@@ -267,14 +267,14 @@ namespace GameService018
             {
                 if (!m_AryPlayUnit[_iUnit - 7].bExplosion)
                 {
-                    m_AryPlayUnit[_iUnit - 7].PlaySmallExpAni(m_fPlaySmaillExpAniTime, ExplosionRunOver);
+                    m_AryPlayUnit[_iUnit - 7].PlaySmallExpAni(m_fPlaySmaillExpAniTime, null);
                 }
             }
             if (_iUnit + 7 < 49)
             {
                 if (!m_AryPlayUnit[_iUnit + 7].bExplosion)
                 {
-                    m_AryPlayUnit[_iUnit + 7].PlaySmallExpAni(m_fPlaySmaillExpAniTime, ExplosionRunOver);
+                    m_AryPlayUnit[_iUnit + 7].PlaySmallExpAni(m_fPlaySmaillExpAniTime, null);
                 }
             }
             if (_iUnit % 7 != 0)
@@ -283,7 +283,7 @@ namespace GameService018
                 {
                     if (!m_AryPlayUnit[_iUnit - 1].bExplosion)
                     {
-                        m_AryPlayUnit[_iUnit - 1].PlaySmallExpAni(m_fPlaySmaillExpAniTime, ExplosionRunOver);
+                        m_AryPlayUnit[_iUnit - 1].PlaySmallExpAni(m_fPlaySmaillExpAniTime, null);
                     }
                 }
             }
@@ -293,7 +293,7 @@ namespace GameService018
                 {
                     if (!m_AryPlayUnit[_iUnit + 1].bExplosion)
                     {
-                        m_AryPlayUnit[_iUnit + 1].PlaySmallExpAni(m_fPlaySmaillExpAniTime, ExplosionRunOver);
+                        m_AryPlayUnit[_iUnit + 1].PlaySmallExpAni(m_fPlaySmaillExpAniTime, null);
                     }
                 }
             }
