@@ -233,7 +233,7 @@ public class FocusObjectPrompt : MonoBehaviour
                     m_rectFocusImage.sizeDelta = m_rectMaskFront.sizeDelta;
 
                     RectTransform rectTransform = m_rectFocusImage;
-                    rectTransform.anchoredPosition = rectTransform.anchoredPosition + new Vector2( ( 0.5f - vOldPivot.x ) * rtfCurrentFocusObject.sizeDelta.x, ( 0.5f - vOldPivot.y ) * rtfCurrentFocusObject.sizeDelta.x );
+                    rectTransform.anchoredPosition = rectTransform.anchoredPosition + new Vector2( ( 0.5f - vOldPivot.x ) * rtfCurrentFocusObject.sizeDelta.x, ( 0.5f - vOldPivot.y ) * rtfCurrentFocusObject.sizeDelta.y );
 
                     Image imgCurrentFocusImageComponent = m_rectFocusImage.GetComponent<Image>( );
                     if( imgCurrentFocusImageComponent != null )
@@ -743,7 +743,10 @@ public class FocusObjectPrompt : MonoBehaviour
 			Public.RecordStatus.CBlackBoardMode.setObjectStatus( Public.RecordStatus.ERecordObject.ASK_GAME_CONTROL_SPIN_CLICK, Public.RecordStatus.ERecordStatus.NONE );
 			Public.RecordStatus.CBlackBoardMode.setObjectStatus( Public.RecordStatus.ERecordObject.GAME_CONTROL_SPIN_LONG_PRESSURE_TRIGGER, Public.RecordStatus.ERecordStatus.NONE );
 			Public.RecordStatus.CBlackBoardMode.setObjectStatus( Public.RecordStatus.ERecordObject.GAME_CONTROL_SPIN_CLICK_TRIGGER, Public.RecordStatus.ERecordStatus.NONE );
-			m_rectCurrentFocusObject.SetParent( m_rftAutoSpinParent );
+			if( m_rectCurrentFocusObject != null )
+			{
+				m_rectCurrentFocusObject.SetParent( m_rftAutoSpinParent );
+			}
 			GuideProcess._Instance.ShowNextPrompt( );
 		}
 	}
