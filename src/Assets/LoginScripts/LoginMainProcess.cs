@@ -234,7 +234,7 @@ namespace Login
             }
             else
             {
-                return A.be.se(1.3901f.ToString()); //為確認Server端支援之Client的版本號
+                return A.be.se(1.3901f.ToString(System.Globalization.CultureInfo.InvariantCulture)); //為確認Server端支援之Client的版本號
             }
         }
         byte[] getCountryCode()
