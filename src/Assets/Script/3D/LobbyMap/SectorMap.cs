@@ -514,7 +514,7 @@ namespace LobbyMap
                 }
                 else
                 {
-                    matTemp = _MapMaterailMgr.SetTexture(CB_tIndex, _MapData.arrayTexture[CB_tIndex]);
+                    matTemp = _MapMaterailMgr.SetTexture(iMaterialIndex, _MapData.arrayTexture[iMaterialIndex]);
                     m_aBlocks[blockIndex].SetUVByIndex(UVDataIndex, matTemp, _matLockedMap);
                     m_aBlocks[blockIndex].SetNextPos(m_aBlocks[neighborIndex].GetAngle(), dir);
                 }
