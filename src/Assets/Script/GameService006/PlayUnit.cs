@@ -137,6 +137,7 @@ namespace GameService006
 
         public void PlayBlack(float _fTime, EndCallBack _CallBack)
         {
+            m_CallBack = _CallBack;
             PlayAni(_fTime, PlayBlackAni);
         }
 
