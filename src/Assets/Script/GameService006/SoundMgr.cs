@@ -57,6 +57,11 @@ namespace GameService006
             }
             else
             {
+                if (null != m_twTimeCounter)
+                {
+                    m_twTimeCounter.Kill(false);
+                    m_twTimeCounter = null;
+                }
                 if (null != m_RollMusic)
                 {
                     m_RollMusic.Stop();
