@@ -46,6 +46,7 @@ namespace ShowNum
 
 			m_strNum = _iNum.ToString();
 			m_iNumCount = m_strNum.Length;
+			Hide();
 
 			for (int i = 0; i < m_iNumCount; i++)
 			{
