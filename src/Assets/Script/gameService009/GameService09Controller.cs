@@ -140,6 +140,7 @@ namespace GameService009
             m_iBetMoney = _iBetMoney;
             m_CallBack = _CallBack;
             m_ResultData = _ResultData;
+            m_AllWinData = null;
             if (IsDataExist())
             {
                 CheckResult();
@@ -269,7 +270,7 @@ namespace GameService009
         }
         private void CheckOver()
         {
-            if (m_AllWinData.m_listWinData.Count <= 0)
+            if (m_AllWinData != null && m_AllWinData.m_listWinData.Count <= 0)
             {
                 m_AllWinData = null;
             }
