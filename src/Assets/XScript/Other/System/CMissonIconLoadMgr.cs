@@ -8,7 +8,6 @@ public class CMissonIconLoadMgr
 {
     public delegate void DelegateIconPictureData(Sprite _sprite, int _GameNum, byte _byteIconNum);
     private DelegateIconPictureData m_DelegateIconPictureData = null;
-    private Dictionary<string, int> m_MissionFileNameByGameNum          = new Dictionary<string, int>();
 
     public static CMissonIconLoadMgr getInstance()
     {
@@ -40,14 +39,6 @@ public class CMissonIconLoadMgr
 		{
 			file_name = string.Format( "00_{0}.png",_byteIconNum.ToString("000"));
 			path = "missionIcon/00";
-
-			if(m_MissionFileNameByGameNum.ContainsKey( file_name ))
-			{
-				m_MissionFileNameByGameNum.Remove( file_name );
-			} // if
-
-			m_MissionFileNameByGameNum.Add( file_name,_iGameNum);
-
 		}
 		else
 		{
@@ -55,11 +46,11 @@ public class CMissonIconLoadMgr
 			path = "missionIcon/" + _iGameNum.ToString("00");
 		}
         CDownloadData novice_data = new CDownloadData(file_name, path);
-        novice_data._replyResult = onIconDownloadCallback;
+        novice_data._replyResult = delegate (ADataConverterPackage<CDownloadData.DataStructure, WWW>.Data _cData) { onIconDownloadCallback(_cData, _iGameNum); };
         CExcutionStatusManager._Instance.addData(novice_data, CExcutionStatusManager.ESceneType.OTHER);
     } // getMissionIcon()
 
-    void onIconDownloadCallback(ADataConverterPackage<CDownloadData.DataStructure, WWW>.Data _cData)
+    void onIconDownloadCallback(ADataConverterPackage<CDownloadData.DataStructure, WWW>.Data _cData, int _iGameNum)
     {
         if (string.IsNullOrEmpty(_cData.m_sError))
         {
@@ -92,12 +83,7 @@ public class CMissonIconLoadMgr
             {
 				if(100 <= _byteIconNum)
 				{
-					if(m_MissionFileNameByGameNum.ContainsKey(_cData.m_result.m_sFileName))
-					{
-						_iviewNum = m_MissionFileNameByGameNum[_cData.m_result.m_sFileName];
-						m_MissionFileNameByGameNum.Remove( _cData.m_result.m_sFileName);
-						
-					}
+					_iviewNum = _iGameNum;
 				}
 
                 m_DelegateIconPictureData(sprite, _iviewNum, _byteIconNum);
