@@ -45,7 +45,7 @@ public class SpriteAnimation : MonoBehaviour {
             image.sprite = spriteArray[index];
             beChangeIcon = false;
             index++;
-            if (index == maxIndex) {
+            if (index > maxIndex) {
                 index = 0;
             }
         }    
