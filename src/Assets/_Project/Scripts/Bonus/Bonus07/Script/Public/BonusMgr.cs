@@ -72,6 +72,7 @@ namespace Public
 			}
 			else
 			{
+				m_iServerScore = 0;
 				if (m_CallBack != null)
 				{
 					m_CallBack(m_iServerScore);
