@@ -153,7 +153,7 @@ namespace GameService013
                     m_scriptTableNum[m_CurrentIndex].ShowOutline(true);
                 }
             }
-            if (AirportStamp != null && !GameMainProcess._Instance._bAutoSpin)
+            if (AirportStamp != null && !GameMainProcess._Instance._bAutoSpin && index != -1)
             {
                 AirportStamp.SetParent(m_scriptTableNum[index].m_rfSelf);
                 AirportStamp.anchoredPosition = new Vector3(0f, 0f, 0f);
