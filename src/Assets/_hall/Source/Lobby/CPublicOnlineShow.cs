@@ -56,7 +56,7 @@ namespace Lobby
                 }
                 this.m_textLastTime.text = getLastOnlineTime(iDay);
             }
-            this.m_textLastTime.gameObject.SetActive(this.m_eOnline == E_ONLINE.ONLINE);
+            this.m_textLastTime.gameObject.SetActive(this.m_eOnline != E_ONLINE.ONLINE);
             if (!bShowText)
             {
                 this.m_textLastTime.gameObject.SetActive(bShowText);
