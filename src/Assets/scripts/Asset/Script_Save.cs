@@ -296,7 +296,7 @@ public class Script_Save
             sAddName = name + "+";
         }
 
-        if (fieldInfo.FieldType.IsArray)
+        if (fieldInfo.FieldType.IsArray && temp != null)
         {
             for (int i = ((Array)temp).GetLength(0), j = 0; j < i; j++)
             {
