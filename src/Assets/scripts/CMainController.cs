@@ -30,7 +30,10 @@ public class CMainController
     {
         XMain._bConnectToServer = false;
         if (null != mainService)
+        {
             mainService.close("ExitMainService");
+            mainService = null;
+        }
     }
 
     public bool SendMessage(byte[] message)
