@@ -176,6 +176,11 @@ public static class ExtensionMethods
         MComponent data1;
         MComponent data2;
 
+        if (l1.Count != l2.Count)
+        {
+            return false;
+        }
+
         for (int i = 0; i < obj.oListAsset.Count; i++)
         {
             data1 = l1[i];
