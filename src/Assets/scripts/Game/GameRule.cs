@@ -216,8 +216,8 @@ namespace GameService023
                 new Vector3(-308,80,0),
                 new Vector3(-154,80,0),
                 new Vector3(0,-34,0),
-                new Vector3(154,-34,0),
-                new Vector3(385,-34,0),
+                new Vector3(154,-148,0),
+                new Vector3(385,-148,0),
             },//18
             new Vector3[]
             {
