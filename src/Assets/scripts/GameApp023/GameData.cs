@@ -115,7 +115,7 @@ namespace GameService023
 			if(null != GameServiceMain.Instance)
 					GameServiceMain.Instance.setServerGameResult(ref Data,m_iServerMoney,m_iServerScore);   
 	
-			m_ResultData.m_iListAryIconData.Clear();
+			m_ResultData = new ResultData();
 			byte btData = 0;
 			List<byte> listByte = new List<byte>();
 			while(DataByte.available >= 20)
@@ -182,6 +182,7 @@ namespace GameService023
 				m_iTotalMoney = 0;	
 			}
 			
+			m_bDataCorrect = true;
 			for(int i=0;i<m_ResultData.m_iListAryIconData.Count;++i)
 			{
 				for(int j=0;j<m_ResultData.m_iListAryIconData[i].Length;++j)
