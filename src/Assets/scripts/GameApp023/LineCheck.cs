@@ -93,7 +93,7 @@ namespace GameService023
 		{
 			for(int i=0;i<MAX_UNIT;++i)
 			{
-				if(m_ResultData.m_iListAryIconData[0][i] != FREE_TYPE) continue;
+				if(m_ResultData.m_iListAryIconData[m_iPlateCount][i] != FREE_TYPE) continue;
 				m_NowSingleWinData.m_listAryiFreeUnit.Add(i);
 			}		
 		}
