@@ -154,7 +154,7 @@ public class LS_Loader : MonoBehaviour
             return;
         }
 
-        Loading();
+        Loading2();
         CheckAllGObjects.SetBackOriginalHiddenGameObjects();
     }
 
