@@ -228,7 +228,7 @@ namespace LobbyMap {
 				}else if(i < bArrStars.Length){
 					iCurrentStar = bArrStars[i];
 					UpdateNumOfStars(iLevelIndex++, iCurrentStar);
-					if(iLevelIndex == MapInfoMgr._iCurrentMapStage){
+					if(iLevelIndex - 1 == MapInfoMgr._iCurrentMapStage){
 						MapInfoMgr._iCurrentStageStar = iCurrentStar;
 					}
 					iTotalStar += iCurrentStar;
