@@ -430,7 +430,7 @@ namespace LobbyMap
             m_iNumOfCurrentMoving = 0;
             m_fCurrentRotatedAngle = 0;
             _deltaSpeed = 0;
-            m_iRightSideIndex = 7;
+            m_iRightSideIndex = _MapData.iNumAllBlocks - 1;
 
             _SectorMap.ReArrangeMap(_iCurrentMapIndex, -1);
             _MountObjectMgr.ArrangeObjectsInMap(_iCurrentMapIndex);
