@@ -301,15 +301,23 @@ public class LogMessage : MonoBehaviour
 		m_t2DistinctBackGround = t2DistinctBackGround;
 
 		m_bIsShowLogMessage = getNeedShowLogMessageOnAwake();
+
+		if(m_bIsShowLogMessage)
+		{
+			initLogMessage();
+		}
 	}
 	
 	private void acceptLogMessage(string _stContent,string _stStackTrace,LogType _logType)
 	{
-		m_eLogTypeBuffer = getChangeLogTypeToELogType(_logType);
-		
-		m_listLogData.Add(new LogData(_stContent,_stStackTrace,_logType,m_eLogTypeBuffer));
-		
-		setELogTypeCount(m_eLogTypeBuffer);
+		lock(m_listLogData)
+		{
+			m_eLogTypeBuffer = getChangeLogTypeToELogType(_logType);
+			
+			m_listLogData.Add(new LogData(_stContent,_stStackTrace,_logType,m_eLogTypeBuffer));
+			
+			setELogTypeCount(m_eLogTypeBuffer);
+		}
 	}
 	
 
@@ -595,25 +603,28 @@ public class LogMessage : MonoBehaviour
 
 	private void pressBtnClear()
 	{
-		m_listLogData.Clear();
-		
-		m_logDataChoose = null;
-		
-		m_logDataBuffer = null;
-		
-		m_iLogCount = 0;
-		m_iWarningCount = 0;
-		m_iErrorCount = 0;
-		
-		m_stBtnLog = getStringFormatLog(st_BTN_LOG_FORMAT,m_iLogCount,m_bIsLogDisplay);
-		m_stBtnWarning = getStringFormatLog(st_BTN_WARNING_FORMAT,m_iWarningCount,m_bIsWarningDisplay);
-		m_stBtnError = getStringFormatLog(st_BTN_ERROR_FORMAT,m_iErrorCount,m_bIsErrorDisplay);
+		lock(m_listLogData)
+		{
+			m_listLogData.Clear();
+			
+			m_logDataChoose = null;
+			
+			m_logDataBuffer = null;
+			
+			m_iLogCount = 0;
+			m_iWarningCount = 0;
+			m_iErrorCount = 0;
+			
+			m_stBtnLog = getStringFormatLog(st_BTN_LOG_FORMAT,m_iLogCount,m_bIsLogDisplay);
+			m_stBtnWarning = getStringFormatLog(st_BTN_WARNING_FORMAT,m_iWarningCount,m_bIsWarningDisplay);
+			m_stBtnError = getStringFormatLog(st_BTN_ERROR_FORMAT,m_iErrorCount,m_bIsErrorDisplay);
+		}
 	}
 	
 
 	private void setAllLogBtn()
 	{
-		m_ilistLogDataCount = m_listLogData.Count;
+		lock(m_listLogData) { m_ilistLogDataCount = m_listLogData.Count; }
 		
 		m_rtAllBtnLogMsg.height = m_ilistLogDataCount * m_fBtnLogMsgHeight;
 		
@@ -628,7 +639,7 @@ public class LogMessage : MonoBehaviour
 		
 		for(int i = 0 ; i < m_ilistLogDataCount ; i++)
 		{
-			m_logDataBuffer = m_listLogData[i];
+			lock(m_listLogData) { m_logDataBuffer = m_listLogData[i]; }
 			
 			if(getIsNeedDisplayByELogType(m_logDataBuffer.getELogType()))
 			{
