@@ -329,6 +329,7 @@ namespace Public
             }
             else
             {
+                m_uitotaldoublebet.setFreeSpinMode(false);
                 m_uiallbutton.setFreeMode(false);
                 m_freeSpinTip.setFreeMode(false);
             }
