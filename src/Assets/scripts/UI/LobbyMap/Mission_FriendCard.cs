@@ -125,7 +125,10 @@ namespace LobbyMap
 
         void ChangeValue( bool value )
         {
-            this.m_FriendData.bJoin = value;
+            if ( null != this.m_FriendData )
+            {
+                this.m_FriendData.bJoin = value;
+            }
             if ( null != this.onToggleValueChangeed )
             {
                 this.onToggleValueChangeed( value, this );
