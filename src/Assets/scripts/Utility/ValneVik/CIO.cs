@@ -263,7 +263,7 @@ namespace ValneVik
             {
                 if (fs != null) { fs.Close(); }
             }
-            Stream mStream = new MemoryStream(defArr);
+            Stream mStream = new MemoryStream(defArr ?? new byte[0]);
             return mStream;
         }
 
