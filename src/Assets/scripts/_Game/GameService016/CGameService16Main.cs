@@ -211,7 +211,7 @@ namespace GameService016
 			{
 				if (_aReceive[i] == 0xFF)
 				{
-					_aReceive.RemoveAt(i);
+					_aReceive.RemoveAt(i--);
 				}
 			}
 			for (int i = 0; i < _aReceive.Count; )
