@@ -62,6 +62,7 @@ namespace GameService015
 			}
 			else
 			{
+				m_bActive = false;
 				doCallBack();
 			}
 		}
