@@ -292,6 +292,7 @@ namespace Public
 
         private bool m_bNoAnimationDelay = false;
         private float m_fNoAnimationDelayTime = 0.0f;
+        private UnityAction m_noAnimationDelayAction = null;
 
         /// <summary>
         /// 點出自定義的功能選單時，記錄當時AUTO SPIN的啟動/關閉狀態， 用來判斷是否要在關閉自定義的功能選單時，關閉AUTO SPIN
@@ -800,7 +801,7 @@ namespace Public
             {
                 m_bNoAnimationDelay = false;
                 m_fNoAnimationDelayTime = 0.0f;
-                onExit();
+                m_noAnimationDelayAction();
             }
         }
 
@@ -821,6 +822,7 @@ namespace Public
 
             if (string.IsNullOrEmpty(sBundleName))
             {
+                m_noAnimationDelayAction = delegate_action;
                 m_bNoAnimationDelay = true;
             }
             else
@@ -939,7 +941,7 @@ namespace Public
             }
             else if (ERecordObject.WAIT_GAME_END_GOBACK_LOBBY.Equals(_obj))
             {
-                if (IsWaitGameEndOpenBuyStore())
+                if (IsWaitGameEndGobackLobby())
                 {
                     //下分狀態
                     onExit();
