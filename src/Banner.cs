@@ -213,7 +213,7 @@ namespace Lobby
                     {
                         break;
                     }
-                } while (i + 1 == sSplit.Length);//檢查到無法Parse或是到最後一筆結束
+                } while (i < sSplit.Length);//檢查到無法Parse或是到最後一筆結束
             }
         }
 
@@ -319,6 +319,14 @@ namespace Lobby
             {
                 setListDataAndOpenBanner(data.m_result.m_sFileName);
             }
+            else
+            {
+                m_dictionaryWaitDownloadBannerData.Remove(data.m_result.m_sFileName);
+                if (isDownloadAllBannerDataOk() && isNextData())
+                {
+                    openViewBanner();
+                }
+            }
         }
 
         private void setListDataAndOpenBanner(string sUrl)
@@ -380,7 +388,10 @@ namespace Lobby
             if (String.IsNullOrEmpty(data.m_sError) == true)
             {
                 m_tempBannerdataFormat.m_texture = data.m_result.m_www.texture;
-                m_delegateBannerView(m_tempBannerdataFormat);
+                if (m_delegateBannerView != null)
+                {
+                    m_delegateBannerView(m_tempBannerdataFormat);
+                }
                 m_tempBannerdataFormat = null;
             }
 
