@@ -99,7 +99,8 @@ namespace GameService018
                 if (m_AryPlayUnit[i].bExplosion)
                 {
                     m_iAniCount++;
-                    m_timerFake.DelayTimeToDo(0f, () => ToExp(i));
+                    int iExpUnit = i;
+                    m_timerFake.DelayTimeToDo(0f, () => ToExp(iExpUnit));
                 }
             }
         }
