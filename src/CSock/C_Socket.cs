@@ -357,7 +357,7 @@ namespace SocketNetwork
 
 
 
-			Service_EndPoint = new IPEndPoint(IPAddress.Parse(Header[4] + "." + Header[5] + "." + Header[6] + "." + Header[7]), ((Header[8] * 256) + Header[9]) + 1);	//其他人的IP和Port
+			Service_EndPoint = new IPEndPoint(IPAddress.Parse(Header[4] + "." + Header[5] + "." + Header[6] + "." + Header[7]), (Header[8] * 256) + Header[9]);	//其他人的IP和Port
 			Second_EndPoint = new IPEndPoint(IPAddress.Parse(Header[10] + "." + Header[11] + "." + Header[12] + "." + Header[13]), (Header[14] * 256) + Header[15]);
 
 
