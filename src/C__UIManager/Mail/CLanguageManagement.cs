@@ -264,7 +264,7 @@ public class CLanguageManagement {
 				//檢查特定詞彙在字串中的起始位置，-1 代表沒有找到
 				int iStartIndex			=	sWord.IndexOf(_sForbiddenWord);
 				
-				if(iStartIndex != -1)
+				while(iStartIndex != -1)
 				{
 					//從句子中找到關鍵字
 					_sWord				=	_sWord.Remove(iStartIndex, _sForbiddenWord.Length);
@@ -274,6 +274,9 @@ public class CLanguageManagement {
 					
 					//已找到
 					bReturn				=	true;
+					
+					//繼續尋找下一個相同的關鍵字
+					iStartIndex			=	(_sForbiddenWord.Length == 0) ? -1 : sWord.IndexOf(_sForbiddenWord, iStartIndex + _sForbiddenWord.Length);
 				}
 			}
 			else
