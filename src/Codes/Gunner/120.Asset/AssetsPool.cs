@@ -33,7 +33,7 @@ public class LoaderParameters : MonoBehaviour
         get
         {
             GameObject AssetsPoolGameObject = null;
-            GameObject prefab = null;
+            GameObject prefab = m_AssetPrefab;
             if (m_AssetsPool == null)
             {
                 if (prefab != null)
