@@ -370,7 +370,7 @@ namespace Lobby
 
         public void setWaitGameEndOpenBuyStroe()
         {
-            if (CBlackBoardMode.getObjectStatus(ERecordObject.WAIT_GAME_END_OPEN_BUY_STORE) != ERecordStatus.NONE)
+            if (CBlackBoardMode.getObjectStatus(ERecordObject.WAIT_GAME_END_OPEN_BUY_STORE) == ERecordStatus.NONE)
             {
                 CBlackBoardMode.setObjectStatus(ERecordObject.WAIT_GAME_END_OPEN_BUY_STORE, ERecordStatus.WAITING);
             }
