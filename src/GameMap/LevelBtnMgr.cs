@@ -260,6 +260,9 @@ namespace LobbyMap
                     return;
                 }
                 int iButtonIndex = m_LevelBtnPool.GetLevelButtonIndex(iLevelIndex);
+                if (iButtonIndex < 0) {
+                    return;
+                }
                 LevelBtn lvBtn = _LevelBtn[iButtonIndex];
                 lvBtn.HiddeSocialAnimation(true);
                 m_rtfSocial.gameObject.SetActive(false);
@@ -357,7 +360,7 @@ namespace LobbyMap
 				}
 				else
 				{
-                    if (iMapDataIndex == data.iBlockIndex)
+                    if (data != null && iMapDataIndex == data.iBlockIndex)
                     {
                         block = _SectorMap.GetMapBlockByIndex(currentBlockIndex);
                         Transform tLogoBackTransform = _SectorMap.GetLogoTransformByIndex(currentBlockIndex);
