@@ -61,7 +61,7 @@ public class Language
     /// <returns></returns>
     public static string GetNowLanguageFileType( string _sType = null )
     {
-        return GetLanguageFileType( m_eLanguage, _sType );
+        return GetLanguageFileType( m_eLanguage, _sType ?? "{0}" );
     }
     /// <summary>
     /// 取得帶有指定語系的檔案格式名稱
