@@ -17,7 +17,8 @@ namespace GameService003
 
         private void OnDestroy()
         {
-            Instance = null;
+            if (Instance == this)
+                Instance = null;
         }
 
         public void init()
