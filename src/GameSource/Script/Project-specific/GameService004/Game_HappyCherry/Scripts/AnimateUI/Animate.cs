@@ -30,6 +30,10 @@ namespace UIAnimate
 
         public void Play()
         {
+            if (m_iePlayAni != null)
+            {
+                StopCoroutine(m_iePlayAni);
+            }
             Reset();
             mActive = true;
             m_iePlayAni = PlayAnimation();
