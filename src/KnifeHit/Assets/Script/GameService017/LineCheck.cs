@@ -25,6 +25,7 @@ namespace GameService017
             m_iBetMoney = _iBetMoney;
             m_CallBack = _CallBack;
             m_ResultData = _ResultData;
+            m_AllWinData = null;
 
             if (IsDataExist())
             {
@@ -211,7 +212,7 @@ namespace GameService017
         /// </summary>
         private void CheckOver()
         {
-            if (m_AllWinData.m_listWinData.Count <= 0)
+            if (m_AllWinData == null || m_AllWinData.m_listWinData.Count <= 0)
             {
                 m_AllWinData = null;
             }
