@@ -202,7 +202,10 @@ namespace LobbyMap
 
         public void SetLevelState( ELevelState state )
         {
-            _ObjectData._eState = state;
+            if (_ObjectData != null)
+            {
+                _ObjectData._eState = state;
+            }
             ChangeLevelStatusImage(state);
         }
 
@@ -234,7 +237,7 @@ namespace LobbyMap
                     _State[i].SetActive(false);
                 }
             }
-            m_bGeneralType = _ObjectData.m_LevelType == ELevelType.GENERAL;
+            m_bGeneralType = _ObjectData != null && _ObjectData.m_LevelType == ELevelType.GENERAL;
 			if(state == ELevelState.OPEN || state == ELevelState.SELECTED)
 			{
 				OpenedStageBtn(m_bGeneralType);
@@ -387,6 +390,10 @@ namespace LobbyMap
 
 		public void HiddeSocialAnimation(bool bClearRecordData = false)
 		{
+            if (_ObjectData == null)
+            {
+                return;
+            }
             int iLevelIndex = _ObjectData._iLevelIndex;
             if (MapInfoMgr._Instance.GetTicketEnough(iLevelIndex) == true)
             {
