@@ -108,22 +108,14 @@ public class BlurController : MonoBehaviour
 		{
 			SelfCanvas.SetActive(true);
 		}
-		m_BlurThread = new Thread(new ThreadStart(BlurThread));
-		m_BlurThread.Start();
 	}
 	private bool m_bThreadWork = true;
-	void BlurThread()
+
+	void Update()
 	{
-		while (m_bThreadWork)
+		if (m_Queue.Count > 0)
 		{
-			if (m_Queue.Count > 0)
-			{
-				ProcessMessage();
-			}
-			else
-			{
-				Thread.Sleep(30);
-			}
+			ProcessMessage();
 		}
 	}
 
@@ -172,6 +164,10 @@ public class BlurController : MonoBehaviour
 			case eLobbyMapCanvasViewState.WORK:
 				GaussBlur.ChangeValue3 = 0;
 				SetWorking(false);
+				if (m_ResumeEvent != null)
+				{
+					m_ResumeEvent.Invoke();
+				}
 				DialogMgr.FinishResume();
 				break;
 			case eLobbyMapCanvasViewState.PAUSE:
