@@ -87,8 +87,9 @@ namespace GameService003
             if (m_unityaction != null)
             {
                 //reset 要先做，因為callback裡面可能會有別動畫的啟動
-                m_unityaction();
+                UnityAction unityaction = m_unityaction;
                 m_unityaction = null;
+                unityaction();
             }
         }
 
