@@ -434,7 +434,7 @@ namespace GameService017
         private void ReSpinOver()
         {
             this.AddData();
-            if (this.m_NowWinData.m_list_Dharma.Count > 0 || this.m_NowWinData.m_list_iLine.Count > 0)
+            if (this.m_NowWinData.m_list_Dharma.Count > 0 || this.m_NowWinData.m_list_iLine.Count > 0 || this.m_NowWinData.m_bAll)
             {
                 this.WinAni();
             }
