@@ -35,20 +35,20 @@ namespace GameService016{
             JaggedArray = new int[_iA][];
             for (int i = 0; i < JaggedArray.Length; ++i) {
                 if (i < _iWidth) {
-                    JaggedArray[i] = new int[i + 1];
+                    JaggedArray[i] = new int[Mathf.Min(i + 1, _iHeight)];
                 } else {
-                    JaggedArray[i] = new int[JaggedArray.Length - i];
+                    JaggedArray[i] = new int[Mathf.Min(JaggedArray.Length - i, _iWidth)];
                 }
             }
 
             for (int i = 0; i < _iA; ++i) {
                 if (i < _iWidth) {
                     for (int j = 0; j < JaggedArray[i].Length; ++j) {
-                        JaggedArray[i][j] = _iW + _iWidth * i - (_iWidth + 1) * j;
+                        JaggedArray[i][j] = _iW + (_iWidth + 1) * Mathf.Min(i, _iHeight - 1) - i - (_iWidth + 1) * j;
                     }
                 } else {
                     for (int j = 0; j < JaggedArray[i].Length; ++j) {
-                        JaggedArray[i][j] = JaggedArray[_iW][0] - (i - _iWidth + 1) - (_iWidth + 1) * j;
+                        JaggedArray[i][j] = _iW + (_iWidth + 1) * Mathf.Min(i, _iHeight - 1) - i - (_iWidth + 1) * j;
                     }
                 }
             }
