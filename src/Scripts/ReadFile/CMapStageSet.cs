@@ -95,7 +95,7 @@ namespace ReadFile
                 int.TryParse(aryItem[10], out this.m_iMinBet);
                 int.TryParse(aryItem[11], out this.m_iMaxBet);
                 int.TryParse(aryItem[12], out this.m_iLvBet);
-                int.TryParse(aryItem[13], out this.m_iIsland);
+                if (aryItem.Length > 13) int.TryParse(aryItem[13], out this.m_iIsland);
 
             }
 
