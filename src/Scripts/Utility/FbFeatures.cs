@@ -87,9 +87,13 @@ namespace Utility
                 // about destroying the queue: each share hears of its failure
                 while (m_sharedataQueue.Count > 0)
                 {
-                    ShareData share = m_sharedataQueue.Dequeue() as ShareData;
+                    IFbActive item = m_sharedataQueue.Dequeue();
+                    ShareData share = item as ShareData;
                     if (share != null && share.callback != null)
                         share.callback(false, errorMessage ?? string.Empty);
+                    AppReqiest request = item as AppReqiest;
+                    if (request != null && request.callback != null)
+                        request.callback(false, errorMessage ?? string.Empty);
                 }
             }
         }
