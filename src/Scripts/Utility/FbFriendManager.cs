@@ -77,14 +77,16 @@ namespace Utility
 
         IEnumerator AutoReadFbInviteFriendList(int _iCount)
         {
+            bool bFirst = true;
             while (true)
             {
-                while (m_bRumInviteAfter)
+                while (m_bRumInviteAfter && !bFirst)
                     yield return null;
 
-                if (0 == m_sInviteAfter.Length)
+                if (!bFirst && 0 == m_sInviteAfter.Length)
                     yield break;
 
+                bFirst = false;
                 m_bRumInviteAfter = true;
 
                 string sQuery = GetFbQuery(
@@ -116,14 +118,16 @@ namespace Utility
 
         IEnumerator AutoReadFbGameFriendList(int _iCount)
         {
+            bool bFirst = true;
             while (true)
             {
-                while (m_bRumAfter)
+                while (m_bRumAfter && !bFirst)
                     yield return null;
 
-                if (0 == m_sAfter.Length)
+                if (!bFirst && 0 == m_sAfter.Length)
                     yield break;
 
+                bFirst = false;
                 m_bRumAfter = true;
 
                 string sQuery = GetFbQuery(
@@ -204,7 +208,7 @@ namespace Utility
                 {
                     List<string> sListFriendId = new List<string>();
 
-                    foreach (string sFriendId in result.To)
+                    foreach (string sFriendId in result.To ?? new string[0])
                     {
                         sListFriendId.Add(sFriendId);
                     }
