@@ -208,8 +208,10 @@ namespace GameService032
             }
             if (m_bDataCorrect == false)
             {
-                m_ResultData = m_SpareResultData;
+                m_ResultData = new ResultData();
+                m_ResultData.m_iAryiIconData = m_SpareResultData.m_iAryiIconData;
                 m_AllWinData = null;
+                m_bDataCorrect = true;
             }
         }
 
