@@ -67,6 +67,10 @@ public class SpriteAni : MonoBehaviour
 
                 yield return _Wait;
             }
+            else
+            {
+                yield return null;
+            }
 
             if (i >= this.m_SpriteGroup.Length - 1)
             {
