@@ -313,7 +313,9 @@ public class CUIRewardBox : CGenerallyDialogView
     }
     private void setRewardInfo()
     {
+        m_btnCollect.onClick.RemoveListener(onCollectBtnClick);
         m_btnCollect.onClick.AddListener(onCollectBtnClick);
+        m_btnOK.onClick.RemoveListener(onOkClick);
         m_btnOK.onClick.AddListener(onOkClick);
         if (!string.IsNullOrEmpty(m_sContent))
         {
