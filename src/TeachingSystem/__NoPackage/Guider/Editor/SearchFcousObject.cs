@@ -221,12 +221,19 @@ public class SearchFcousObject
     #region 搜尋物件
     void InitSearchProcess(int iStep)
     {
-        for (int i = 0; i < m_TeachingCourse.m_listFocusObjectInScene.Count; i++)
-            m_TeachingCourse.m_listFocusObjectInScene[i].m_bFound = false;
+        if (m_eSearchStep == eSEARCH_STEP.SEARCH_INIT)
+        {
+            for (int i = 0; i < m_TeachingCourse.m_listFocusObjectInScene.Count; i++)
+                m_TeachingCourse.m_listFocusObjectInScene[i].m_bFound = false;
 
-        m_iNumOfHadFoundFocusObject = 0;
-        m_iSearchObjectIndex = 0;
-        SetupNextSearchObject();
+            m_iNumOfHadFoundFocusObject = 0;
+            m_iSearchObjectIndex = 0;
+            SetupNextSearchObject();
+        }
+        else
+        {
+            FindTheOtherObjects();
+        }
 
         m_bSceneObject = m_TeachingCourse.m_listTeachingObjects[iStep].m_eObjectType == EObjectType.SCENE;
 
