@@ -270,7 +270,7 @@ namespace GameService023
                     if (m_PreUnit[i - 3].m_iIndex < m_AryIIndexCount[m_Unit[i].m_iSize])
                     {
                         m_PreUnit[i - 2] = new Unit(m_PreUnit[i - 3].m_iIcon, m_PreUnit[i - 3].m_iSize, m_PreUnit[i - 3].m_iIndex + m_PreUnit[i - 3].m_iSize + 1);
-                        if (m_PreUnit[i - 3].m_iIndex < m_AryIIndexCount[m_Unit[i].m_iSize])
+                        if (m_PreUnit[i - 2].m_iIndex < m_AryIIndexCount[m_Unit[i].m_iSize])
                         {
                             m_PreUnit[i - 1] = new Unit(m_PreUnit[i - 2].m_iIcon, m_PreUnit[i - 2].m_iSize, m_PreUnit[i - 2].m_iIndex + m_PreUnit[i - 2].m_iSize + 1);
                         }
