@@ -33,8 +33,8 @@ public class UIScrolledTextMgr : MonoBehaviour
     {
         if (rtf != null)
         {
-            m_rtfScrolledTextBG.Add(rtf);
             _listTweenText.Add(new TweenText(rtf));
+            m_rtfScrolledTextBG.Add(rtf);
         }
     }
 
@@ -51,8 +51,8 @@ public class UIScrolledTextMgr : MonoBehaviour
         if (m_rtfScrolledTextBG.Contains(rtf))
         {
            iRemoveIndex = m_rtfScrolledTextBG.IndexOf(rtf);
-            m_rtfScrolledTextBG.Remove(rtf);
             _listTweenText.RemoveAt(iRemoveIndex);
+            m_rtfScrolledTextBG.Remove(rtf);
             bResult = true;;
         }
         return bResult;
@@ -68,8 +68,8 @@ public class UIScrolledTextMgr : MonoBehaviour
         bool bResult = false;
         if (iIndex >= 0 && iIndex < m_rtfScrolledTextBG.Count)
         {
-            m_rtfScrolledTextBG.RemoveAt(iIndex);
             _listTweenText.RemoveAt(iIndex);
+            m_rtfScrolledTextBG.RemoveAt(iIndex);
             bResult = true;
         }
         return bResult;
@@ -105,6 +105,7 @@ public class UIScrolledTextMgr : MonoBehaviour
     public void Init(List<RectTransform> listRtfTextBackground)
     {
         m_rtfScrolledTextBG = listRtfTextBackground;
+        m_listTweenText = null;
     }
 
     /// <summary>
