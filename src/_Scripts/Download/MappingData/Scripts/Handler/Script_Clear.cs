@@ -172,7 +172,7 @@ public class Script_Clear
         {
             Clear(data);
         }
-        else
+        else if (data != null)
         {
             for (int i = 0, size = ((Array)data).GetLength(0); i < size; i++)
             {
