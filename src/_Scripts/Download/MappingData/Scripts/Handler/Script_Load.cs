@@ -65,7 +65,10 @@ public class Script_Load
         if (data.oListAsset[index] != null)
             obj = ComponentAsset.GetObjectFromAssetResource(data.oListAsset[index++].sName);
         else
+        {
             obj = null;
+            index++;
+        }
 
         if (obj != null)
         {
@@ -117,7 +120,7 @@ public class Script_Load
             return;
         }
 
-        if (ComponentAsset.IsRegluarDataType(list.GetType().GetElementType()))
+        if (ComponentAsset.IsRegluarDataType(typeof(T)))
         {
             for (int i = 0; i < list.Count; i++)
             {
