@@ -482,7 +482,7 @@ public class DialogMgr
 			{
 				if (m_listOpenedDialog[i]._eType == EDialogType.MESSAGEBOX)
 				{
-					if (m_listOpenedDialog[i]._animationTween.GetTweenAnimationjStatus() == ETweenAnimationStatus.OPENED)
+					if (m_listOpenedDialog[i]._animationTween != null && m_listOpenedDialog[i]._animationTween.GetTweenAnimationjStatus() == ETweenAnimationStatus.OPENED)
 						OpenDlgLogic(m_listOpenedDialog[i]);
 					bOpenedLogicDialog = true;
 				}
