@@ -10,6 +10,7 @@ namespace GameService012
         AudioClip[] m_AryAllSounds;
 
         AudioPlayer m_RollMusic;
+        Tween m_twTimeCounter;
         private int m_iNBGMusic = 0;
         private int m_iFBGMusic = 1;
         private int m_iRollMusic = 2;
@@ -50,7 +51,7 @@ namespace GameService012
 
                 if ( _fDelay > 0 )
                 {
-                    Tween _Tween = DOVirtual.DelayedCall( _fDelay , ()=>{ SoundPlayer.PlayLoopSound( GetSound( m_iRollMusic ) , ref m_RollMusic , SoundPlayer.FadeType.None , SoundPlayer.SoundType.Sound , 30 , 1f ); } , true );
+                    m_twTimeCounter = DOVirtual.DelayedCall( _fDelay , ()=>{ SoundPlayer.PlayLoopSound( GetSound( m_iRollMusic ) , ref m_RollMusic , SoundPlayer.FadeType.None , SoundPlayer.SoundType.Sound , 30 , 1f ); } , true );
                 }
                 else{
                     SoundPlayer.PlayLoopSound( GetSound( m_iRollMusic ) , ref m_RollMusic , SoundPlayer.FadeType.None , SoundPlayer.SoundType.Sound , 30 , 1f );
@@ -59,6 +60,11 @@ namespace GameService012
             }
             else
             {
+                if ( null != m_twTimeCounter )
+                {
+                    m_twTimeCounter.Kill( false );
+                    m_twTimeCounter = null;
+                }
                 if ( null != m_RollMusic )
                 {
                     m_RollMusic.Stop();
