@@ -336,6 +336,7 @@ namespace Public
 			}
 			else
 			{
+				m_uitotalbet.setFreeSpinMode( false );
 				m_uiallbutton.setFreeMode( false );
 				m_freeSpinTip.setFreeMode( false );
 			}
