@@ -165,7 +165,7 @@ public class Script_Load
         {
             Load_ReCycle(data_1, data);
         }
-        else
+        else if (data_1 != null)
         {
             for (int i = 0, size = ((Array)data_1).GetLength(0); i < size; i++)
             {
