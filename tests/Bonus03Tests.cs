@@ -57,6 +57,22 @@ public class Bonus03Tests
     }
 
     [Fact]
+    public void ABonusWithNothingToPlayAfterThePokerScoresNothing()
+    {
+        BonusTests.Enter("13 03 u4:90 u4:450 05", score: 450);
+        Play("BSB");
+        BonusTests.BackToSlot();
+        Host.Execute("rule game 13 => 13 00 00 00 00 00 u4:0");            // type 0: nothing to play
+        Host.Execute("rule game 14 => 14 01 u4:5270 u4:0 01 02 03 04 05 09 09 09 01 02 03 04 05 06 07");
+        int sent = GameServer.Server.received.Count;
+        string shown = "0";
+        Host.Click("AllButton(Clone)/Spin");
+        Assert.True(Loop.RunUntil(() => { if (GameTests.Words("Win(Clone)/Money") != "0") shown = GameTests.Words("Win(Clone)/Money"); return GameTests.Acknowledged(sent); }, 30f));
+        Assert.Equal("0", shown);                                           // the bar's win stays 0
+        Assert.Equal(5270u, GameTests.Money);
+    }
+
+    [Fact]
     public void WithoutClicksTheGamePlaysItselfSixSecondsAfterTheGuessIsOffered()
     {
         BonusTests.Enter("13 03 u4:90 u4:180 02");                          // x2: one win

@@ -79,6 +79,20 @@ public class GameService023Tests
     }
 
     [Fact]
+    public void AnIconOutOfRangeSpoilsOnlyItsOwnRoundAndTheSpareBoardStays()
+    {
+        EnterGame();
+        string spoilt = Round(49000, 0, Win).Replace("u4:0 06 05", "u4:0 06 0a");        // the second cell is no icon
+        Spin(spoilt);
+        string spare = Board();
+        Spin(Round(54000, 6000, Win));
+        Assert.Equal("6,000", GameTests.Words("WinEffect/Money"));                   // the next round's win counts again
+        Assert.Equal(54000u, GameTests.Money);
+        Spin(spoilt.Replace("u4:49000", "u4:53000"));
+        Assert.Equal(spare, Board());                                                 // the spare board, as the first time
+    }
+
+    [Fact]
     public void AFreeSymbolTurnsToFreeGamesByTheVideoAndEachFreeBoardPays()
     {
         EnterGame();

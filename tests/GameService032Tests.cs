@@ -84,6 +84,16 @@ public class GameService032Tests
     }
 
     [Fact]
+    public void AnIconOutOfRangeSpoilsOnlyItsOwnRound()
+    {
+        EnterGame();
+        Spin(Round(49100, 0, "92345 67812 34567"));                           // 9 is no icon: the spare board, no win
+        Spin(Round(48600, 400, Win));
+        Assert.True(Choice());                                                  // the next round's win counts again
+        Assert.Equal(Icons(Win), Shown());
+    }
+
+    [Fact]
     public void RunsFromTheLeftAndFromTheRightShareTheWildAndDrawTheLineBothWays()
     {
         EnterGame();

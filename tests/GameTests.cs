@@ -177,6 +177,15 @@ public class GameTests
     }
 
     [Fact]
+    public void TheToolbarsBuyInAGameOpensTheStore()
+    {
+        EnterGame();
+        Host.Click("LobbyToolbar/upBar/BtnBuy");
+        Loop.Run(2f);
+        Assert.NotNull(Host.Find("LobbyBuy"));
+    }
+
+    [Fact]
     public void ABigWinShowsItsAmountAndItsShareIsPostedOnlyForAFacebookUser()
     {
         EnterGame(fb: true);
@@ -213,6 +222,7 @@ public class GameTests
         Assert.True(Loop.RunUntil(() => Host.Find("FreeSpinEnd") != null, 30f));
         Assert.Single(GameServer.Server.received, p => p[0] == 0x14);      // the second; the first went as the game opened
         Assert.Equal(5000u, Money);                                         // free: nothing taken
+        Assert.Equal("word1", Host.Find("TotalBet(Clone)/Title").GetComponent<Image>().sprite.name);   // the bet's own title again
     }
 
     [Fact]
