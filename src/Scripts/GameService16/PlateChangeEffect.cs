@@ -42,14 +42,8 @@ namespace GameService016{
             }
 
             for (int i = 0; i < _iA; ++i) {
-                if (i < _iWidth) {
-                    for (int j = 0; j < JaggedArray[i].Length; ++j) {
-                        JaggedArray[i][j] = _iW + (_iWidth + 1) * Mathf.Min(i, _iHeight - 1) - i - (_iWidth + 1) * j;
-                    }
-                } else {
-                    for (int j = 0; j < JaggedArray[i].Length; ++j) {
-                        JaggedArray[i][j] = _iW + (_iWidth + 1) * Mathf.Min(i, _iHeight - 1) - i - (_iWidth + 1) * j;
-                    }
+                for (int j = 0; j < JaggedArray[i].Length; ++j) {
+                    JaggedArray[i][j] = _iW + (_iWidth + 1) * Mathf.Min(i, _iHeight - 1) - i - (_iWidth + 1) * j;
                 }
             }
         }
