@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using System.Threading;
 using Public;
 using Public.RecordStatus;
 using UnityEngine.Events;
@@ -89,7 +88,6 @@ public class BlurController : MonoBehaviour
 	private bool m_bWork;
 	private UnityAction m_PauseEvent;
 	private UnityAction m_ResumeEvent;
-	private Thread m_BlurThread;
 
 	private List<BlurData> m_Queue = new List<BlurData>();
 	void Awake()
@@ -103,13 +101,11 @@ public class BlurController : MonoBehaviour
 
 		SetWorking(m_bWork);
 		SelfCamera.targetTexture = _RenderTexture;
-		m_bThreadWork = true;
 		if (SelfCanvas != null)
 		{
 			SelfCanvas.SetActive(true);
 		}
 	}
-	private bool m_bThreadWork = true;
 
 	void Update()
 	{
@@ -337,14 +333,5 @@ public class BlurController : MonoBehaviour
 			m_RawImage.texture = _ScreenTexture;
 		}
 		Canvas.ForceUpdateCanvases();
-	}
-
-	void OnDestroy()
-	{
-		m_bThreadWork = false;
-		if (m_BlurThread != null)
-		{
-			m_BlurThread.Abort();
-		}
 	}
 }
