@@ -62,8 +62,6 @@ namespace BonusGame04
 		private Vector3 m_v3DeltaPos = new Vector3(0.0f, 0.0f, 0.0f);
         /// <summary>角度：カメラの視角</summary>
 		private float m_fAngle = 65;
-        /// <summary>大きさ：開始点から終了点までの差</summary>
-		private float m_fDeltaScale;
 
         /// <summary>距離：開始点から終了点まで</summary>
 		private float m_fStarEndDistance;
@@ -112,7 +110,6 @@ namespace BonusGame04
 		{
             this.m_iOddsLength = _iOddsLength; ;
             this.m_v3DeltaPos = this.m_v3EndPos - this.m_v3StartPos;
-            this.m_fDeltaScale = Mathf.Abs(this.m_fEndScale - this.m_fStartScale);
             this.m_fStarEndDistance = Vector3.Distance(this.m_v3EndPos, this.m_v3StartPos);
             this.m_fUnitDistance = this.m_fStarEndDistance / this.m_iOddsLength;
             this.m_fAngle = Mathf.Acos(-this.m_v3DeltaPos.y / this.m_fStarEndDistance) * Mathf.Rad2Deg;
