@@ -159,7 +159,7 @@ public class GameService023Tests
     [InlineData("54545 38356 54345 36563", "none")]                                  // 8 breaks a line
     [InlineData("54545 37356 54345 36563", "none")]                                  // so does 7
     [InlineData("77545 77456 33345 36563", "2500 1,11,14,23,33 bonus")]              // four 7s
-    [InlineData("77545 77456 54345 36563", "none")]                                  // four 7s without a line: dropped
+    [InlineData("77545 77456 54345 36563", "0 - bonus")]                             // four 7s without a line: the bonus alone
     [InlineData("88545 88456 54345 36563|54545 33356 54345 36563", "3000 -/0,7,8,10,18,26 free 0,1,4,5")]
     public void TheLineCheckPaysFortyLinesAndFindsTheBonusAndTheFreeGames(string boards, string expected)
     {

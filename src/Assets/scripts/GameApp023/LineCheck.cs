@@ -57,7 +57,7 @@ namespace GameService023
 				{
 					m_NowWinData.m_listSingleWinData.Add(m_NowSingleWinData);
 				}
-				else if(m_NowSingleWinData.m_listAryiWinUnit.Count>0)
+				else if(m_NowSingleWinData.m_listAryiWinUnit.Count>0 || m_NowSingleWinData.m_bBonus)
 				{
 					m_NowWinData.m_listSingleWinData.Add(m_NowSingleWinData);
 				}
