@@ -27,6 +27,14 @@ public class LoginTests
     }
 
     [Fact]
+    public void ATablesQuotedStartSceneAndPrefabAreFoundAsOtherQuotedNamesAre()
+    {
+        Host.Start(Setup.Table().Replace("start Main", "start \"Main\"").Replace("scene Main\n", "scene Main\nSpark prefab:\"Particle System\"\n"));
+        Assert.Equal("Main", Scene);
+        Assert.NotNull(Host.Find("Spark"));
+    }
+
+    [Fact]
     public void ATamperedDownloadedFileIsRefusedAndTakenAgainFromTheHost()
     {
         Setup.FreshDevice();
