@@ -43,12 +43,12 @@ namespace Utility.Data
             if (null != bundle)
                 prefab = bundle.LoadAsset<GameObject>(m_sBundleName);
 
-            if (m_bUnloadBundle)
-                CBundleLoadMgr.getInstance().unloadBundle(m_sBundleName, m_bUnloadAllLoadedObjects);
-
             m_fProgress = 1f;
             m_unityactionProgress();
             reply(prefab);
+
+            if (m_bUnloadBundle)
+                CBundleLoadMgr.getInstance().unloadBundle(m_sBundleName, m_bUnloadAllLoadedObjects);
         }
 
         protected override void sortOutData(GameObject prefab)
