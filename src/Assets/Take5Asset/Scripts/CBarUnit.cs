@@ -133,9 +133,9 @@ namespace Public
         //初始化
         public virtual void init(CBarManager _Mother, Sprite[] arySName, Sprite[] arySBlurName = null)
         {
-            if (null != m_objBlur)          InitBlur();
             if (null == m_sprRunBlur)       m_bRunBlur = false;
             else                            m_texRunBlur = m_sprRunBlur.texture;
+            if (null != m_objBlur)          InitBlur();
             m_Mother = _Mother;
             m_aryIndex = new int[m_iUnitConut + 1];
 
