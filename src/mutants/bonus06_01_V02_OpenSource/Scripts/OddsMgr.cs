@@ -226,9 +226,9 @@ namespace BonusGame06
             m_iRadomCount--;
             if (m_iRadomCount == 0)
             {
+                m_soundMgr.stopSound("ngRoll");
                 if (m_endCallback != null)
                 {
-                    m_soundMgr.stopSound("ngRoll");
                     m_CallbackDelayTimer.delayToCallback(m_fRadomEndDelayTime, m_endCallback);
                 }
             }
