@@ -21,8 +21,8 @@ namespace LobbyMap
                 if (m_image == null)
                 {
                     m_image = this.transform.GetComponent<Image>();
-                    m_image.sprite = value;
                 }
+                m_image.sprite = value;
 
                 m_Sprite = value;
             }
