@@ -1,9 +1,11 @@
 // Stand-in for the inspector and script attributes of UnityEngine (and UnityEngine.Serialization, UnityEngine.Internal); they only mark code.
+// ISerializationCallbackReceiver: Unity's serializer calls it; no serializer here does.
 using System;
 
 namespace UnityEngine
 {
     public sealed class SerializeField : Attribute { }
+    public interface ISerializationCallbackReceiver { void OnBeforeSerialize(); void OnAfterDeserialize(); }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = true)]
     public class PropertyAttribute : Attribute { }
